@@ -1,0 +1,12 @@
+using UnityEngine;
+using LitJson;
+
+public class ScreenShot : MonoBehaviour
+{
+	public static string PATH_DATA = Application.persistentDataPath;
+	public static string SAVE_PATH = string.Format("{0}/Screenshot", PATH_DATA);
+
+	private void Update()
+	{
+	}
+}

@@ -1,0 +1,5 @@
+namespace app.resouce {
+	public class DropRewardImage : briteren.framework.resource.NetworkResource {
+		public int id;
+	}
+}

@@ -1,0 +1,5 @@
+namespace app.resouce {
+	public class TreasureAtlas : briteren.framework.resource.NetworkResource {
+
+	}
+}

@@ -1,0 +1,4 @@
+namespace app.resouce {
+	public class TreasureRewardImage : briteren.framework.resource.NetworkResource {
+	}
+}

@@ -1,0 +1,4 @@
+namespace app.resouce {
+	public class WallpaperPreview : briteren.framework.resource.NetworkResource {
+	}
+}

@@ -1,0 +1,48 @@
+using System.Collections.Generic;
+
+namespace app
+{
+	public class CustomUrlScheme
+	{
+		public static string get()
+		{
+			var scheme = NativeBridge.GetURLScheme()
+				;
+
+			return scheme;
+		}
+
+		public static Dictionary<string, string> getParameters()
+		{
+			var list = new Dictionary<string, string>();
+			
+			var scheme = get();
+			if (!string.IsNullOrEmpty(scheme))
+			{
+				var connecter = "://";
+				var parameters = scheme
+					.Replace(Define.urlScheme+connecter, string.Empty)
+					.Replace("?", string.Empty)
+					.Split(new string[]{"&"}, System.StringSplitOptions.None)
+					;
+					
+					foreach(var parameter in parameters)
+					{
+					   var kvp = parameter
+						   .Split(new string[]{"="}, System.StringSplitOptions.None)
+						   ;
+						   
+						if (kvp.Length == 2)
+						{
+							var key = kvp[0];
+							var val = kvp[1];
+							
+							list[key] = val;
+						}
+					}
+				
+			}
+			return list;
+		}
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Assets.Framework.Scripts.Overlay.Dialog
+{
+    class IDialog
+    {
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class DropTapCollision : MonoBehaviour {
+
+	public GameObject m_ParentObj;
+}

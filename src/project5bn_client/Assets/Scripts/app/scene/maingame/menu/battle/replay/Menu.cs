@@ -1,0 +1,28 @@
+using UnityEngine.UI;
+using briteren.framework.util;
+using ui.parts.progress;
+using UnityEngine;
+using ui.parts.imageView;
+using app.ui.common;
+
+namespace app.scene.maingame.menu.battle.replay
+{
+    public class Menu : maingame.menu.Menu
+    {
+        public static Menu create(GameObject parent)
+        {
+            return create<Menu>(parent, "リプレイ");
+        }
+
+        public Menu setup()
+        {
+            layout.setupTitle(Messages.GetMessage("リプレイ"), "icon_treasure_title_").
+                setupContent<MenuContent>((anchor) => {
+                    return MenuContent.create(anchor).setup();
+                });
+
+            return this;
+        }
+
+    }
+}
