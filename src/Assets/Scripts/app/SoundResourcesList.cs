@@ -4,7 +4,7 @@ using UnityEngine;
 using briteren.framework.sound;
 using app.sound;
 
-namespace app
+namespace app.sound
 {
     public class SoundResourcesList
     {

@@ -5,7 +5,7 @@ using briteren.framework.sound;
 using briteren.framework.overlay;
 using briteren.framework.flow;
 using briteren.framework.network;
-using gameObject = briteren.framework.util.game.GameObjectExtentions;
+using gameObject = GameObjectExtentions;
 
 namespace briteren.framework
 {

@@ -59,7 +59,7 @@ namespace app.flow {
 
 		//日付変更処理
 		private IEnumerator 日付変更処理() {
-			app.App.RequestJumpToTitle();
+			App.RequestJumpToTitle();
 			while (true) yield return null;
 		}
 

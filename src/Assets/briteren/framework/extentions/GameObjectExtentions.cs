@@ -122,6 +122,18 @@ public static class GameObjectExtentions
         return controller;
     }
 
+    public static T loadPrefabFromResources<T>(this GameObject parent, string prefabPath) where T : Component
+    {
+        return ResourceManager.Instanciate<T>(prefabPath, parent);
+    }
+
+    public static void SetLocalPosX(this Transform transform, float x)
+    {
+        var position = transform.localPosition;
+        position.x = x;
+        transform.localPosition = position;
+    }
+
     public  static GameObject createEmptyGameObject(this GameObject self, string name)
     {
         GameObject gameObject = ResourceManager.Instanciate("Prefabs/Empty", self);

@@ -26,6 +26,10 @@ namespace briteren.framework.flow {
         static public T InstanciateFlow<T>(GameObject parent, Action<T> initializer = null) where T : Flow {
             return RequestBehavior.Instanciate<T>(parent, initializer);
         }
+
+        static public T InstanciateFlow<T>() where T : Flow {
+            return InstanciateFlow<T>(Managers.flowManager.gameObject);
+        }
     }
 
 

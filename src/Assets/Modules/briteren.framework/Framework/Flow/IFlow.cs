@@ -1,0 +1,4 @@
+namespace briteren.framework.flow {
+    public interface IFlow {
+    }
+}

@@ -1,0 +1,83 @@
+using UnityEngine;
+using app.web.api;
+using app.data;
+using briteren.framework;
+
+/**
+ * @brief アプリ本体 (起動シーンのFramework).
+ */
+public class App : Framework {
+	static Link _link = new Link();
+
+	static public ApiManager apiManager {
+		get {
+			if(ApiManager.instance == null) {
+				instance.gameObject.createEmptyGameObject("ApiManager").AddComponent<ApiManager>();
+			}
+			return ApiManager.instance;
+		}
+	}
+
+	static public Link link {
+		get {
+			return _link;
+		}
+	}
+
+	static public string imageServer {
+		get {
+			return DataInterface.setting.pabase.imdl;
+		}
+	}
+
+	static public string cardThumnailImageServer {
+		get {
+			return DataInterface.setting.pabase.thdl;
+		}
+	}
+
+	static public string imageCachePath {
+		get {
+			return Application.temporaryCachePath + "/";
+		}
+	}
+
+	static public string cardThumnailCachePath {
+		get {
+			return imageCachePath;
+		}
+	}
+
+	public override void setupFirstScene() {
+		sceneManager.requestSceneChange<app.scene.logo.Scene>(Color.black, 0f);
+	}
+
+	/**
+	 * @brief URLスキームの連動リクエストを受け付ける.
+	 */
+	static public void checkURLScheme() {
+		var parameters = app.CustomUrlScheme.getParameters();
+		if(parameters.ContainsKey("psid") && parameters.ContainsKey("ppid")) {
+			int ppid;
+			if(int.TryParse(parameters["ppid"], out ppid)) {
+				link.addRequest(parameters["psid"], ppid);
+			}
+		}
+	}
+
+	/**
+	 * @brief タイトルに戻る.
+	 */
+	static public void RequestJumpToTitle() {
+		Debug.Log("タイトルに戻ります");
+		sceneManager.requestSceneChange<app.scene.title.Scene>(Color.black, 0.5f);
+	}
+
+	static public void OnChangeOptionSettings(OptionSettings optionSettings) {
+	}
+
+	public override void OnLocalSave(string reason) {
+		Debug.Log("ローカルセーブ: " + reason);
+		LocalSaveManager.save(false);
+	}
+}

@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+using app.data;
+using app.sound;
+using briteren.framework;
+using briteren.framework.sound;
+
+namespace app {
+	/**
+	 * @brief 起動時に一度だけ準備するもの (サウンドプレイヤー, ローカルセーブ, データ).
+	 */
+	public static class AppInit {
+		static bool _loaded = false;
+
+		public static void Load() {
+			if (_loaded) {
+				return;
+			}
+			_loaded = true;
+
+			Managers.soundManager.setup(new SoundManager.Settings {
+				_playerSettings = new List<Player.Settings> {
+					SystemReousce.playerSettings,
+					SeReousce.playerSettings,
+					BgmReousce.playerSettings,
+				}
+			});
+
+			LocalSaveManager.load();
+			DataInterface.init();
+			DataManager.bindLocalSaveData();
+		}
+	}
+}

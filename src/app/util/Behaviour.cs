@@ -1,0 +1,9 @@
+using briteren.framework.util;
+
+namespace app.util{
+
+	//アプリのMonoBehavior基底クラス
+	public class Behaviour : CoroutineBehaviour {
+	}
+
+}
