@@ -1,0 +1,167 @@
+// Stands in for UnityEngine.AndroidJavaObject / AndroidJavaClass: instead of JNI, every Java call the game makes is
+// answered from StandIn.Android, as a phone where location is on, every permission is granted, no mock location is set
+// and Bluetooth is on (UnityPlayer.currentActivity, the game's activity methods, BeaconManager, GooglePlayServicesManager,
+// android.os.Environment). An unknown call is logged and returns the default value.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public class AndroidJavaObject : IDisposable
+	{
+		internal string m_Class;
+		internal string m_Path;
+
+		public AndroidJavaObject(string className, params object[] args) { m_Class = className; }
+		internal AndroidJavaObject() { }
+		internal static AndroidJavaObject Make(string cls, string path = null) => new AndroidJavaObject { m_Class = cls, m_Path = path };
+
+		public void Call(string methodName, params object[] args) => AndroidDispatch.Invoke(this, methodName, args, false);
+		public T Call<T>(string methodName, params object[] args) => AndroidDispatch.Convert<T>(AndroidDispatch.Invoke(this, methodName, args, false));
+		public void CallStatic(string methodName, params object[] args) => AndroidDispatch.Invoke(this, methodName, args, true);
+		public T CallStatic<T>(string methodName, params object[] args) => AndroidDispatch.Convert<T>(AndroidDispatch.Invoke(this, methodName, args, true));
+		public T Get<T>(string fieldName) => AndroidDispatch.Convert<T>(AndroidDispatch.Field(this, fieldName));
+		public T GetStatic<T>(string fieldName) => AndroidDispatch.Convert<T>(AndroidDispatch.Field(this, fieldName));
+		public void Set<T>(string fieldName, T val) { }
+		public void SetStatic<T>(string fieldName, T val) { }
+		public IntPtr GetRawObject() => IntPtr.Zero;
+		public IntPtr GetRawClass() => IntPtr.Zero;
+		public void Dispose() { }
+	}
+
+	public class AndroidJavaClass : AndroidJavaObject
+	{
+		public AndroidJavaClass(string className) : base(className) { }
+	}
+
+	internal static class AndroidDispatch
+	{
+		const string Activity = "com.unity3d.player.UnityPlayerActivity";
+		static bool s_StatusBarStandby, s_BeaconRunning, s_LocationUpdates;
+
+		internal static T Convert<T>(object v)
+		{
+			if (v == null) return default(T);
+			if (v is T t) return t;
+			try { return (T)System.Convert.ChangeType(v, typeof(T), CultureInfo.InvariantCulture); } catch { return default(T); }
+		}
+
+		internal static object Field(AndroidJavaObject o, string name)
+		{
+			StandIn.Android.Calls.Add(o.m_Class + "." + name);
+			if (o.m_Class == "com.unity3d.player.UnityPlayer" && name == "currentActivity") return AndroidJavaObject.Make(Activity);
+			if (o.m_Class == "android.os.Environment" && name.StartsWith("DIRECTORY_")) return name == "DIRECTORY_PICTURES" ? "Pictures" : name.Substring(10, 1) + name.Substring(11).ToLowerInvariant();
+			if (o.m_Class == "android.os.Build$VERSION" && name == "SDK_INT") return 28;
+			Debug.Log("AndroidJavaObject: unhandled field " + o.m_Class + "." + name);
+			return null;
+		}
+
+		static string Arg(object[] a, int i) => a != null && a.Length > i && a[i] != null ? System.Convert.ToString(a[i], CultureInfo.InvariantCulture) : null;
+		static bool AnyIn(string list, List<string> apps)
+		{
+			if (string.IsNullOrEmpty(list)) return false;
+			return list.Split(new[] { ',', ';', '\n', ' ' }, StringSplitOptions.RemoveEmptyEntries).Any(a => apps.Contains(a.Trim()));
+		}
+
+		internal static object Invoke(AndroidJavaObject o, string m, object[] a, bool isStatic)
+		{
+			StandIn.Android.Calls.Add(o.m_Class + "." + m + "(" + string.Join(", ", (a ?? new object[0]).Select(x => x is AndroidJavaObject j ? j.m_Class : System.Convert.ToString(x, CultureInfo.InvariantCulture))) + ")");
+			var A = StandIn.Android.LocationEnabled;
+			switch (o.m_Class)
+			{
+				case Activity:
+					switch (m)
+					{
+						case "GetURLScheme": return StandIn.Android.UrlScheme ?? "";
+						case "ClearURLScheme": StandIn.Android.UrlScheme = ""; return null;
+						case "GetStatusBarStandby": return s_StatusBarStandby;
+						case "SetStatusBarStandby": s_StatusBarStandby = a.Length > 0 && a[0] is bool b && b; return null;
+						case "getPictureDir": return StandIn.Android.PicturesDir;
+						case "getDownloadDir": return StandIn.Android.DownloadDir;
+						case "ChkLocationSetting": return StandIn.Android.LocationEnabled;
+						case "isSelfPermission": return StandIn.Android.IsGranted(Arg(a, 0));
+						case "requestPermissions": return null;
+						case "isPermissionWindowEnable": return false;
+						case "GetPermissionResult": return Arg(a, 0) == null ? StandIn.Android.GrantAll || StandIn.Android.GrantedPermissions.Count > 0 : StandIn.Android.IsGranted(Arg(a, 0));
+						case "IsMockLocationAllowed": return StandIn.Android.MockLocation;
+						case "GetActivityAppList": return string.Join(",", StandIn.Android.RunningApps);
+						case "GetInstallAppList": return string.Join(",", StandIn.Android.InstalledApps);
+						case "ChkActivityApp": return AnyIn(Arg(a, 0), StandIn.Android.RunningApps);
+						case "ChkInstallApp": return AnyIn(Arg(a, 0), StandIn.Android.InstalledApps);
+						case "GetStatusBarHeight": return StandIn.Android.StatusBarHeight;
+						case "isSilentMode": return StandIn.Android.SilentMode;
+						case "updateMediaMounted": return null;
+						case "LocationStart": s_LocationUpdates = true; return null;
+						case "LocationStop": s_LocationUpdates = false; return null;
+						case "GetLocationData":
+							{
+								var loc = Input.location;
+								if (!loc.m_HasData || !StandIn.Android.LocationEnabled) return "";
+								var ms = (long)(loc.m_Last.timestamp * 1000.0);
+								var acc = loc.m_Last.horizontalAccuracy;
+								// mode,latitude,longitude,altitude,bearing,speed,accuracy,provider-flags,reserved,time(ms)
+								return string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3},0,0,{4},0,0,{5}",
+									StandIn.Android.MockLocation ? "mock" : "fused", loc.m_Lat.ToString("R", CultureInfo.InvariantCulture), loc.m_Lon.ToString("R", CultureInfo.InvariantCulture), loc.m_Last.altitude, acc, ms);
+							}
+						case "getPlayServicesCondition": return 0;
+						case "LocationServiceSetting":
+						case "IntentDevelopmentService":
+						case "playServicesUpdateReq":
+						case "playServicesEnableReq":
+						case "playServicesErrorReq":
+						case "ShowWebView":
+						case "SetPermissionReqResultCallback":
+							Debug.Log("Android: " + m + "(" + string.Join(", ", (a ?? new object[0]).Select(x => System.Convert.ToString(x, CultureInfo.InvariantCulture))) + ")");
+							return null;
+					}
+					break;
+				case "com.unity3d.player.UnityPlayer":
+					if (m == "UnitySendMessage") { var go = GameObject.Find(Arg(a, 0) ?? ""); if (go != null) go.SendMessage(Arg(a, 1), Arg(a, 2)); return null; }
+					break;
+				case "jp.zenvitia.tokioni.BeaconManager":
+					if (m == "instance") return AndroidJavaObject.Make("jp.zenvitia.tokioni.BeaconManager$Instance");
+					if (m == "SetDebugMode") return null;
+					break;
+				case "jp.zenvitia.tokioni.BeaconManager$Instance":
+					switch (m)
+					{
+						case "Init": case "Setup": case "Intent": case "SetFireEventsCallback": case "AddBeacon": case "AddBeacons": case "SetDebugMode": return null;
+						case "IsLoading": return false;
+						case "IsBluetoothEnable": return StandIn.Android.BluetoothEnabled;
+						case "IsRunning": return s_BeaconRunning;
+						case "Start": s_BeaconRunning = StandIn.Android.BluetoothEnabled; return null;
+						case "Stop": s_BeaconRunning = false; return null;
+					}
+					break;
+				case "jp.zenvitia.tokioni.GooglePlayServicesManager":
+					switch (m)
+					{
+						case "instance": return AndroidJavaObject.Make("jp.zenvitia.tokioni.GooglePlayServicesManager$Instance");
+						case "CheckGooglePlayServices": return 0;
+						case "GetErrorMessage": return "";
+						case "OpenGooglePlay": case "SetDebugMode": return null;
+					}
+					break;
+				case "android.os.Environment":
+					if (m == "getExternalStoragePublicDirectory")
+					{
+						var type = Arg(a, 0) ?? "";
+						var path = type == "Pictures" ? StandIn.Android.PicturesDir : Path.Combine(StandIn.Engine.DataPath, type);
+						Directory.CreateDirectory(path);
+						return AndroidJavaObject.Make("java.io.File", path);
+					}
+					if (m == "getExternalStorageDirectory") return AndroidJavaObject.Make("java.io.File", StandIn.Engine.DataPath);
+					break;
+				case "java.io.File":
+					if (m == "getPath" || m == "getAbsolutePath" || m == "toString") return o.m_Path;
+					break;
+			}
+			Debug.Log("AndroidJavaObject: unhandled call " + o.m_Class + "." + m);
+			return null;
+		}
+		internal static bool LocationUpdatesRunning => s_LocationUpdates;
+	}
+}

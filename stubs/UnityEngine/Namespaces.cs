@@ -1,0 +1,23 @@
+// Stands in for the Unity namespaces the game imports without using their types (UnityEngine.SceneManagement,
+// UnityEngine.Assertions, UnityEngine.Networking): one small type each, so that the using directives resolve.
+// No SceneManager or Scene is declared: the game's own briteren.framework.scene.SceneManager/Scene would clash (CS0104).
+namespace UnityEngine.SceneManagement
+{
+	public enum LoadSceneMode { Single = 0, Additive = 1 }
+}
+
+namespace UnityEngine.Assertions
+{
+	public static class Assert
+	{
+		public static bool raiseExceptions = false;
+		public static void IsTrue(bool condition) { if (!condition) Debug.Log("Assertion failed"); }
+		public static void IsTrue(bool condition, string message) { if (!condition) Debug.Log("Assertion failed: " + message); }
+	}
+}
+
+namespace UnityEngine.Networking
+{
+	/// <summary>Placeholder: the game imports the namespace but does not use UnityWebRequest (WWW does the HTTP).</summary>
+	public static class NetworkingPlaceholder { }
+}

@@ -1,0 +1,170 @@
+// The host API of the engine stand-in (what the Unity player does around the game): run frames, reset, pause/quit,
+// data folder, host-name mapping for WWW, the log, and the phone's input (back key, GPS, taps). See plan/CONTRACTS.md.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+namespace StandIn
+{
+	public static class Engine
+	{
+		static string s_DataPath;
+		internal static readonly List<string> s_OpenedUrls = new List<string>();
+		static readonly Dictionary<string, string> s_HostMap = LoadHostMap();
+
+		/// <summary>One frame: pending Starts, Update, coroutines, LateUpdate, WaitForEndOfFrame, end-of-frame destroys; then one-frame input is cleared.</summary>
+		public static void Frame(float deltaTime) => Runtime.Frame(deltaTime);
+
+		/// <summary>Destroys every object now, resets time, input, PlayerPrefs cache, Resources and RuntimeInitializeOnLoadMethod (the next frame calls them again).</summary>
+		public static void Reset()
+		{
+			Runtime.Reset();
+			PlayerPrefs.ResetCache();
+			QuitRequested = false;
+			s_OpenedUrls.Clear();
+		}
+
+		public static IReadOnlyList<GameObject> Roots => Runtime.Roots();
+		public static void Pause(bool paused) => Runtime.Pause(paused);
+		public static void Quit() => Runtime.Quit();
+		public static bool QuitRequested { get; internal set; }
+		/// <summary>URLs given to Application.OpenURL, in order.</summary>
+		public static IReadOnlyList<string> OpenedUrls => s_OpenedUrls;
+
+		/// <summary>Data folder: persistentDataPath = DataPath/files, temporaryCachePath = DataPath/cache, PlayerPrefs DataPath/playerprefs.json,
+		/// pictures DataPath/Pictures. Default: env GEOHASHQUEST_DATA, else ./data.</summary>
+		public static string DataPath
+		{
+			get
+			{
+				if (s_DataPath == null)
+				{
+					var env = Environment.GetEnvironmentVariable("GEOHASHQUEST_DATA");
+					s_DataPath = Path.GetFullPath(string.IsNullOrEmpty(env) ? "data" : env);
+				}
+				return s_DataPath;
+			}
+			set { s_DataPath = value == null ? null : Path.GetFullPath(value); PlayerPrefs.ResetCache(); }
+		}
+
+		/// <summary>Game host name -> "127.0.0.1:port" ("*" = every host). Also read from env GEOHASHQUEST_HOSTS="h1=addr;h2=addr".</summary>
+		public static IDictionary<string, string> HostMap => s_HostMap;
+		static Dictionary<string, string> LoadHostMap()
+		{
+			var d = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+			var env = Environment.GetEnvironmentVariable("GEOHASHQUEST_HOSTS");
+			if (!string.IsNullOrEmpty(env))
+				foreach (var part in env.Split(new[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries))
+				{
+					var i = part.IndexOf('=');
+					if (i > 0) d[part.Substring(0, i).Trim()] = part.Substring(i + 1).Trim();
+				}
+			return d;
+		}
+
+		/// <summary>Debug.Log target, default Console.Out.</summary>
+		public static TextWriter Log { get; set; } = Console.Out;
+
+		/// <summary>KeyCode.Escape down and up during the next frame.</summary>
+		public static void PressBack() => Input.QueueKey(KeyCode.Escape);
+
+		/// <summary>Sets Input.location.lastData (and the native GetLocationData answer); status is Running once Start() was called.</summary>
+		public static void SetLocation(double lat, double lon, float accuracy = 10f) => Input.location.Set(lat, lon, accuracy);
+
+		/// <summary>The active object with an interactable Button/Toggle or an enabled pointer handler whose name or hierarchy path
+		/// ends with suffix; the last in hierarchy order. Null if none.</summary>
+		public static GameObject FindTappable(string suffix)
+		{
+			GameObject found = null;
+			foreach (var root in Roots) Walk(root, g =>
+			{
+				if (!IsTappable(g)) return;
+				if (g.name.EndsWith(suffix, StringComparison.Ordinal) || g.transform.Path().EndsWith(suffix, StringComparison.Ordinal)) found = g;
+			});
+			return found;
+		}
+		static void Walk(GameObject g, Action<GameObject> f)
+		{
+			if (!g.activeInHierarchy) return;
+			f(g);
+			foreach (var t in g.transform.m_Children.ToArray()) Walk(t.m_GameObject, f);
+		}
+		static bool IsTappable(GameObject g)
+		{
+			foreach (var c in g.m_Components)
+			{
+				if (c.m_Destroyed) continue;
+				if (c is UnityEngine.UI.Selectable s) { if (s.isActiveAndEnabled && s.IsInteractable()) return true; continue; }
+				if ((c is IPointerClickHandler || c is IPointerDownHandler || c is IPointerUpHandler) && (!(c is Behaviour b) || b.isActiveAndEnabled)) return true;
+			}
+			return false;
+		}
+
+		/// <summary>Input.touchCount = 1 for the next frame; pointerDown, pointerUp and pointerClick are executed on target now.</summary>
+		public static bool Tap(GameObject target)
+		{
+			if (target == null || !target.activeInHierarchy) return false;
+			var pos = new Vector2(Screen.width / 2f, Screen.height / 2f);
+			Input.QueueTouch(pos);
+			var ped = new PointerEventData(EventSystem.current) { position = pos, pressPosition = pos, clickCount = 1, eligibleForClick = true, pointerPress = target, rawPointerPress = target, pointerEnter = target };
+			ExecuteEvents.Execute(target, ped, ExecuteEvents.pointerEnterHandler);
+			ExecuteEvents.Execute(target, ped, ExecuteEvents.pointerDownHandler);
+			ExecuteEvents.Execute(target, ped, ExecuteEvents.pointerUpHandler);
+			ExecuteEvents.Execute(target, ped, ExecuteEvents.pointerClickHandler);
+			ExecuteEvents.Execute(target, ped, ExecuteEvents.pointerExitHandler);
+			return true;
+		}
+
+		/// <summary>The active hierarchy, 2 spaces a level: name [Component, ...] and each Text's text in quotes.</summary>
+		public static string Tree()
+		{
+			var sb = new StringBuilder();
+			foreach (var root in Roots) Print(root, 0, sb);
+			return sb.ToString();
+		}
+		static void Print(GameObject g, int depth, StringBuilder sb)
+		{
+			if (!g.activeInHierarchy || (g.hideFlags & HideFlags.HideInHierarchy) != 0) return;
+			sb.Append(' ', depth * 2).Append(g.name);
+			var comps = g.m_Components.Where(c => !c.m_Destroyed && !(c is Transform)).Select(c => c.GetType().Name).ToList();
+			if (comps.Count > 0) sb.Append(" [").Append(string.Join(", ", comps)).Append(']');
+			foreach (var c in g.m_Components)
+				if (!c.m_Destroyed && c is UnityEngine.UI.Text t) sb.Append(" \"").Append((t.text ?? "").Replace("\n", "\\n")).Append('"');
+			sb.Append('\n');
+			foreach (var ch in g.transform.m_Children.ToArray()) Print(ch.m_GameObject, depth + 1, sb);
+		}
+	}
+
+	/// <summary>The phone's state that AndroidJavaObject/AndroidJavaClass answer from: location on, every permission granted,
+	/// no mock location, Bluetooth on.</summary>
+	public static class Android
+	{
+		public static bool LocationEnabled = true;
+		public static bool GrantAll = true;
+		public static ISet<string> GrantedPermissions = new HashSet<string>();
+		public static bool MockLocation = false;
+		public static bool BluetoothEnabled = true;
+		public static string UrlScheme = "";
+		public static List<string> RunningApps = new List<string>();
+		public static List<string> InstalledApps = new List<string>();
+		public static int StatusBarHeight = 0;
+		public static bool SilentMode = false;
+		/// <summary>DataPath/Pictures (created on demand).</summary>
+		public static string PicturesDir { get { var p = Path.Combine(Engine.DataPath, "Pictures"); Directory.CreateDirectory(p); return p; } }
+		/// <summary>DataPath/Download (created on demand).</summary>
+		public static string DownloadDir { get { var p = Path.Combine(Engine.DataPath, "Download"); Directory.CreateDirectory(p); return p; } }
+		/// <summary>Every Java call made, as "Class.method(args)", for tests.</summary>
+		public static readonly List<string> Calls = new List<string>();
+		public static bool IsGranted(string permission) => GrantAll || GrantedPermissions.Contains(permission);
+	}
+
+	/// <summary>The picture the device camera sees (QR scan); null = no image.</summary>
+	public static class DeviceCamera
+	{
+		public static string ImagePath;
+	}
+}
