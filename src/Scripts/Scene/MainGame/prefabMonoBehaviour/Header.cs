@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using UnityEngine.UI;
-using Scene;
 using UniRx;
 
 namespace app.scene.maingame.header

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using Scene;
 using UniRx;
 
 namespace app.scene.maingame.header

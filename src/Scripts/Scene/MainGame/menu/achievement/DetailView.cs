@@ -4,7 +4,6 @@ using uTools;
 using briteren.framework;
 using briteren.framework.util;
 
-using uGUIHelper;
 using app.ui.dialog;
 using app.ui.dialog.parts;
 using app.ui.parts;

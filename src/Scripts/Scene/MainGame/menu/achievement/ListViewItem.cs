@@ -5,9 +5,7 @@ using uTools;
 using System.Collections.Generic;
 using briteren.framework;
 using briteren.framework.util;
-using Scene;
 
-using uGUIHelper;
 using app.ui.dialog;
 using app.ui.dialog.parts;
 using app.ui.parts;

@@ -5,7 +5,6 @@ using briteren.framework;
 using briteren.framework.util;
 using app.scene.maingame.menu;
 
-using uGUIHelper;
 using app.ui.dialog;
 using app.ui.dialog.parts;
 using app.ui.parts;

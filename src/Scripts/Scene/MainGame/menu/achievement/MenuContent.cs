@@ -8,7 +8,6 @@ using app.ui.parts.listView;
 using app.data;
 
 using app.web.api;
-using uGUIHelper;
 
 using UniRx;
 

@@ -3,9 +3,7 @@ using UnityEngine;
 using uTools;
 using briteren.framework;
 using briteren.framework.util;
-using Scene;
 
-using uGUIHelper;
 using app.ui.dialog;
 using app.ui.dialog.parts;
 using app.ui.parts;

@@ -5,7 +5,6 @@ using app.ui.parts.listView;
 using app.data;
 
 using app.web.api;
-using uGUIHelper;
 
 using UniRx;
 

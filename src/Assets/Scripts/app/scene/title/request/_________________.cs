@@ -1,5 +1,5 @@
 using System;
-using app.data.bootstrap.prpad;
+using static app.data.bootstrap.prpad;
 using app.scene.termsOfUse;
 using app.ui.dialog;
 using app.ui.dialog.parts;
