@@ -1,8 +1,10 @@
 // Namespaces that files import (using) while nothing of them is used in this tree.
 namespace app.ast {}
+namespace app.battle {}
 namespace app.common {}
 namespace app.data.common {}
 namespace app.data.data_know {}
+namespace app.data.party {}
 namespace app.data.product {}
 namespace app.data.radar.monster.kagikakko {}
 namespace app.data.radar.treasure {}
@@ -11,6 +13,7 @@ namespace app.data.user {}
 namespace app.Galaxy {}
 namespace app.linkage {}
 namespace app.math {}
+namespace app.network.wsc.logic {}
 namespace app.objects {}
 namespace app.reference {}
 namespace app.runtime.flow {}
@@ -29,6 +32,7 @@ namespace app.ui.common {}
 namespace app.ui.legacy {}
 namespace app.ui.util {}
 namespace app.ui.window.review {}
+namespace app.web.btl.logic.wsc {}
 namespace briteren.app.web.api.error {}
 namespace briteren.asset {}
 namespace briteren.data {}

@@ -28,6 +28,8 @@ namespace app.sound
             報酬獲得,
             レインボードロップ取得,
             スタンプ押す,
+            QR読み込み成功,
+            QR読み込み失敗,
         }
 
         public static Dictionary<Type, SoundResource> _dictionary = new Dictionary<Type, SoundResource>()
@@ -51,6 +53,8 @@ namespace app.sound
             { Type.報酬獲得, new SeReousce("Se/se_key_get", false)},
             { Type.レインボードロップ取得, new SeReousce("Se/se_rainbowdrop_get", false)},
             { Type.スタンプ押す, new SeReousce("Se/se_attach_panel", false)},
+            { Type.QR読み込み成功, new SeReousce("Se/se_key_get", false)},
+            { Type.QR読み込み失敗, new SeReousce("Se/se_cancel", false)},
 
             { Type.メイン曲, new BgmReousce("Bgm/bgm_main_b", true) },
             

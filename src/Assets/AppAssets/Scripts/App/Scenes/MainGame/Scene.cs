@@ -7,6 +7,7 @@ using UniRx;
 using briteren.framework.scene;
 using briteren.framework.ui;
 using briteren.framework;
+using app.native;
 
 namespace app.scene.maingame
 {
@@ -175,7 +176,7 @@ namespace app.scene.maingame
 
             setupHeaderAndFooterAndBody();
 
-            app.system.location.LocationService.instance.resume();
+            app.service.LocationService.instance.resume();
             app.scene.maingame.map.LocationSearchingMessage.Load(this.sceneSetting.uGuiHighLayers);
 
             float timeOut = 5f;

@@ -1,4 +1,5 @@
 using app.system.location;
+using app.native;
 using briteren.framework;
 using briteren.framework.util;
 using UnityEngine;

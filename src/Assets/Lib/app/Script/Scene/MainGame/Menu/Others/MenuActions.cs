@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using UniRx;
 
 namespace app.scene.maingame.menu.others
 {
@@ -19,6 +20,16 @@ namespace app.scene.maingame.menu.others
 			_actions["--タイトルへ戻る--"] = param => App.RequestJumpToTitle();
 
 			_actions["--データ修復--"] = param => app.flow.ClearDownloadCache.create(null).start();
+			_actions["--メール--"] = param => メールを開く();
+		}
+
+		// メール一覧を取得してからメールメニューを開く
+		static void メールを開く()
+		{
+			briteren.framework.Managers.soundManager.requestPlay(app.sound.SoundResourcesList.Type.メールボタン);
+			app.flow.mail.GetList.create().start(-1).Subscribe(
+				_ => Scene.instance.menuManager.requestChangeMenu<app.scene.maingame.menu.mail.Menu>(),
+				error => App.apiManager.onError(error));
 		}
 
 		public static Action<string> find(string action)

@@ -8,7 +8,7 @@ namespace app.scene.maingame.menu.others
 	{
 		public static MenuItemMenu create(GameObject parent)
 		{
-			return app.scene.maingame.menu.Menu.create<Menu>(parent, "メニュー");
+			return app.scene.maingame.menu.Menu.create<MenuItemMenu>(parent, "メニュー");
 		}
 
 		public MenuItemMenu setup(string title, string icon, List<MenuItem> menuItems)

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using UniRx;
 
 /// <summary>
 /// 横向きページスクロール
@@ -15,8 +16,15 @@ public class PageScrollRect : ScrollRect
 
     private Vector2 m_Move = Vector2.zero;
     private float pageWidth;
-    private int prevPageIndex;
+    public int prevPageIndex;
     private bool isDrag;
+    private int maxPageIndex;
+    private ReactiveProperty<int> pageIndexProperty;
+
+    public int currentPageIndex { get; private set; }
+
+    // ページが変わった時
+    public System.Action onPageChangedAction;
 
     protected override void Awake()
     {
@@ -24,6 +32,26 @@ public class PageScrollRect : ScrollRect
         pageWidth = 550.0f;
 
         m_Move = content.anchoredPosition;
+    }
+
+    public void setup(float pageWidth, ReactiveProperty<int> pageIndexProperty, int maxPageIndex)
+    {
+        this.pageWidth = pageWidth;
+        this.maxPageIndex = maxPageIndex;
+        this.pageIndexProperty = pageIndexProperty;
+        pageIndexProperty.Subscribe(changePage).AddTo(this);
+    }
+
+    // ページ番号のページまで動かす (ボタンからもドラッグからも)
+    private void changePage(int pageIndex)
+    {
+        m_Move.x = -(pageIndex * pageWidth) - (pageWidth / 2);
+        if (pageIndex != currentPageIndex)
+        {
+            prevPageIndex = currentPageIndex;
+            currentPageIndex = pageIndex;
+            if (onPageChangedAction != null) onPageChangedAction();
+        }
     }
 
 
@@ -40,20 +68,20 @@ public class PageScrollRect : ScrollRect
         StopMovement();
 
         // ページ計算
-        var pageIndex = Mathf.RoundToInt((content.anchoredPosition.x + pageWidth / 2) / pageWidth);
-        if (pageIndex == prevPageIndex)
+        var pageIndex = Mathf.RoundToInt(-(content.anchoredPosition.x + pageWidth / 2) / pageWidth);
+        if (pageIndex == currentPageIndex)
         {
             // 前と同じ場合、移動を見て次へ行くか行くか
             if (Mathf.Abs(eventData.delta.x) >= 5)
             {
-                pageIndex = pageIndex + (int) Mathf.Sign(eventData.delta.x);
+                pageIndex = pageIndex - (int) Mathf.Sign(eventData.delta.x);
             }
         }
         // 指を離した瞬間に、一番近いページまでをセット。（pageWidthの値が半分移動してたら、次ページみたいな）
-        var move = (pageIndex * pageWidth) - (pageWidth / 2);
+        var move = -(pageIndex * pageWidth) - (pageWidth / 2);
         m_Move.x = move;
 
-        prevPageIndex = pageIndex;
+        pageIndexProperty.SetValueAndForceNotify(Mathf.Clamp(pageIndex, 0, maxPageIndex));
         isDrag = false;
     }
 

@@ -1,7 +1,7 @@
 using UnityEngine;
-using ui.parts.textView;
-using ui.common;
-using ui.parts.listView;
+using app.ui.parts.textView;
+using app.ui.common;
+using app.ui.parts.listView;
 using briteren.framework.util;
 using briteren.framework;
 

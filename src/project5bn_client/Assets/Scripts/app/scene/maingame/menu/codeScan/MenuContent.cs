@@ -8,7 +8,7 @@ using System.Collections;
 using briteren.framework;
 using app.ui.dialog;
 using app.web.api;
-using ui.parts.listView;
+using app.ui.parts.listView;
 using System;
 using System.Collections.Generic;
 using app.web.api.error;

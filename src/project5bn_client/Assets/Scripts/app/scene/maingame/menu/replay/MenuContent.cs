@@ -1,4 +1,4 @@
-namespace app.scene.maingame.menu.replay
+namespace app.scene.maingame.menu.battle.replay
 {
     using UnityEngine;
     using UnityEngine.UI;
@@ -31,10 +31,16 @@ namespace app.scene.maingame.menu.replay
                 return "Prefabs/Scene/MainGame/Menu/Battle/Replay/MenuContent";
             }
         }
+
+        public static MenuContent create(GameObject parent)
+        {
+            return BehaviourEx.loadPrefabFromResources<MenuContent>(prefabPath, parent);
+        }
         #endregion
 
-        public void setup()
+        public MenuContent setup()
         {
+            return this;
         }
     }
 }

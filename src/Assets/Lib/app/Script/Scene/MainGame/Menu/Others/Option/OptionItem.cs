@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using ExitGames.Client.Photon.Chat;
 using briteren.framework.util;
 
 namespace app.scene.maingame.menu.others.option

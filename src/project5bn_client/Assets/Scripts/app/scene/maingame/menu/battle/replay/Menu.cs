@@ -1,8 +1,8 @@
 using UnityEngine.UI;
 using briteren.framework.util;
-using ui.parts.progress;
+using app.ui.parts.progress;
 using UnityEngine;
-using ui.parts.imageView;
+using app.ui.parts.imageView;
 using app.ui.common;
 
 namespace app.scene.maingame.menu.battle.replay
