@@ -6,9 +6,8 @@ using UniRx;
 using briteren.framework;
 using briteren.framework.util;
 
-using briteren.app;
 using briteren.framework.localsave;
-using briteren.app.web.api.error;
+using app.web.api.error;
 using briteren.framework.network.server;
 
 using uobject = UnityEngine.Object;  // クラス名が同じになるためuobject名でエイリアスしておく

@@ -3,9 +3,8 @@ using UniRx;
 using System;
 using System.Collections.Generic;
 
-using briteren.app;
 using briteren.framework.util;
-using briteren.app.web.api.error;
+using app.web.api.error;
 using System.Security.Authentication;
 
 namespace briteren.framework.network
@@ -161,11 +160,18 @@ namespace briteren.framework.network
             this._www = www;
         }
 
+        // キャッシュファイルの中身から
+        private byte[] _bytes;
+        public WWWW( byte[] bytes )
+        {
+            this._bytes = bytes;
+        }
+
         public byte[] bytes
         {
             get
             {
-                return this._www.bytes;
+                return this._www != null ? this._www.bytes : this._bytes;
             }
         }
 
@@ -173,7 +179,7 @@ namespace briteren.framework.network
         {
             get
             {
-                return this._www.text;
+                return this._www != null ? this._www.text : System.Text.Encoding.UTF8.GetString( this._bytes );
             }
         }
 
@@ -184,7 +190,8 @@ namespace briteren.framework.network
                 if( this._texture == null )
                 {
                     Debug.Log( "WWW => Texture2D" );
-                    this._texture = this._www.texture;
+                    if( this._www != null ) this._texture = this._www.texture;
+                    else { this._texture = new UnityEngine.Texture2D( 2, 2 ); this._texture.LoadImage( this._bytes ); }
                 }
                 return this._texture;
             }

@@ -4,7 +4,6 @@ using briteren.framework;
 using briteren.framework.flow;
 using briteren.framework.network;
 using LitJson;
-using uson;
 using app.web.server;
 
 namespace app.web
@@ -18,5 +17,11 @@ namespace app.web
 
     public class UnkownServerRequestError : ServerRequestError
     {
+    }
+
+    // ApiManagerのキューに積まれ、順番が来たら start() されるリクエスト
+    public class ServerRequest : MonoBehaviour
+    {
+        public virtual void start() {}
     }
 }
