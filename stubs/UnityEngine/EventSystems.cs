@@ -64,7 +64,7 @@ namespace UnityEngine.EventSystems
 		public override string ToString() => "<b>Position</b>: " + position + "\n<b>delta</b>: " + delta + "\n<b>pointerPress</b>: " + pointerPress;
 	}
 
-	public class UIBehaviour : MonoBehaviour
+	public abstract class UIBehaviour : MonoBehaviour
 	{
 		protected virtual void Awake() { }
 		protected virtual void OnEnable() { }

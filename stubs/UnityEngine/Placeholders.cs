@@ -22,6 +22,7 @@ namespace UnityEngine
 		internal static Type Concrete(Type t)
 		{
 			if (t == null || !typeof(Component).IsAssignableFrom(t) || t.IsInterface || t.ContainsGenericParameters) return null;
+			if (t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour)) return null;
 			if (!t.IsAbstract) return t;
 			if (t == typeof(Renderer)) return typeof(MeshRenderer);
 			if (t == typeof(Collider)) return typeof(BoxCollider);
