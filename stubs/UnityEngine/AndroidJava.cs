@@ -69,7 +69,6 @@ namespace UnityEngine
 		internal static object Invoke(AndroidJavaObject o, string m, object[] a, bool isStatic)
 		{
 			StandIn.Android.Calls.Add(o.m_Class + "." + m + "(" + string.Join(", ", (a ?? new object[0]).Select(x => x is AndroidJavaObject j ? j.m_Class : System.Convert.ToString(x, CultureInfo.InvariantCulture))) + ")");
-			var A = StandIn.Android.LocationEnabled;
 			switch (o.m_Class)
 			{
 				case Activity:

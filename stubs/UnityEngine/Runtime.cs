@@ -128,6 +128,7 @@ namespace UnityEngine
 			c.m_GameObject = go;
 			go.m_Components.Add(c);
 			if (c is MonoBehaviour mb && !go.m_IsAsset) s_Behaviours.Add(mb);
+			if (c is Canvas && go.m_Transform is RectTransform rt) rt.m_SizeDelta = new Vector2(Screen.width, Screen.height); // a screen-space canvas spans the screen
 		}
 		static void Awaken(MonoBehaviour mb)
 		{
