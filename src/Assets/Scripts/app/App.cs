@@ -11,9 +11,6 @@ public class App : Framework {
 
 	static public ApiManager apiManager {
 		get {
-			if(ApiManager.instance == null) {
-				instance.gameObject.createEmptyGameObject("ApiManager").AddComponent<ApiManager>();
-			}
 			return ApiManager.instance;
 		}
 	}

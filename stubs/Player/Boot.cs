@@ -1,0 +1,75 @@
+// The Unity player's part: builds the boot scene as Unity's scene held it (App with the manager children that
+// Managers.setupManagers looks up, and the ApiManager), then runs frames at a fixed delta.
+using System;
+using System.Threading;
+using UnityEngine;
+using briteren.framework.flow;
+using briteren.framework.input;
+using briteren.framework.network;
+using briteren.framework.overlay;
+using briteren.framework.overlay.dialog;
+using briteren.framework.scene;
+using briteren.framework.sound;
+using app.web.api;
+
+namespace Player
+{
+	public static class Boot
+	{
+		public const float Delta = 1f / 30f;
+
+		/// <summary>Game time runs this many times faster than the wall clock (1 = real time).</summary>
+		public static float Speed = 1f;
+
+		/// <summary>Builds the boot scene; App.Awake then sets up the managers and starts the first scene.</summary>
+		public static App Start()
+		{
+			var root = new GameObject("App");
+			root.SetActive(false);
+			Prefab<InputManager>(root, "InputManager");
+			Child<SceneManager>(root, "SceneManager");
+			Child<SoundManager>(root, "SoundManager");
+			var overlay = Child<OverlayManager>(root, "OverlayManager");
+			overlay.gameObject.AddComponent<Canvas>();
+			Prefab<DialogManager>(overlay.gameObject, "DialogManager");
+			Child<FlowManager>(root, "FlowManager");
+			Child<HttpManager>(root, "HttpManager");
+			Child<ApiManager>(root, "ApiManager");
+			var app = root.AddComponent<App>();
+			root.SetActive(true);
+			return app;
+		}
+
+		static T Child<T>(GameObject parent, string name) where T : Component
+		{
+			var go = new GameObject(name);
+			go.transform.SetParent(parent.transform, false);
+			return go.AddComponent<T>();
+		}
+
+		// A scene object whose serialized fields the editor wired: a blank placeholder, as the engine stand-in fills them.
+		static T Prefab<T>(GameObject parent, string name) where T : Component
+		{
+			var go = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(name), parent.transform, false);
+			go.name = name;
+			return go.GetComponent<T>();
+		}
+
+		/// <summary>Runs frames for the given game time, pacing them against the wall clock.</summary>
+		public static void Run(float seconds)
+		{
+			Frames((int)Math.Ceiling(seconds / Delta));
+		}
+
+		public static void Frames(int count)
+		{
+			for (int i = 0; i < count; i++)
+			{
+				var start = DateTime.UtcNow;
+				StandIn.Engine.Frame(Delta);
+				var rest = TimeSpan.FromSeconds(Delta / Speed) - (DateTime.UtcNow - start);
+				if (rest > TimeSpan.Zero) Thread.Sleep(rest);
+			}
+		}
+	}
+}
