@@ -24,6 +24,8 @@ namespace Player
 		/// <summary>Builds the boot scene; App.Awake then sets up the managers and starts the first scene.</summary>
 		public static App Start()
 		{
+			// the editor's empty prefabs (the game's createEmptyGameObject, createFullRegion, createRegion)
+			StandIn.Engine.EmptyPrefabs.UnionWith(new[] { "Prefabs/Empty", "Prefabs/FullRegion", "Prefabs/Region" });
 			var root = new GameObject("App");
 			root.SetActive(false);
 			Prefab<InputManager>(root, "InputManager");

@@ -259,7 +259,7 @@ namespace UnityEngine
 				var key = "GameObject:" + path;
 				if (!s_Cache.TryGetValue(key, out var o) || !o.IsAlive)
 				{
-					o = new GameObject(name, true) { m_Placeholder = true };
+					o = new GameObject(name, true) { m_Placeholder = !StandIn.Engine.EmptyPrefabs.Contains(path) };
 					s_Cache[key] = o;
 				}
 				var go = (GameObject)o;

@@ -66,6 +66,9 @@ namespace StandIn
 			return d;
 		}
 
+		/// <summary>Prefab paths whose prefab really holds nothing (an empty object): they give a plain prefab, not a placeholder.</summary>
+		public static ISet<string> EmptyPrefabs { get; } = new HashSet<string>();
+
 		/// <summary>Debug.Log target, default Console.Out.</summary>
 		public static TextWriter Log { get; set; } = Console.Out;
 
@@ -130,7 +133,7 @@ namespace StandIn
 		{
 			if (!g.activeInHierarchy || (g.hideFlags & HideFlags.HideInHierarchy) != 0) return;
 			sb.Append(' ', depth * 2).Append(g.name);
-			var comps = g.m_Components.Where(c => !c.m_Destroyed && !(c is Transform)).Select(c => c.GetType().Name).ToList();
+			var comps = g.m_Components.Where(c => !c.m_Destroyed && !(c is Transform)).Select(c => c.GetType().Assembly == typeof(Object).Assembly ? c.GetType().Name : c.GetType().FullName).ToList();
 			if (comps.Count > 0) sb.Append(" [").Append(string.Join(", ", comps)).Append(']');
 			foreach (var c in g.m_Components)
 				if (!c.m_Destroyed && c is UnityEngine.UI.Text t) sb.Append(" \"").Append((t.text ?? "").Replace("\n", "\\n")).Append('"');
