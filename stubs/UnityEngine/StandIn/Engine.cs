@@ -133,7 +133,7 @@ namespace StandIn
 		{
 			if (!g.activeInHierarchy || (g.hideFlags & HideFlags.HideInHierarchy) != 0) return;
 			sb.Append(' ', depth * 2).Append(g.name);
-			var comps = g.m_Components.Where(c => !c.m_Destroyed && !(c is Transform)).Select(c => c.GetType().Assembly == typeof(Object).Assembly ? c.GetType().Name : c.GetType().FullName).ToList();
+			var comps = g.m_Components.Where(c => !c.m_Destroyed && !(c is Transform)).Select(c => c.GetType().Assembly == typeof(GameObject).Assembly ? c.GetType().Name : c.GetType().FullName).ToList();
 			if (comps.Count > 0) sb.Append(" [").Append(string.Join(", ", comps)).Append(']');
 			foreach (var c in g.m_Components)
 				if (!c.m_Destroyed && c is UnityEngine.UI.Text t) sb.Append(" \"").Append((t.text ?? "").Replace("\n", "\\n")).Append('"');
