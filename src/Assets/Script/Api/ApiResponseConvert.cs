@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using app.data;
 using app.data.drop.award;
 using app.web.api;
+using Monster = app.data.drop.award.Monster;
 
 public static class ResponseConvertExtentions
 {
