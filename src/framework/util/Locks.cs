@@ -15,14 +15,23 @@ namespace briteren.framework.util{
 			}
 		}
 
-		public void get( object owner ){
+		//ロックの取得: 返り値をDisposeすると外れる
+		public IDisposable get( object owner ){
 			if (owner != null && !_owners.Contains (owner)) {
 				_owners.Add (owner);
 			}
+			return new Handle (this, owner);
 		}
 
-		public void add( object owner ){
-			get (owner);
+		public IDisposable add( object owner ){
+			return get (owner);
+		}
+
+		class Handle : IDisposable {
+			Locks _locks;
+			object _owner;
+			public Handle( Locks locks , object owner ){ _locks = locks; _owner = owner; }
+			public void Dispose(){ _locks.release (_owner); }
 		}
 
 		public void release( object owner ){

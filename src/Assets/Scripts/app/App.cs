@@ -35,7 +35,7 @@ public class App : Framework {
 
 	static public string imageCachePath {
 		get {
-			return Application.temporaryCachePath + "/";
+			return "image/";
 		}
 	}
 

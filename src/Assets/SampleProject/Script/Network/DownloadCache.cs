@@ -42,6 +42,14 @@ namespace briteren.framework.resource
         }
 
         /// <summary>
+        /// そのパスのキャッシュファイルがあるか
+        /// </summary>
+        public static bool isExist( string path )
+        {
+            return File.Exists( fullPath( path ) );
+        }
+
+        /// <summary>
         /// キャッシュファイルをすべて消す
         /// </summary>
         public static void delete()

@@ -1,4 +1,6 @@
 namespace app.flow {
+	using UniRx;
+
 	public class SyncToServer : briteren.framework.flow.Flow<UniRx.Unit> {
 		// 作成
 		public static app.flow.SyncToServer create() {
