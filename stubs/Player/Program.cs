@@ -25,11 +25,11 @@ namespace Player
 			GameServer.Server local = null;
 			if (server == null)
 			{
-				local = new GameServer.Server();
-				local.Start();
+				local = new GameServer.Server().Start();
 				server = local.Address;
+				foreach (var host in GameServer.Server.Hosts) StandIn.Engine.HostMap[host] = server;
 			}
-			StandIn.Engine.HostMap["*"] = server;
+			else StandIn.Engine.HostMap["*"] = new Uri(server).Authority;
 			Console.WriteLine("server: " + server + ", data: " + StandIn.Engine.DataPath);
 
 			Boot.Start();
