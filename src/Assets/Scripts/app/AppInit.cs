@@ -9,13 +9,13 @@ namespace app {
 	 * @brief 起動時に一度だけ準備するもの (サウンドプレイヤー, ローカルセーブ, データ).
 	 */
 	public static class AppInit {
-		static bool _loaded = false;
+		static Framework _loadedBy = null;
 
 		public static void Load() {
-			if (_loaded) {
+			if (_loadedBy == Framework.instance) {
 				return;
 			}
-			_loaded = true;
+			_loadedBy = Framework.instance;
 
 			Managers.soundManager.setup(new SoundManager.Settings {
 				_playerSettings = new List<Player.Settings> {
