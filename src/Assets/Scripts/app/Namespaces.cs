@@ -16,6 +16,7 @@ namespace app.math {}
 namespace app.network.wsc.logic {}
 namespace app.objects {}
 namespace app.reference {}
+namespace app.request {}
 namespace app.runtime.flow {}
 namespace app.scene.maingame.common.eventBanner {}
 namespace app.scene.maingame.direction {}

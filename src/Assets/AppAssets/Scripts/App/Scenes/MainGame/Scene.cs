@@ -7,7 +7,6 @@ using UniRx;
 using briteren.framework.scene;
 using briteren.framework.ui;
 using briteren.framework;
-using app.native;
 
 namespace app.scene.maingame
 {
@@ -176,7 +175,7 @@ namespace app.scene.maingame
 
             setupHeaderAndFooterAndBody();
 
-            app.service.LocationService.instance.resume();
+            app.system.location.LocationService.instance.resume();
             app.scene.maingame.map.LocationSearchingMessage.Load(this.sceneSetting.uGuiHighLayers);
 
             float timeOut = 5f;

@@ -1,5 +1,4 @@
 using app.system.location;
-using app.native;
 using briteren.framework;
 using briteren.framework.util;
 using UnityEngine;
