@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using UniRx;
+using app.data;
 
 namespace app.scene.maingame.header
 {

@@ -1,3 +1,4 @@
+using UniRx;
 namespace app.flow.neighbor {
 	// ちかくの人取得フロー
 	public class Get : briteren.framework.flow.Flow<UniRx.Unit> {

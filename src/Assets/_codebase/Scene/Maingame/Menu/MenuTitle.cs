@@ -35,7 +35,7 @@ namespace app.scene.maingame.menu
 
         public new static MenuTitle create(GameObject parent)
         {
-            var obj = resource.ResourceManager.Instanciate<MenuTitle>(prefabPath, parent);
+            var obj = briteren.framework.resource.ResourceManager.Instanciate<MenuTitle>(prefabPath, parent);
             return obj;
         }
     }

@@ -10,6 +10,7 @@ using app.ui.dialog;
 using app.web.api;
 using app.data;
 using app.data.drop.award;
+using Monster = app.data.drop.award.Monster;
 using app.sound;
 using app.scene.maingame.menu.drop.wallpaper;
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UniRx;
+using briteren.framework.util;
 
 namespace app.scene.maingame.menu.neighbor
 {
