@@ -52,3 +52,12 @@ namespace briteren.util {}
 namespace briteren.web {}
 namespace system.extentions.coroutine {}
 namespace uson {}
+namespace app.ui.parts.imageView {}
+namespace app.ui.parts.monster {}
+namespace app.ui.parts.progress {}
+namespace ui.common {}
+namespace ui.parts.imageView {}
+namespace ui.parts.listView {}
+namespace ui.parts.progress {}
+namespace ui.parts.textView {}
+namespace UI {}

@@ -6,7 +6,7 @@ using briteren.framework.util;
 
 namespace app.ui.dialog.parts
 {
-	public class Buttons : Behaviour
+	public class Buttons : app.util.Behaviour
 	{
 		public static string prefabPath = "Prefabs/Ui/Parts/Dialog/Buttons";
 		public static Buttons create(UnityEngine.GameObject parent)

@@ -7,7 +7,7 @@ using UnityEngine;
 
 namespace app.ui.dialog.parts
 {
-	public class Frame : Behaviour
+	public class Frame : app.util.Behaviour
 	{
 		static private string prefabPath = "Prefabs/Ui/Parts/Dialog/Frame";
 		public static Frame create(GameObject parent, Action<Frame> initializer)

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 namespace app.ui.dialog.parts
 {
-	public class Title : Behaviour
+	public class Title : app.util.Behaviour
 	{
 		public static string prefabPath = "Prefabs/Ui/Parts/Dialog/Title";
 		public static Title create(GameObject parent)

@@ -9,7 +9,7 @@ using UniRx;
 
 namespace app.ui.parts.button
 {
-	public class Button : Behaviour
+	public class Button : app.util.Behaviour
 	{
 		public class SetupData
 		{

@@ -12,6 +12,7 @@ using app.ui.parts.button;
 using app.ui.dialog.parts;
 using briteren.framework;
 using briteren.framework.request;
+using app.data;
 
 namespace app.ui.dialog
 {
@@ -21,7 +22,19 @@ namespace app.ui.dialog
 	// =========================================================
 	public class テンプレートダイアログ : _Dialog
 	{
+		// 引数名 name / message / setupContentAction の版
+		public テンプレートダイアログ setup(string name, string message, Action<Frame> setupContentAction)
+		{
+			_frame = Frame.create(this.gameObject, frame =>
+			{
+				frame
+					.setupNeme(name)
+					.setupTitle(message);
 
+				if (setupContentAction != null) setupContentAction(frame);
+			});
+			return this;
+		}
 	}
 
 	// =========================================================
@@ -78,6 +91,61 @@ namespace app.ui.dialog
 	public abstract class ボタン1付きダイアログ : テンプレートダイアログ
 	{
 		protected abstract System.Collections.Generic.List<Button.SetupData> ボタンセット(Action onSelect);
+
+		// 引数名 title / message / contents / onOK / onSetupContent / backKeyShortcutEnable の版
+		public ボタン1付きダイアログ setup(string title, string message, Action<Frame> onSetupContent, Action onOK, bool backKeyShortcutEnable = false)
+		{
+			_frame = Frame.create(this.gameObject, frame =>
+			{
+				frame
+					.setupNeme(title)
+					.setupTitle(message);
+
+				if (onSetupContent != null) onSetupContent(frame);
+
+				frame.setupButtons(ボタンセット(ダイアログ閉じるアクション() + onOK));
+			});
+
+			// バックキーでボタンを押したのと同じ動作
+			if (backKeyShortcutEnable)
+			{
+				setupDefaultBackKeyAction();
+				addBackKeyAction(onOK);
+			}
+			return this;
+		}
+
+		public ボタン1付きダイアログ setup(string title, string message, string contents, Action onOK, Action<TextView> onSetupContent, bool backKeyShortcutEnable)
+		{
+			return setup(title, message, frame =>
+			{
+				frame.setupContent((anchor) => {
+					var text = TextView.create (anchor);
+					text.setText (contents);
+
+					if (onSetupContent != null)
+						onSetupContent (text);
+					return text;
+				});
+			}, onOK, backKeyShortcutEnable);
+		}
+
+		// 引数名 name / message / caption / setupContentAction / onClickOKButton の版
+		public ボタン1付きダイアログ setup(string name, string message, string caption, Action onClickOKButton)
+		{
+			return setup(name, message, caption, onClickOKButton, null, false);
+		}
+
+		public ボタン1付きダイアログ setup(string name, string message, Action<Frame> setupContentAction, Action onClickOKButton)
+		{
+			return setup(name, message, setupContentAction, onClickOKButton, false);
+		}
+
+		// 引数名 DialogTitle / initialize / onOKButtonSelected の版
+		public ボタン1付きダイアログ setup(string DialogTitle, Action<Frame> initialize, Action onOKButtonSelected)
+		{
+			return setup(DialogTitle, null, initialize, onOKButtonSelected, false);
+		}
 	}
 
 	// =========================================================
