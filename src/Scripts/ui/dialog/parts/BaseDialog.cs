@@ -63,7 +63,7 @@ namespace app.ui.dialog
 					.setupNeme(name)
 					.setupTitle(title)
 					.setupContent((anchor)=> {
-						var text = TextView.create (this.gameObject);
+						var text = TextView.create (anchor);
 						text.setText (message);
 
 						return text;

@@ -223,7 +223,7 @@ namespace app.scene.maingame
 
         void バックキー処理セットアップ()
         {
-            briteren.framework.Framework.backKeyEvent.AsObservable().Subscribe(_ =>
+            Framework.backKeyEvent.AsObservable().Subscribe(_ =>
             {
                 if (Managers.overlayManager.dialogManager.isDialogExist())
                 {
