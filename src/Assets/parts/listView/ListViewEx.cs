@@ -38,7 +38,7 @@ namespace app.ui.parts.listView
 		}
 
 		// setupAction(itemRoot)でアイテムを並べたあと、中身の大きさを合わせる
-		public ListViewEx setupContent(Action<GameObject> setupAction, bool needsAdjustItemSize = true)
+		public ListViewEx setupContent(Action<GameObject> setupAction, bool needsAdjustItemSize)
 		{
 			setupAction(itemRoot);
 
