@@ -200,6 +200,12 @@ namespace UnityEngine.UI
 		protected override void OnEnable() { m_Group?.Register(this); }
 	}
 
+	public class Scrollbar : Selectable
+	{
+		public float size = 0.2f;
+		public float value;
+	}
+
 	public class ToggleGroup : UIBehaviour
 	{
 		readonly List<Toggle> m_Toggles = new List<Toggle>();

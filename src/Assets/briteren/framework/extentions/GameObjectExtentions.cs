@@ -134,6 +134,20 @@ public static class GameObjectExtentions
         transform.localPosition = position;
     }
 
+    public static void SetLocalPosY(this Transform transform, float y)
+    {
+        var position = transform.localPosition;
+        position.y = y;
+        transform.localPosition = position;
+    }
+
+    public static void SetPosX(this Transform transform, float x)
+    {
+        var position = transform.position;
+        position.x = x;
+        transform.position = position;
+    }
+
     public  static GameObject createEmptyGameObject(this GameObject self, string name)
     {
         GameObject gameObject = ResourceManager.Instanciate("Prefabs/Empty", self);
