@@ -2,6 +2,7 @@ using UnityEngine;
 using briteren.framework.resource;
 using app.scene.maingame;
 using app.ui.parts;
+using app.scene.maingame.radar;
 
 public class BreadCrumb : MonoBehaviour
 {
@@ -89,13 +90,13 @@ public class BreadCrumb : MonoBehaviour
 		m_Spr.alpha = 1f * ((float)_elaseTime / BreadCrumbsManager.ELASE_TIME) * m_AlphaParam;
 		
 		{// 座標の位置	
-			Vector3 _temp = Rader.instance.画面中心からの座標(longitude, latitude, Rader.instance.raderScale.zoomLv);
+			Vector3 _temp = Radar.instance.画面中心からの座標(longitude, latitude, Radar.instance.radarScale.zoomLv);
 			_temp.y = addy;
 			transform.localPosition = _temp;
 		}
 		
 		{// Rader拡縮によるスケールの調整		
-			float addPulsSc = Rader.instance.rootTransform.localScale.x;
+			float addPulsSc = Radar.instance.rootTransform.localScale.x;
 			transform.localScale = new Vector3(1 / addPulsSc, 1 / addPulsSc, 1 / addPulsSc);
 		}
 	}

@@ -5,13 +5,15 @@ using UniRx.Triggers;
 using briteren.framework.util;
 using app.data;
 
+namespace app.scene.maingame.radar.target.drop
+{
 /// <summary>
 /// マップ上に表示されているドロップポイントをコントロールする。
 /// </summary>
-public class DropDrawerManager : CoroutineBehaviour  
+public class ViewManager : CoroutineBehaviour  
 {
-    private static DropDrawerManager _instance;
-    public static DropDrawerManager instance { get { return _instance; } }
+    private static ViewManager _instance;
+    public static ViewManager instance { get { return _instance; } }
 
     /// <summary>
     /// このスワイプシーケンスが実行中は、ドロップが取得できないようにする。
@@ -93,7 +95,7 @@ public class DropDrawerManager : CoroutineBehaviour
 
 		#region ドロップ初期化 - 前と同じ色の材料
 		{
-			if (Rader.instance.raderScale.type == 0)
+			if (Radar.instance.radarScale.type == 0)
 			{
 				foreach (var drop in dropPoints)
 				{
@@ -126,13 +128,13 @@ public class DropDrawerManager : CoroutineBehaviour
 
     public void Update()
     {
-        if (Rader.InputPermitCheck() == false)
+        if (Radar.InputPermitCheck() == false)
         {
             return;
         }
 
 		// ドロップ取得中はアクションをさせない
-		if (TreasureDrawerManager.instance.isGetting)
+		if (treasure.ViewManager.instance.isGetting)
 		{
 			return;
 		}
@@ -223,4 +225,5 @@ public class DropDrawerManager : CoroutineBehaviour
         // ドロップが取れなければNullをかえす
         return null;
     }
+}
 }

@@ -22,7 +22,7 @@ public class PinchSequense : InputSequense
 {
 	public IEnumerator Start()
     {
-	    var initialScale = Rader.instance.raderScale.type;
+	    var initialScale = app.scene.maingame.radar.Radar.instance.radarScale.type;
 
         StartCoroutine(this.observeEnd());
 
@@ -34,9 +34,9 @@ public class PinchSequense : InputSequense
             {
                 var nextZoomType = Mathf.Clamp(initialScale + pinchScale, 0, 2);
 
-                if (Rader.instance.raderScale.type != nextZoomType)
+                if (app.scene.maingame.radar.Radar.instance.radarScale.type != nextZoomType)
                 {
-                    app.scene.maingame.Scene.instance.menu.ui.raderScaleController.changeRaderScaleType(nextZoomType, true);
+                    app.scene.maingame.Scene.instance.menu.content.radarScaleController.changeRadarScaleType(nextZoomType, true);
                 }
             }
 
@@ -150,7 +150,7 @@ public class SwipeSequense : InputSequense
     {
         // スワイプ中は入力が受け付けないように制限する
         briteren.framework.Managers.inputManager.inputLock(this.gameObject, 5f);
-        DropDrawerManager.instance.dropGettingLocks.get(this.gameObject);
+        app.scene.maingame.radar.target.drop.ViewManager.instance.dropGettingLocks.get(this.gameObject);
         
         StartCoroutine(this.observeEnd());
 
@@ -210,13 +210,13 @@ public class SwipeSequense : InputSequense
         // コンボ2以上の場合
         if (comboCount >= 2)
         {
-            ComboEffect.Load(comboCount, dropPointDrawer.gameObject, app.scene.maingame.Scene.instance.sceneSetting.uGuiMiddleLayers);
+            app.scene.maingame.radar.target.drop.ComboEffect.Load(comboCount, dropPointDrawer.gameObject, app.scene.maingame.Scene.instance.sceneSetting.uGuiMiddleLayers);
         }
 
         // ボーナスコンボ取得演出
         if (isComboBonus == true)
         {
-            var effect = DropBonusEffect.Load(app.scene.maingame.Scene.instance.sceneSetting.uGuiMiddleLayers);
+            var effect = app.scene.maingame.radar.target.drop.DropBonusEffect.Load(app.scene.maingame.Scene.instance.sceneSetting.uGuiMiddleLayers);
             effect.Setup(dropPointDrawer.dropPoint.type);
         }
 
@@ -227,12 +227,12 @@ public class SwipeSequense : InputSequense
             pitch = 1f + comboCount / 12 + T_PITCH[comboCount % 12],
         };
 
-        briteren.framework.Managers.soundManager.requestPlay(app.SoundResourcesList.Type.ドロップ取得, playOption);
+        briteren.framework.Managers.soundManager.requestPlay(app.sound.SoundResourcesList.Type.ドロップ取得, playOption);
 
         // レインボードロップを取得した場合は専用の効果音を再生する
         if (dropPointDrawer.dropPoint.type == app.data.Drop.Type.Rainbow)
         {
-            briteren.framework.Managers.soundManager.requestPlay(app.SoundResourcesList.Type.レインボードロップ取得, null);
+            briteren.framework.Managers.soundManager.requestPlay(app.sound.SoundResourcesList.Type.レインボードロップ取得, null);
         }
     }
 

@@ -554,6 +554,15 @@ namespace app.data
 			order += ",";
 		}
 
+		public void comboEnd(HashSet<Drop.Type> bonus)
+		{
+			foreach (var dropType in bonus)
+			{
+				comboBonus(dropType);
+			}
+			comboEnd();
+		}
+
 		public void comboBonus(Drop.Type dropType)
 		{
 			this[dropType]++;

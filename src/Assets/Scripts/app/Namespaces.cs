@@ -11,6 +11,11 @@ namespace app.data.user {}
 namespace app.Galaxy {}
 namespace app.linkage {}
 namespace app.math {}
+namespace app.network.api {}
+namespace app.network.api2 {}
+namespace app.network.api2.data {}
+namespace app.network.api2.request {}
+namespace app.network.api2.response {}
 namespace app.objects {}
 namespace app.reference {}
 namespace app.runtime.flow {}
@@ -22,6 +27,7 @@ namespace app.scene.maingame.map.activity {}
 namespace app.scene.maingame.menu.download {}
 namespace app.scene.maingame.status {}
 namespace app.serverinterface.response {}
+namespace app.system.location.map {}
 namespace app.system.logging {}
 namespace app.system.push.kagikakko {}
 namespace app.tips {}

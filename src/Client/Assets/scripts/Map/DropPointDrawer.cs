@@ -1,5 +1,6 @@
 using app.data;
 using app.scene.maingame;
+using app.scene.maingame.radar;
 using app;
 using briteren.framework.resource;
 using briteren.framework.util;
@@ -94,12 +95,12 @@ public class DropPointDrawer : CoroutineBehaviour {
 		Vector3 cameraDir = Scene.instance.sceneSetting.mainCamera.gameObject.transform.forward;
 		m_DropObj.transform.LookAt(m_DropObj.transform.position + cameraDir);
 
-		var raderPos = Rader.instance.画面中心からの座標2(_data.longitude, _data.latitude, Rader.instance.raderScale.zoomLv);
+		var raderPos = Radar.instance.画面中心からの座標2(_data.longitude, _data.latitude, Radar.instance.radarScale.zoomLv);
 
 		transform.localPosition = raderPos;
 		transform.localScale = Vector3.one;
 
-		if (Rader.instance.ドロップ取得可能範囲内か(_data.longitude, _data.latitude)) {
+		if (Radar.instance.ドロップ取得可能範囲内か(_data.longitude, _data.latitude)) {
 			chnageToTapableMode();
 		} else {
 			chnageToNonTapableMode();
@@ -146,7 +147,7 @@ public class DropPointDrawer : CoroutineBehaviour {
 	public bool 取得範囲内か (Vector3 localPos) {
 		bool flag = false;
 		float distance = Vector3.Distance(Vector3.zero, localPos);
-		if (distance < Rader.instance.raderScale.dropSearchRadiusDotLength) {
+		if (distance < Radar.instance.radarScale.dropSearchRadiusDotLength) {
 			flag = true;
 		}
 
@@ -217,7 +218,7 @@ public class DropPointDrawer : CoroutineBehaviour {
 	}
 
 	public void Appr(bool effect = false) {
-		if (!Rader.instance.gameObject.activeSelf || !effect) {
+		if (!Radar.instance.gameObject.activeSelf || !effect) {
 			m_RootObj.transform.localPosition = new Vector3(0, 0, 0);
 			return;
 		}

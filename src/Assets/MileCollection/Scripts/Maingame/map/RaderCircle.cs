@@ -2,9 +2,10 @@ using UnityEngine;
 using briteren.framework;
 using briteren.framework.util;
 using briteren.framework.resource;
+using app.scene.maingame.radar;
 
 namespace app.scene.maingame.map {
-	public class RaderCircle : CoroutineBehaviour {	
+	public class RadarCircle : CoroutineBehaviour {	
 		private GameObject _raderCircles;
 		private GameObject _innerCircle;
 		private GameObject _outerCircle;
@@ -14,8 +15,8 @@ namespace app.scene.maingame.map {
 			get {return Scene.ScenePrefabDirectory + "Map/RaderCircle";}
 		}
 
-		public static RaderCircle create(GameObject parent) {
-			var ret = ResourceManager.Instanciate<RaderCircle>(prefabPath, parent);
+		public static RadarCircle create(GameObject parent) {
+			var ret = ResourceManager.Instanciate<RadarCircle>(prefabPath, parent);
 			Debug.Assert(ret != null);
 			ret.SetActive(true);
 
@@ -40,7 +41,7 @@ namespace app.scene.maingame.map {
 		
 		/// ズームタイプによる表示非表示処理
 		public void onChangeRange(int zoomType) {
-			if(zoomType == RaderScale.TYPE_LARGE) {
+			if(zoomType == RadarScale.Type.大) {
 				_innerCircle.SetActive (true);
 				_outerCircle.SetActive (true);
 			} else {

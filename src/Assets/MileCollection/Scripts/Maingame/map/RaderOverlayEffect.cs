@@ -1,11 +1,12 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using app.scene.maingame.radar;
 
 /// 豪華エフェクト
 namespace  app.scene.maingame.map {
 
-	public class RaderOverlayEffect : briteren.framework.util.CoroutineBehaviour {
+	public class RadarOverlayEffect : briteren.framework.util.CoroutineBehaviour {
 		[SerializeField] private float m_Alpha; // ローカルアルファ
 		[SerializeField] private GameObject m_EffectCameraObj; // エフェクト用カメラ
 		GameObject m_OrginalCameraObj; // 元々のカメラ
@@ -26,8 +27,8 @@ namespace  app.scene.maingame.map {
 			set {m_BgObj = value;}
 		}
 
-        private static RaderOverlayEffect _instance;
-        public static RaderOverlayEffect instance
+        private static RadarOverlayEffect _instance;
+        public static RadarOverlayEffect instance
         {
             get
             {
@@ -45,8 +46,8 @@ namespace  app.scene.maingame.map {
 		List<MeshAlphaEffector> m_MeshAlphaEffectorList = new List<MeshAlphaEffector>();
 
 		/// ベースとなるゲームオブジェクトを生成する処理
-		public static RaderOverlayEffect create(GameObject parent) {
-			var ret = briteren.framework.resource.ResourceManager.Instanciate<RaderOverlayEffect>(Scene.ScenePrefabDirectory + "Map/RaderOverlayEffect", parent);
+		public static RadarOverlayEffect create(GameObject parent) {
+			var ret = briteren.framework.resource.ResourceManager.Instanciate<RadarOverlayEffect>(Scene.ScenePrefabDirectory + "Map/RaderOverlayEffect", parent);
 			Debug.Assert(ret);
 			return ret;
 		}
@@ -70,7 +71,7 @@ namespace  app.scene.maingame.map {
 				var meshAlphaEffector = mesh.gameObject.AddComponent<MeshAlphaEffector>();
 				m_MeshAlphaEffectorList.Add(meshAlphaEffector);
 				if(m_TileEffectObj == mesh.gameObject) {
-					meshAlphaEffector.originalMeshFilter = Rader.instance.raderBg.tileEffectMesh;
+					meshAlphaEffector.originalMeshFilter = Radar.instance.radarBg.tileEffectMesh;
 				}
 			}
 
@@ -168,7 +169,7 @@ namespace  app.scene.maingame.map {
 				meshAlphaEffector.alpha = alpha;
 			}
 
-			this.changeScale(Rader.instance.raderScale.type);
+			this.changeScale(Radar.instance.radarScale.type);
 			Scene.instance.sceneSetting.mainCamera.gameObject.transform.LookAt(Scene.instance.sceneSetting.look.transform);
 			m_EffectCameraObj.transform.LookAt(Scene.instance.sceneSetting.look.transform);
 		}
@@ -187,19 +188,19 @@ namespace  app.scene.maingame.map {
 			
 			var newScale = 1.0f;
 			switch(type){
-				case RaderScale.TYPE_LARGE:
+				case RadarScale.Type.大:
 					newScale = 1.0f;
 					break;
 
-				case RaderScale.TYPE_MIDDLE:
+				case RadarScale.Type.中:
 					newScale = 0.85f;
 					break;
 
-				case RaderScale.TYPE_SMALL:
+				case RadarScale.Type.小:
 					newScale = 0.75f;
 					break;
 
-				case RaderScale.TYPE_DEBUG:
+				case RadarScale.Type.最小:
 					newScale = 0.7f;
 					break;
 			}
@@ -218,7 +219,7 @@ namespace  app.scene.maingame.map {
 				transforms[i].localScale = new Vector3(newScale, newScale, newScale);
 			}
 			
-			tileEffectObj.SetActive(type == RaderScale.TYPE_LARGE ? true : false);
+			tileEffectObj.SetActive(type == RadarScale.Type.大 ? true : false);
 			tileEffectObj.transform.localScale = new Vector3(25.4f*newScale, 25.4f*newScale, 25.4f*newScale);
 		}
 	}

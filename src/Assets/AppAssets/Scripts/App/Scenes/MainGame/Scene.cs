@@ -128,6 +128,7 @@ namespace app.scene.maingame
         public app.scene.maingame.menu.MenuManager menuManager { get { return body.menuManager; } }
         public app.scene.maingame.menu.Menu currentMenu { get { return body.menuManager.currentMenu; } }
         public app.scene.maingame.radar.Radar radar { get { return _radar; } }
+        public app.scene.maingame.menu.map.Menu menu { get { return currentMenu as app.scene.maingame.menu.map.Menu; } }
 
         public Locks uiLock { get { return _uiLock; } }
 

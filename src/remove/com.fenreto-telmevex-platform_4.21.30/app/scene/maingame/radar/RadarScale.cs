@@ -5,6 +5,14 @@ namespace app.scene.maingame.radar {
 	using app.system.location;
 
 	public class RadarScale {
+		// 縮尺の種類 (ScaleType と同じ並び)
+		public static class Type {
+			public const int 大 = (int)ScaleType.DROP_TRESURE;
+			public const int 中 = (int)ScaleType.MONSTER_SEARCHAREA;
+			public const int 小 = (int)ScaleType.MONSTER_OUTERAREA;
+			public const int 最小 = (int)ScaleType.MONSTER_DEBUG;
+		}
+
 		public  static float RADAR_SCALE_WIDTH = 508.0f;
 
 		public  static float CENTER_CIRCLE_RADIUS = 0.5f;
