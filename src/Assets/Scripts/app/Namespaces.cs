@@ -58,3 +58,4 @@ namespace briteren.util {}
 namespace briteren.web {}
 namespace system.extentions.coroutine {}
 namespace uson {}
+namespace Util {}

@@ -17,6 +17,7 @@ namespace app.scene.maingame.radar {
 	using app.network.api2.data;
 	using app.network.api2.request;
 	using app.network.api2.response;
+	using app.scene.maingame.map;
 	using app.scene.maingame.menu.map;
 	using app.scene.maingame.radar.target.drop;
 	using app.scene.maingame.radar.target.monster;
