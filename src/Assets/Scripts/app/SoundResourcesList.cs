@@ -28,6 +28,7 @@ namespace app.sound
             報酬獲得,
             レインボードロップ取得,
             スタンプ押す,
+            モンスター出現,
         }
 
         public static Dictionary<Type, SoundResource> _dictionary = new Dictionary<Type, SoundResource>()
@@ -51,6 +52,7 @@ namespace app.sound
             { Type.報酬獲得, new SeReousce("Se/se_key_get", false)},
             { Type.レインボードロップ取得, new SeReousce("Se/se_rainbowdrop_get", false)},
             { Type.スタンプ押す, new SeReousce("Se/se_attach_panel", false)},
+            { Type.モンスター出現, new SeReousce("Se/se_monster_appear", false)},
 
             { Type.メイン曲, new BgmReousce("Bgm/bgm_main_b", true) },
             

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+namespace app.scene.maingame.map {
 public class LocationSearchingMessage : briteren.framework.util.MonoBehaviourEx {
 
 	public GameObject m_VisibleBase;
@@ -95,4 +96,5 @@ public class LocationSearchingMessage : briteren.framework.util.MonoBehaviourEx 
 			yield return null;
 		}
 	}
+}
 }
