@@ -1,4 +1,6 @@
 namespace app.flow.drop {
+	using UniRx;
+
 	// 取得ドロップ送信フロー (レーダーで拾ったドロップをサーバーに送り、所持ドロップを受け取る)
 	public class Get : briteren.framework.flow.Flow<UniRx.Unit> {
 		// 作成
