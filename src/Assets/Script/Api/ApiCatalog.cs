@@ -12,6 +12,7 @@ namespace app.web.api
 				public static pr_get_player_data プレイヤー情報を取得() { return pr_get_player_data.create(); }
 
 				public static pr_treasure_search サーチ(GeoHashList geos, Drops ntdrops) { return pr_treasure_search.create(ApiUtility.pid, geos.ToString(), ntdrops.ToString()); }
+				public static pr_get_drop ドロップ取得(string drops) { return pr_get_drop.create(ApiUtility.pid, drops); }
 				public static pr_get_maps 周辺マップ取得(List<string> geos) { return pr_get_maps.create(geos); }
 				public static pr_get_treasure トレジャー取得(string map_id, int stype) { return pr_get_treasure.create(ApiUtility.pid, map_id, stype); }
 				public static pr_get_beacon_treasure ビーコントレジャー取得(string map_id, string buuid, string major, string minor, int stype) { return pr_get_beacon_treasure.create(map_id, buuid, major, minor, stype); }
