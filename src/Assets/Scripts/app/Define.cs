@@ -14,9 +14,9 @@ public class Define : briteren.framework.Define {
 	//位置情報が取れない時の位置 (東京駅)
 	public static GpsLocation defaultLocation = new GpsLocation(139.767125, 35.681236);
 
-	//サーチ半径(m)
-	public static float searchRadius = 300f;
-	public static float dropSearchRadius = 100f;
+	//サーチ半径(km)
+	public static float searchRadius = 0.3f;
+	public static float dropSearchRadius = 0.1f;
 
 	//コンボボーナス
 	public static int COMBO_BONUS_START_COUNT = 3;
@@ -24,7 +24,7 @@ public class Define : briteren.framework.Define {
 
 	public class GeoHash {
 		public static int Precision = 7;
-		public static float TileSize = 150f;
+		public static float TileSize = 0.15f;
 	}
 
 	public class Api {

@@ -28,6 +28,7 @@ namespace app.sound
             報酬獲得,
             レインボードロップ取得,
             スタンプ押す,
+            モンスター出現,
             QR読み込み成功,
             QR読み込み失敗,
         }
@@ -53,6 +54,7 @@ namespace app.sound
             { Type.報酬獲得, new SeReousce("Se/se_key_get", false)},
             { Type.レインボードロップ取得, new SeReousce("Se/se_rainbowdrop_get", false)},
             { Type.スタンプ押す, new SeReousce("Se/se_attach_panel", false)},
+            { Type.モンスター出現, new SeReousce("Se/se_monster_appear", false)},
             { Type.QR読み込み成功, new SeReousce("Se/se_key_get", false)},
             { Type.QR読み込み失敗, new SeReousce("Se/se_cancel", false)},
 
