@@ -71,6 +71,25 @@ public class App : Framework {
 	}
 
 	static public void OnChangeOptionSettings(OptionSettings optionSettings) {
+		soundManager.getPlayer("BGM").volume = optionSettings.enableBgm ? 1.0f : 0.0f;
+		soundManager.getPlayer("SE").volume = optionSettings.enableSe ? 1.0f : 0.0f;
+		soundManager.getPlayer("SYSTEM").volume = optionSettings.enableSe ? 1.0f : 0.0f;
+	}
+
+	/**
+	 * @brief メイン画面でパズドラの日付(4時切り替え)が変わったら日付変更フロー.
+	 */
+	static System.DateTime _padDate;
+
+	public override void updateTime() {
+		base.updateTime();
+		var padDate = clientTime.toPadDate();
+		if(_padDate != padDate) {
+			if(_padDate != default(System.DateTime) && sceneManager.currentScene is app.scene.maingame.Scene) {
+				app.flow.DateChange.open();
+			}
+			_padDate = padDate;
+		}
 	}
 
 	public override void OnLocalSave(string reason) {
