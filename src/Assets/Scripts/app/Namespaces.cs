@@ -1,5 +1,6 @@
 // Namespaces that files import (using) while nothing of them is used in this tree.
 namespace app.ast {}
+namespace app.Beacon {}
 namespace app.common {}
 namespace app.data.common {}
 namespace app.data.data_know {}
@@ -38,6 +39,7 @@ namespace app.ui.parts.monster {}
 namespace app.ui.parts.progress {}
 namespace app.ui.util {}
 namespace app.ui.window.review {}
+namespace ArExtentions {}
 namespace briteren.app.web.api.error {}
 namespace briteren.asset {}
 namespace briteren.data {}
