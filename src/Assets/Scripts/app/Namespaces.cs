@@ -1,6 +1,7 @@
 // Namespaces that files import (using) while nothing of them is used in this tree.
 namespace app.ast {}
 namespace app.battle {}
+namespace app.Beacon {}
 namespace app.common {}
 namespace app.data.common {}
 namespace app.data.data_know {}
@@ -43,6 +44,7 @@ namespace app.ui.parts.progress {}
 namespace app.ui.util {}
 namespace app.ui.window.review {}
 namespace app.web.btl.logic.wsc {}
+namespace ArExtentions {}
 namespace briteren.app.web.api.error {}
 namespace briteren.asset {}
 namespace briteren.data {}

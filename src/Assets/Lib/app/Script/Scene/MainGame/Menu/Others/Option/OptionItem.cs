@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
+using ExitGames.Client.Photon.Chat;
 using briteren.framework.util;
 
 namespace app.scene.maingame.menu.others.option
