@@ -68,4 +68,8 @@ namespace briteren.framework.request{
 	//リクエストを実行して待つ
 	public class RequestExecutor : CoroutineBehaviour {
 	}
+
+	//結果を通知するリクエスト
+	public class Request<TResult> : briteren.framework.flow.Flow<TResult> {
+	}
 }
