@@ -1,6 +1,10 @@
 using UnityEngine;
 
+namespace app.native {
 public class NativeBridge {
+	// 呼び出し側は NativeBridge.instance.X() と書く (静的メソッドを派生型の名前から呼ぶ)
+	public class instance : NativeBridge {}
+
 	private static int _result;
 	private static bool _flag;
 	
@@ -110,6 +114,20 @@ public class NativeBridge {
 		javaObject.Call("requestPermissions", str, reqNum );
 	}
 	
+	public static bool isPermissionWindowEnable( string str ) {
+		if( app.data.DataInterface.androidSdkVersion < 23 ) {
+			return false;
+		}
+		return javaObject.Call<bool>("isPermissionWindowEnable", str);
+	}
+
+	//--------------
+	// パーミッション要求の結果を受け取るオブジェクトとメソッド
+	//--------------
+	public static void SetPermissionReqResultCallback( string objectName, string methodName ) {
+		javaObject.Call("SetPermissionReqResultCallback", objectName, methodName);
+	}
+
 	public static bool isPermissionWindowEnable() {
 		bool isOk = false;
 		
@@ -341,7 +359,22 @@ public class NativeBridge {
 		javaObject.Call("playServicesErrorReq", title, message, buttonMessage);
 	}
 	
+	//--------------
+	// アプリの再起動予約(ミリ秒後)
+	//--------------
+	public static void Restart( int delay ) {
+		javaObject.Call("Restart", delay);
+	}
+
+	//--------------
+	// アプリ終了
+	//--------------
+	public static void AppFinish() {
+		Application.Quit();
+	}
+
 	public static void RequestWhenInUseAuthorization() {
 		// 愉快にスルー
 	}
+}
 }

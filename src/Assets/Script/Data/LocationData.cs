@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using app.system;
 using app.system.location;
 
 namespace app.data

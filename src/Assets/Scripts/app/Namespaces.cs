@@ -52,3 +52,4 @@ namespace briteren.util {}
 namespace briteren.web {}
 namespace system.extentions.coroutine {}
 namespace uson {}
+namespace MiniJSON {}

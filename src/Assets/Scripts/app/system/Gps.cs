@@ -1,4 +1,5 @@
 using UnityEngine;
+using app.native;
 
 namespace app.system
 {

@@ -119,6 +119,8 @@ namespace app.data
             set { _[achievementId] = value; }
         }
 
+        public List<Status> toList() { return toList(true, true); }
+
         public List<Status> toList(Boolean 開放済み, Boolean 期限内)
         {
             return _.Select(kvp => kvp.Value).Where(value => value != null).Where(value => value.アチーブメント != null).Where(value => 開放済み && 開放済み確認(value)).Where(value => 期限内 && 期限内確認(value)).ToList();

@@ -12,7 +12,7 @@ using app.service;
 using met = app.service.LocationService;
 
 
-namespace app
+namespace app.system.location
 {
 	public class LocationManager
 	{

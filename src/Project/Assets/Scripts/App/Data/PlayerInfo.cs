@@ -4,7 +4,7 @@ using app.web.api;
 
 namespace app.data
 {
-	public class PlayerInfo
+	public class PadPlayerInfo
 	{
 		/// <summary>
 		/// プレイヤー名
@@ -36,9 +36,9 @@ namespace app.data
 		/// <summary>
 		/// 生成
 		/// </summary>
-		public static PlayerInfo create(pr_get_player_data.Response response)
+		public static PadPlayerInfo create(pr_get_player_data.Response response)
 		{
-			var player = new PlayerInfo();
+			var player = new PadPlayerInfo();
 			player.playerName = response.name;
 			player.rank = response.lv.ToString();
 			player.crowns = response.crown;

@@ -164,7 +164,7 @@ namespace app.scene.maingame
         {
             app.AppInit.Load();
 
-            RefuseApp.chkRefuseApp();
+            app.native.RefuseApp.chkRefuseApp();
 
             使用するサウンドのロード();
 
@@ -175,7 +175,7 @@ namespace app.scene.maingame
 
             setupHeaderAndFooterAndBody();
 
-            app.system.location.LocationService.instance.resume();
+            app.service.LocationService.instance.resume();
             app.scene.maingame.map.LocationSearchingMessage.Load(this.sceneSetting.uGuiHighLayers);
 
             float timeOut = 5f;

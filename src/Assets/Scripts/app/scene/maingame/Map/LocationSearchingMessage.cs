@@ -25,7 +25,7 @@ public class LocationSearchingMessage : briteren.framework.util.MonoBehaviourEx 
 
         while (true)
         {
-            while (app.LocationManager.isSearchingGps)
+            while (app.system.location.LocationManager.isSearchingGps)
             {
                 if (app.scene.maingame.Scene.instance.body.menuManager.currentMenu != null)
                 {

@@ -36,7 +36,7 @@ namespace app.scene.maingame.request
                         }
                     }
 
-                    if (RefuseApp.isActiveRefuseApp || RefuseApp.isInstallRefuseApp)
+                    if (app.native.RefuseApp.isActiveRefuseApp || app.native.RefuseApp.isInstallRefuseApp)
                     {
                         yield return wait(app.flow.system.CheckRefuseDisable.create().start());
                     }

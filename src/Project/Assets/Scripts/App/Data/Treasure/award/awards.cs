@@ -19,7 +19,7 @@ namespace app.data.treasure.award
 	/// <summary>
 	/// ドロップ景品
 	/// </summary>
-	public class Awards : List<Award>
+	public class Master : List<Award>
 	{
 		/// <summary>
 		/// 有効な景品をtaidをキーにした辞書で取得する

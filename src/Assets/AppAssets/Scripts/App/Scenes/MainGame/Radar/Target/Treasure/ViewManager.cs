@@ -139,7 +139,7 @@ namespace app.scene.maingame.radar.target.treasure
         {
             while (true)
             {
-                if (!app.system.location.LocationService.isSearchingGps)
+                if (!app.service.LocationService.isSearchingGps)
                 {
                     var count = countBeaconTreasure();
                     if (count > 0)
