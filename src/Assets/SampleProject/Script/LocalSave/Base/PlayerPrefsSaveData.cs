@@ -135,7 +135,7 @@ namespace briteren.framework.localsave
 		{
 			try
 			{
-				return this.serialize().encrypt( app.Define.LocalSave.Password ).toBase64();
+				return this.serialize().encrypt( global::app.Define.LocalSave.Password ).toBase64();
 			}
 			catch
 			{
@@ -156,7 +156,7 @@ namespace briteren.framework.localsave
         {
 			try
 			{
-				return value.fromBase64().decrypt( app.Define.LocalSave.Password ).deserialize< T >();
+				return value.fromBase64().decrypt( global::app.Define.LocalSave.Password ).deserialize< T >();
 			}
 			catch
 			{

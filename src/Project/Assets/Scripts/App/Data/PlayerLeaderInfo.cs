@@ -19,7 +19,7 @@ namespace app.data
 		public int level;
 
 		/// <summary>
-		/// プラス値(HP,攻撃,回復の合計)
+		/// プラス値
 		/// </summary>
 		public int plus;
 
@@ -36,21 +36,18 @@ namespace app.data
 		/// <summary>
 		/// 生成
 		/// </summary>
-		public static PlayerLeaderInfo create(LeaderCard lc)
+		public static PlayerLeaderInfo create(app.web.api.LeaderCard lc)
 		{
 			var result = new PlayerLeaderInfo();
 			if (lc == null)
 			{
 				return result;
 			}
-			result.id = lc.cid;
-			result.level = lc.lv;
-			if (lc.eq != null)
-			{
-				result.plus = lc.eq.plus_hp + lc.eq.plus_atk + lc.eq.plus_rec;
-				result.覚醒スキル値 = lc.eq.覚醒スキル値;
-				result.潜在覚醒スキル値 = lc.eq.潜在覚醒スキル値;
-			}
+			result.id = lc.id;
+			result.level = lc.level;
+			result.plus = lc.plus;
+			result.覚醒スキル値 = lc.覚醒スキル値;
+			result.潜在覚醒スキル値 = lc.潜在覚醒スキル値;
 			return result;
 		}
 	}
