@@ -1,5 +1,6 @@
 // Namespaces that files import (using) while nothing of them is used in this tree.
 namespace app.ast {}
+namespace app.Beacon {}
 namespace app.common {}
 namespace app.data.common {}
 namespace app.data.data_know {}
@@ -11,6 +12,11 @@ namespace app.data.user {}
 namespace app.Galaxy {}
 namespace app.linkage {}
 namespace app.math {}
+namespace app.network.api {}
+namespace app.network.api2 {}
+namespace app.network.api2.data {}
+namespace app.network.api2.request {}
+namespace app.network.api2.response {}
 namespace app.objects {}
 namespace app.reference {}
 namespace app.runtime.flow {}
@@ -22,19 +28,24 @@ namespace app.scene.maingame.map.activity {}
 namespace app.scene.maingame.menu.download {}
 namespace app.scene.maingame.status {}
 namespace app.serverinterface.response {}
+namespace app.system.location.map {}
 namespace app.system.logging {}
 namespace app.system.push.kagikakko {}
 namespace app.tips {}
 namespace app.ui.common {}
 namespace app.ui.legacy {}
+namespace app.ui.parts.imageView {}
+namespace app.ui.parts.monster {}
+namespace app.ui.parts.progress {}
 namespace app.ui.util {}
 namespace app.ui.window.review {}
+namespace ArExtentions {}
 namespace briteren.app.web.api.error {}
 namespace briteren.asset {}
 namespace briteren.data {}
 namespace briteren.device {}
-namespace briteren.framework.coroutine.async {}
 namespace briteren.framework.core {}
+namespace briteren.framework.coroutine.async {}
 namespace briteren.framework.extension {}
 namespace briteren.framework.game {}
 namespace briteren.framework.locks {}
@@ -51,5 +62,11 @@ namespace briteren.sound {}
 namespace briteren.util {}
 namespace briteren.web {}
 namespace system.extentions.coroutine {}
+namespace UI {}
+namespace ui.common {}
+namespace ui.parts.imageView {}
+namespace ui.parts.listView {}
+namespace ui.parts.progress {}
+namespace ui.parts.textView {}
 namespace uson {}
-namespace MiniJSON {}
+namespace Util {}

@@ -1,14 +1,13 @@
 namespace app.system.location
 {
-    using System;
-
     /// <summary>
-    /// 位置 (緯度経度)
+    /// 緯度経度で表した位置
     /// </summary>
-    [Serializable]
     public class Location
     {
-        public double latitude;     // 緯度
-        public double longitude;    // 経度
+        // 経度
+        public double longitude;
+        // 緯度
+        public double latitude;
     }
 }
