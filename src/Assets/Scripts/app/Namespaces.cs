@@ -1,9 +1,11 @@
 // Namespaces that files import (using) while nothing of them is used in this tree.
 namespace app.ast {}
+namespace app.battle {}
 namespace app.Beacon {}
 namespace app.common {}
 namespace app.data.common {}
 namespace app.data.data_know {}
+namespace app.data.party {}
 namespace app.data.product {}
 namespace app.data.radar.monster.kagikakko {}
 namespace app.data.radar.treasure {}
@@ -17,8 +19,10 @@ namespace app.network.api2 {}
 namespace app.network.api2.data {}
 namespace app.network.api2.request {}
 namespace app.network.api2.response {}
+namespace app.network.wsc.logic {}
 namespace app.objects {}
 namespace app.reference {}
+namespace app.request {}
 namespace app.runtime.flow {}
 namespace app.scene.maingame.common.eventBanner {}
 namespace app.scene.maingame.direction {}
@@ -39,6 +43,7 @@ namespace app.ui.parts.monster {}
 namespace app.ui.parts.progress {}
 namespace app.ui.util {}
 namespace app.ui.window.review {}
+namespace app.web.btl.logic.wsc {}
 namespace ArExtentions {}
 namespace briteren.app.web.api.error {}
 namespace briteren.asset {}
