@@ -25,6 +25,11 @@ namespace briteren.framework.util{
 			return ResourceManager.Instanciate<T> (prefabPath, parent);
 		}
 
+		public static T loadPrefabFromResources<T>( string prefabPath ) where T : Component
+		{
+			return ResourceManager.Instanciate<T> (prefabPath, null);
+		}
+
 		public TComponent getComponentForParentDirection< TComponent >() where TComponent : Component{
 			for (Transform transform = base.transform.parent; transform != null; transform = transform.parent) {
 				TComponent component = transform.GetComponent<TComponent>();

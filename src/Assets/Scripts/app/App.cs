@@ -1,4 +1,5 @@
 using UnityEngine;
+using app;
 using app.web.api;
 using app.data;
 using briteren.framework;

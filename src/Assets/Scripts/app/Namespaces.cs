@@ -45,7 +45,7 @@ namespace app.ui.util {}
 namespace app.ui.window.review {}
 namespace app.web.btl.logic.wsc {}
 namespace ArExtentions {}
-namespace briteren.app.web.api.error {}
+namespace briteren.app {}
 namespace briteren.asset {}
 namespace briteren.data {}
 namespace briteren.device {}

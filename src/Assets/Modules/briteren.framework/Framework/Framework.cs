@@ -27,6 +27,8 @@ public class Framework :briteren.framework.Managers {
 
     static public System.Random random = new System.Random(0);
 
+    public class Define : global::Define {}
+
     static public BackKeyEvent backKeyEvent = new BackKeyEvent();
     static public BackgroundEvent backgroundEvent = new BackgroundEvent();
     static public ResumeEvent resumeEvent = new ResumeEvent();

@@ -40,7 +40,7 @@ namespace briteren.framework.network
         /// </summary>
         public bool isConnecting
         {
-            get{ return GetComponents< HttpRequest >().Length > 0 || app.web.api.ApiManager.instance.isExecuting(); }
+            get{ return GetComponents< HttpRequest >().Length > 0 || global::app.web.api.ApiManager.instance.isExecuting(); }
         }
 
         /// <summary>
@@ -66,7 +66,7 @@ namespace briteren.framework.network
 			yield return wait( 1.0f );
 			if( this.isConnecting == true )
 			{
-				var dialog = app.ui.dialog.通信中ダイアログ.create().setup();
+				var dialog = global::app.ui.dialog.通信中ダイアログ.create().setup();
                 while (this.isConnecting)
 				{
 					yield return null;

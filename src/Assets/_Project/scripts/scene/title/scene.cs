@@ -45,7 +45,7 @@ public class Scene : briteren.framework.scene.Scene {
   }
 
   IEnumerator Start() {
-    global::Debug.Log("タイトル画面");
+    UnityEngine.Debug.Log("タイトル画面");
     DownloadCache.clear();
     MonsterAtlasManager.clean();
 
@@ -121,7 +121,7 @@ public class Scene : briteren.framework.scene.Scene {
       if (_started) return;
             
       if (Managers.overlayManager.dialogManager.isDialogExist()) {
-        global::Debug.Log("バックキー処理: ダイアログマネージャーに伝達");
+        UnityEngine.Debug.Log("バックキー処理: ダイアログマネージャーに伝達");
         Managers.overlayManager.dialogManager.onBackKey();
                 
       } else {//Dialogが存在しなければ終了ダイアログを開く。
