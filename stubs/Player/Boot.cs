@@ -21,13 +21,12 @@ namespace Player
 		/// <summary>Game time runs this many times faster than the wall clock (1 = real time).</summary>
 		public static float Speed = 1f;
 
-		/// <summary>Builds the boot scene; App.Awake then sets up the managers and starts the first scene.</summary>
+		/// <summary>Builds the boot scene, managers first; App.Awake then looks them up and starts the first scene.</summary>
 		public static App Start()
 		{
 			// the editor's empty prefabs (the game's createEmptyGameObject, createFullRegion, createRegion)
 			StandIn.Engine.EmptyPrefabs.UnionWith(new[] { "Prefabs/Empty", "Prefabs/FullRegion", "Prefabs/Region" });
 			var root = new GameObject("App");
-			root.SetActive(false);
 			Prefab<InputManager>(root, "InputManager");
 			Child<SceneManager>(root, "SceneManager");
 			Child<SoundManager>(root, "SoundManager");
@@ -37,9 +36,7 @@ namespace Player
 			Child<FlowManager>(root, "FlowManager");
 			Child<HttpManager>(root, "HttpManager");
 			Child<ApiManager>(root, "ApiManager");
-			var app = root.AddComponent<App>();
-			root.SetActive(true);
-			return app;
+			return root.AddComponent<App>();
 		}
 
 		static T Child<T>(GameObject parent, string name) where T : Component

@@ -25,6 +25,10 @@ namespace app {
 				}
 			});
 
+			app.native.LocationManager.Create();
+			app.native.Beacon.Create();
+			app.native.Utility.Create();
+
 			LocalSaveManager.load();
 			DataInterface.init();
 			DataManager.bindLocalSaveData();

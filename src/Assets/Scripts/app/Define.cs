@@ -5,7 +5,7 @@ using app.data;
  */
 public class Define : briteren.framework.Define {
 	public static string version = "3.8.1";
-	public static string storeUrl = "market://details?id=jp.zenvitia.tokioni";
+	public static string storeUrl = "market://details?id=jp.zenvitia.padRadar";
 	public static string urlScheme = "padradar";
 
 	public static float HttpTimeoutDuration = 10f;
