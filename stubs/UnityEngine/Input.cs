@@ -118,6 +118,7 @@ namespace UnityEngine
 		internal static void QueueTouch(Vector2 position)
 		{
 			s_PendingTouches.Add(new Touch { fingerId = s_PendingTouches.Count, position = position, rawPosition = position, tapCount = 1, phase = TouchPhase.Began });
+			s_Touches = s_PendingTouches.ToArray(); // the finger is on the screen now, as the click handlers run, and during the next frame
 		}
 		internal static void QueueKey(KeyCode key) { s_PendingDown.Add(key); s_PendingUp.Add(key); }
 		internal static void BeginFrame()

@@ -79,7 +79,7 @@ namespace StandIn
 		public static void SetLocation(double lat, double lon, float accuracy = 10f) => Input.location.Set(lat, lon, accuracy);
 
 		/// <summary>The active object with an interactable Button/Toggle or an enabled pointer handler whose name or hierarchy path
-		/// ends with suffix; the last in hierarchy order. Null if none.</summary>
+		/// ends with suffix; the last in hierarchy order. Else the tappable child of the first object whose path ends with suffix. Null if none.</summary>
 		public static GameObject FindTappable(string suffix)
 		{
 			GameObject found = null;
@@ -88,6 +88,12 @@ namespace StandIn
 				if (!IsTappable(g)) return;
 				if (g.name.EndsWith(suffix, StringComparison.Ordinal) || g.transform.Path().EndsWith(suffix, StringComparison.Ordinal)) found = g;
 			});
+			if (found == null) // a part named suffix whose own button is a child of it (e.g. a dialog button "OK" holding "_button")
+				foreach (var root in Roots) Walk(root, g =>
+				{
+					if (found == null && g.transform.Path().EndsWith(suffix, StringComparison.Ordinal))
+						foreach (var t in g.transform.m_Children) if (t.m_GameObject.activeInHierarchy && IsTappable(t.m_GameObject)) { found = t.m_GameObject; break; }
+				});
 			return found;
 		}
 		static void Walk(GameObject g, Action<GameObject> f)

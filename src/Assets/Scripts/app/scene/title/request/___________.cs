@@ -30,7 +30,7 @@ namespace app.scene.title.request
                     同意必要ダイアログ作成();
                 });
 
-            var textView = GetComponentInChildren<TextView>();
+            var textView = GetComponentInChildren<TextView>(true);
             利用規約ボタン作成(textView.gameObject);
             return this;
         }

@@ -31,7 +31,7 @@ namespace app.scene.title.request
                     同意必要ダイアログ作成();
                 });
 
-            var textView = GetComponentInChildren<TextView>();
+            var textView = GetComponentInChildren<TextView>(true);
             プライバシーポリシーボタン作成(textView.gameObject);
             return this;
         }
