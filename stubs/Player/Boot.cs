@@ -36,6 +36,7 @@ namespace Player
 			Child<FlowManager>(root, "FlowManager");
 			Child<HttpManager>(root, "HttpManager");
 			Child<ApiManager>(root, "ApiManager");
+			Child<app.service.LocationService>(root, "LocationService");
 			return root.AddComponent<App>();
 		}
 

@@ -1,6 +1,7 @@
 // Stands in for the editor's prefabs and Unity's serialisation (design point 4): Resources.Load gives blank placeholder
-// prefabs; on a placeholder object GetComponent/GetComponentInChildren of a missing concrete component adds it, with its
-// null serialized Unity-object fields filled by blank children named after the fields; Instantiate clones GameObject
+// prefabs; on a placeholder object GetComponent/GetComponentInChildren of a missing concrete component adds it (and
+// Transform.Find of a missing child makes a blank placeholder child), with its
+// null serialized Unity-object fields (and the null slots of sized arrays) filled by blank children named after the fields; Instantiate clones GameObject
 // trees (serialized fields copied, references into the clone remapped, UnityEvents fresh). Also UnityEngine.Resources.
 using System;
 using System.Collections;
@@ -68,6 +69,9 @@ namespace UnityEngine
 						if (v != null) f.SetValue(c, v);
 					}
 					else if (cur == null) FillValue(c, f, ft);
+					else if (cur is Array slots && typeof(Object).IsAssignableFrom(ft.GetElementType()) && !s_Chain.Contains(ft.GetElementType()))
+						for (int i = 0; i < slots.Length; i++) // the slots a sized array declares, as the prefab filled them
+							if (!(slots.GetValue(i) is Object e && e.IsAlive)) slots.SetValue(Blank(go, f.Name + "[" + i + "]", ft.GetElementType()), i);
 				}
 			}
 			finally { s_Chain.RemoveAt(s_Chain.Count - 1); }
@@ -108,7 +112,7 @@ namespace UnityEngine
 			}
 			catch { return null; }
 		}
-		static GameObject Child(GameObject owner, string name)
+		internal static GameObject Child(GameObject owner, string name)
 		{
 			var g = new GameObject(name, owner.m_IsAsset) { m_Placeholder = true };
 			if (!owner.m_IsAsset) { } // registered by the ctor

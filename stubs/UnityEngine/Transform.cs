@@ -127,6 +127,7 @@ namespace UnityEngine
 			{
 				Transform next = null;
 				foreach (var c in cur.m_Children) if (c.name == part) { next = c; break; }
+				if (next == null && cur.m_GameObject.m_Placeholder) next = Placeholders.Child(cur.m_GameObject, part).m_Transform; // as the prefab held it
 				if (next == null) return null;
 				cur = next;
 			}

@@ -11,7 +11,7 @@ namespace app.scene.maingame.header
 	public class TodaysActivity : Scene.Object 
 	{
 		[SerializeField]
-		Image[] m_Num= new Image[7];
+		Image[] m_Num= new Image[8];
 
 		[SerializeField]
 		Image[] m_Commma =new Image[2];

@@ -52,6 +52,9 @@ namespace app.scene.maingame.radar {
 		[SerializeField]
 		private app.scene.maingame.radar.target.monster.ViewManager _monsterTargetViewManager;
 
+		[SerializeField]
+		private target.treasure.ViewManager _treasureViewManager;
+
 		private RadarBg _radarBg;
 		private map.RadarCircle _radarCircle;
 
