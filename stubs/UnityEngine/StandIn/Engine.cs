@@ -79,15 +79,21 @@ namespace StandIn
 		public static void SetLocation(double lat, double lon, float accuracy = 10f) => Input.location.Set(lat, lon, accuracy);
 
 		/// <summary>The active object with an interactable Button/Toggle or an enabled pointer handler whose name or hierarchy path
-		/// ends with suffix; the last in hierarchy order. Else the tappable child of the first object whose path ends with suffix. Null if none.</summary>
+		/// ends with suffix; the last in hierarchy order, or with "suffix#N" the N-th from 0. Else the tappable child of the first object whose
+		/// path ends with suffix. Null if none.</summary>
 		public static GameObject FindTappable(string suffix)
 		{
+			int index = -1, hash = suffix.LastIndexOf('#');
+			if (hash > 0 && int.TryParse(suffix.Substring(hash + 1), out index)) suffix = suffix.Substring(0, hash); // NAME#N: the N-th from 0
 			GameObject found = null;
+			int count = 0;
 			foreach (var root in Roots) Walk(root, g =>
 			{
 				if (!IsTappable(g)) return;
-				if (g.name.EndsWith(suffix, StringComparison.Ordinal) || g.transform.Path().EndsWith(suffix, StringComparison.Ordinal)) found = g;
+				if (g.name.EndsWith(suffix, StringComparison.Ordinal) || g.transform.Path().EndsWith(suffix, StringComparison.Ordinal))
+					if (index < 0 || count++ == index) found = g;
 			});
+			if (index >= 0) return found;
 			if (found == null) // a part named suffix whose own button is a child of it (e.g. a dialog button "OK" holding "_button")
 				foreach (var root in Roots) Walk(root, g =>
 				{
