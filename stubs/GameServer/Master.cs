@@ -50,6 +50,9 @@ namespace GameServer
 			new DropAward { Daid = 22, Kind = AwardKind.Monster, Seq = 2, Name = "ゴルドラ", Drops = new[] { 0, 10, 10, 10, 0, 2 } },
 		};
 
+		// the event runs until 04:00 eight days after the day the server stand-in started
+		public static readonly string EventFinish = DateTime.Now.Date.AddDays(8).AddHours(4).ToString("yyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);
+
 		// taid = stamp type; eventType 0: normal, 1: event, 2: beacon, 3: PAD X code; treasures = stamps for the award
 		public sealed class TreasureAward { public int Seq; public int ImageId; public int EventType; public int Taid; public int Treasures; public string Name; public string Begin = Always; public string Finish = Forever; public int Listup; }
 		public static readonly TreasureAward[] TreasureAwards =
@@ -57,7 +60,7 @@ namespace GameServer
 			new TreasureAward { Seq = 1, ImageId = 1, EventType = 0, Taid = 1, Treasures = 3, Name = "ほのおの宝珠" },
 			new TreasureAward { Seq = 2, ImageId = 2, EventType = 0, Taid = 2, Treasures = 5, Name = "みずの宝珠" },
 			new TreasureAward { Seq = 3, ImageId = 3, EventType = 0, Taid = 3, Treasures = 10, Name = "きの宝珠" },
-			new TreasureAward { Seq = 4, ImageId = 11, EventType = 1, Taid = 11, Treasures = 3, Name = "イベントの宝珠" },
+			new TreasureAward { Seq = 4, ImageId = 11, EventType = 1, Taid = 11, Treasures = 3, Name = "イベントの宝珠", Finish = EventFinish },
 			new TreasureAward { Seq = 5, ImageId = 21, EventType = 2, Taid = 21, Treasures = 1, Name = "ビーコンの宝珠" },
 			new TreasureAward { Seq = 6, ImageId = 31, EventType = 3, Taid = 31, Treasures = 1, Name = "パズドラクロス連動コード" },
 		};

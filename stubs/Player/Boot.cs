@@ -26,6 +26,12 @@ namespace Player
 		{
 			// the editor's empty prefabs (the game's createEmptyGameObject, createFullRegion, createRegion)
 			StandIn.Engine.EmptyPrefabs.UnionWith(new[] { "Prefabs/Empty", "Prefabs/FullRegion", "Prefabs/Region" });
+			// parts the prefabs held inactive (the game only ever shows them)
+			StandIn.Engine.InactiveFields.UnionWith(new[]
+			{
+				"app.scene.maingame.menu.treasure.ListViewItem._special", "app.scene.maingame.menu.treasure.qr.MenuContent._emptyMessage",
+				"app.scene.maingame.menu.treasure.qr.ListViewItem._expiratedText", "app.scene.maingame.menu.drop.wallpaper.ListViewItem._receivedImage",
+			});
 			var root = new GameObject("App");
 			Prefab<InputManager>(root, "InputManager");
 			Child<SceneManager>(root, "SceneManager");

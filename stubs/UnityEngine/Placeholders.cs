@@ -1,7 +1,7 @@
 // Stands in for the editor's prefabs and Unity's serialisation (design point 4): Resources.Load gives blank placeholder
 // prefabs; on a placeholder object GetComponent/GetComponentInChildren of a missing concrete component adds it (and
 // Transform.Find of a missing child makes a blank placeholder child), with its
-// null serialized Unity-object fields (and the null slots of sized arrays) filled by blank children named after the fields; Instantiate clones GameObject
+// null serialized Unity-object fields (and the null slots of sized arrays and lists) filled by blank children named after the fields; Instantiate clones GameObject
 // trees (serialized fields copied, references into the clone remapped, UnityEvents fresh). Also UnityEngine.Resources.
 using System;
 using System.Collections;
@@ -67,11 +67,12 @@ namespace UnityEngine
 						if (s_Chain.Contains(ft) || s_Chain.Count >= MaxDepth) continue;
 						var v = Blank(go, f.Name.StartsWith("m_") && f.DeclaringType.Assembly == typeof(Object).Assembly ? f.Name.Substring(2) : f.Name, ft);
 						if (v != null) f.SetValue(c, v);
+						if (StandIn.Engine.InactiveFields.Contains(f.DeclaringType.FullName + "." + f.Name)) (v as GameObject ?? (v as Component)?.m_GameObject)?.SetActive(false);
 					}
 					else if (cur == null) FillValue(c, f, ft);
-					else if (cur is Array slots && typeof(Object).IsAssignableFrom(ft.GetElementType()) && !s_Chain.Contains(ft.GetElementType()))
-						for (int i = 0; i < slots.Length; i++) // the slots a sized array declares, as the prefab filled them
-							if (!(slots.GetValue(i) is Object e && e.IsAlive)) slots.SetValue(Blank(go, f.Name + "[" + i + "]", ft.GetElementType()), i);
+					else if (cur is IList slots && (ft.IsArray ? ft.GetElementType() : ft.IsGenericType ? ft.GetGenericArguments()[0] : null) is Type et && typeof(Object).IsAssignableFrom(et) && !s_Chain.Contains(et))
+						for (int i = 0; i < slots.Count; i++) // the slots a sized array or list declares, as the prefab filled them
+							if (!(slots[i] is Object e && e.IsAlive)) slots[i] = Blank(go, f.Name + "[" + i + "]", et);
 				}
 			}
 			finally { s_Chain.RemoveAt(s_Chain.Count - 1); }

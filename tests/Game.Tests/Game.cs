@@ -28,6 +28,7 @@ namespace Game.Tests
 		{
 			StandIn.Engine.Reset();
 			StandIn.Engine.DataPath = DataPath;
+			app.LocalSaveManager.load(); // the save as a new process finds it, not the last test's in memory
 			Player.Boot.Start();
 		}
 
@@ -48,7 +49,7 @@ namespace Game.Tests
 
 		public void Tap(string name)
 		{
-			Assert.True(RunUntil(() => StandIn.Engine.FindTappable(name) != null, 10f), "nothing to tap named " + name + "\n" + StandIn.Engine.Tree());
+			Assert.True(RunUntil(() => StandIn.Engine.FindTappable(name) != null && InputOn, 10f), "nothing to tap named " + name + "\n" + StandIn.Engine.Tree());
 			StandIn.Engine.Tap(StandIn.Engine.FindTappable(name));
 			Player.Boot.Frames(1);
 		}
@@ -59,17 +60,65 @@ namespace Game.Tests
 			Player.Boot.Frames(1);
 		}
 
-		/// <summary>A first start: the notice, the terms and privacy dialogs, the title's START, the sync, up to the main game.</summary>
-		public app.scene.maingame.Scene StartToMainGame()
+		/// <summary>A first start: the notice, the terms and privacy dialogs, up to the title's START.</summary>
+		public void StartToTitle()
 		{
 			Boot();
 			Assert.True(RunUntil(() => StandIn.Engine.FindTappable("同意する") != null), "no terms dialog\n" + Log);
 			Tap("同意する");
+			Run(1f);
 			Tap("同意する");
+			Run(1f);
 			Tap("Yes");
+			Assert.True(RunUntil(() => StandIn.Engine.FindTappable("_startButton") != null), "no START\n" + Log);
+		}
+
+		/// <summary>A first start: the title's START, the sync, up to the main game.</summary>
+		public app.scene.maingame.Scene StartToMainGame()
+		{
+			StartToTitle();
 			Tap("_startButton");
 			Assert.True(RunUntil(() => app.scene.maingame.Scene.instance != null && app.scene.maingame.Scene.instance.currentMenu != null), "no main game\n" + Log);
 			return app.scene.maingame.Scene.instance;
+		}
+
+		/// <summary>The phone's location (the Player's gps command).</summary>
+		public void Gps(double lat, double lon, float accuracy = 10f)
+		{
+			StandIn.Engine.SetLocation(lat, lon, accuracy);
+			Player.Boot.Frames(1);
+		}
+
+		/// <summary>A restart on the same data folder: the title's START (the terms were agreed), the sync, up to the main game.</summary>
+		public app.scene.maingame.Scene RestartToMainGame()
+		{
+			Boot();
+			// the title prefab's START is a placeholder, active until the title's setup hides it: wait for the setup (the version text)
+			Assert.True(RunUntil(() => Scene<app.scene.title.Scene>() != null && StandIn.Engine.FindTappable("_startButton") != null
+				&& StandIn.Engine.Tree().Contains("_version [Text] \"Version ")), "no START\n" + Log);
+			Tap("_startButton");
+			Assert.True(RunUntil(() => app.scene.maingame.Scene.instance != null && app.scene.maingame.Scene.instance.currentMenu != null), "no main game\n" + Log);
+			return app.scene.maingame.Scene.instance;
+		}
+
+		// the InputManager's event system is on (a button press, a menu change turn it off for a moment)
+		static bool InputOn => briteren.framework.Managers.inputManager == null || briteren.framework.Managers.inputManager.enable;
+
+		public static bool DialogOpen => briteren.framework.Managers.overlayManager.dialogManager.isDialogExist();
+
+		/// <summary>Answers the start-up dialogs (welcome, PAD link done) with OK.</summary>
+		public void CloseStartupDialogs()
+		{
+			for (int i = 0; i < 4 && RunUntil(() => DialogOpen, 3f); i++) Tap("OK");
+		}
+
+		/// <summary>Taps footer button N and waits until its menu T is open and idle.</summary>
+		public T OpenMenu<T>(int footerButton) where T : app.scene.maingame.menu.Menu
+		{
+			var scene = app.scene.maingame.Scene.instance;
+			Tap("FooterMenuButton#" + footerButton);
+			Assert.True(RunUntil(() => scene.currentMenu is T && !scene.menuManager.isBusy), "no menu " + typeof(T) + "\n" + Log);
+			return (T)scene.currentMenu;
 		}
 
 		public void Dispose()

@@ -69,6 +69,9 @@ namespace StandIn
 		/// <summary>Prefab paths whose prefab really holds nothing (an empty object): they give a plain prefab, not a placeholder.</summary>
 		public static ISet<string> EmptyPrefabs { get; } = new HashSet<string>();
 
+		/// <summary>Serialized fields ("Namespace.Type._field") whose object the prefab held inactive: their blank child starts inactive.</summary>
+		public static ISet<string> InactiveFields { get; } = new HashSet<string>();
+
 		/// <summary>Debug.Log target, default Console.Out.</summary>
 		public static TextWriter Log { get; set; } = Console.Out;
 

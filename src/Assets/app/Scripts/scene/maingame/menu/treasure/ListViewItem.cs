@@ -291,7 +291,7 @@ namespace app.scene.maingame.menu.treasure
          * スタンプ
          */
         [SerializeField]
-        protected List<GameObject> _stamps = new List<GameObject>();
+        protected List<GameObject> _stamps = new List<GameObject>(new GameObject[10]);
 
         /*
          * スタンプセットアップ
