@@ -471,7 +471,7 @@ namespace GameServer
 				return new Treasure { MapId = kind + id + "-" + tile + "-" + i, Kind = kind, Stype = stype, Geo = geo, Begin = period, Finish = period.AddDays(1) };
 			};
 			var normal = Master.StampTypes(0);
-			for (int i = r.Next(3); i > 0; i--) list.Add(make('n', i, normal[r.Next(normal.Length)]));
+			for (int i = 16 + r.Next(16); i > 0; i--) list.Add(make('n', i, normal[r.Next(normal.Length)]));
 			if (r.Next(4) == 0) list.Add(make('e', 0, Master.StampTypes(1)[0]));
 			if (r.Next(8) == 0)
 			{

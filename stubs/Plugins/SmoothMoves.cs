@@ -10,8 +10,9 @@ namespace SmoothMoves
 	public class TextureAtlas : ScriptableObject
 	{
 		public Material material;
-		public List<Rect> uvs = new List<Rect>();
-		public List<string> textureNames = new List<string>();
+		// a blank atlas (missing art) holds one blank texture
+		public List<Rect> uvs = new List<Rect> { new Rect(0f, 0f, 1f, 1f) };
+		public List<string> textureNames = new List<string> { string.Empty };
 
 		public int GetTextureIndex(string textureName)
 		{

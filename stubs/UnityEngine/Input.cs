@@ -1,5 +1,5 @@
 // Stands in for UnityEngine.Input (touches, keys, mouse) and the GPS (LocationService, LocationInfo), fed by the host
-// through StandIn.Engine (Tap, PressBack, SetLocation). One-frame input is cleared at the end of each frame.
+// through StandIn.Engine (Tap, PressBack, SetLocation; the phone renews its fix each second of game time). One-frame input is cleared at the end of each frame.
 using System;
 using System.Collections.Generic;
 
@@ -63,10 +63,14 @@ namespace UnityEngine
 			m_StartFrame = Time.frameCount;
 		}
 		public void Stop() { m_Status = LocationServiceStatus.Stopped; }
+		// the phone's clock for its fixes (seconds since 1970): starts at the wall clock and runs with the game's time
+		static double s_Clock = (DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
 		internal void Tick()
 		{
 			if (m_Status == LocationServiceStatus.Initializing && Time.frameCount > m_StartFrame)
 				m_Status = isEnabledByUser ? LocationServiceStatus.Running : LocationServiceStatus.Failed;
+			s_Clock += Time.deltaTime;
+			if (m_HasData && s_Clock - m_Last.timestamp >= 1.0) Set(m_Lat, m_Lon, m_Last.horizontalAccuracy); // a fresh fix each second
 		}
 		internal void Set(double lat, double lon, float accuracy)
 		{
@@ -74,7 +78,7 @@ namespace UnityEngine
 			m_Last = new LocationInfo
 			{
 				latitude = (float)lat, longitude = (float)lon, altitude = 0f, horizontalAccuracy = accuracy, verticalAccuracy = accuracy,
-				timestamp = (DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds,
+				timestamp = s_Clock,
 			};
 		}
 	}

@@ -1,5 +1,5 @@
 // Stands in for the editor's prefabs and Unity's serialisation (design point 4): Resources.Load gives blank placeholder
-// prefabs; on a placeholder object GetComponent/GetComponentInChildren of a missing concrete component adds it (and
+// prefabs; on a placeholder object GetComponent/GetComponentInChildren of a missing concrete component adds it (not a game type an ancestor holds) (and
 // Transform.Find of a missing child makes a blank placeholder child), with its
 // null serialized Unity-object fields (and the null slots of sized arrays) filled by blank children named after the fields; Instantiate clones GameObject
 // trees (serialized fields copied, references into the clone remapped, UnityEvents fresh). Also UnityEngine.Resources.
@@ -24,6 +24,7 @@ namespace UnityEngine
 		{
 			if (t == null || !typeof(Component).IsAssignableFrom(t) || t.IsInterface || t.ContainsGenericParameters) return null;
 			if (t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour)) return null;
+			if (t.IsGenericType) return null; // a prefab never holds a generic MonoBehaviour (Unity cannot serialize one)
 			if (!t.IsAbstract) return t;
 			if (t == typeof(Renderer)) return typeof(MeshRenderer);
 			if (t == typeof(Collider)) return typeof(BoxCollider);
@@ -35,7 +36,14 @@ namespace UnityEngine
 		{
 			var c = Concrete(t);
 			if (c == null || typeof(Transform).IsAssignableFrom(c) || s_Chain.Count >= MaxDepth) return null;
+			if (t.Assembly != typeof(Object).Assembly && HeldAbove(go, t)) return null; // the game looks upward for the one an ancestor holds
 			return Runtime.AddComponent(go, c, true);
+		}
+
+		static bool HeldAbove(GameObject go, Type t)
+		{
+			for (var p = go.m_Transform.m_Parent; p != null; p = p.m_Parent) if (p.m_GameObject.FindComponent(t) != null) return true;
+			return false;
 		}
 
 		internal static bool IsSerialized(FieldInfo f)

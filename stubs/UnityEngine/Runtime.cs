@@ -119,6 +119,7 @@ namespace UnityEngine
 			try { c = (Component)Activator.CreateInstance(t, true); }
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); return null; }
 			Attach(go, c);
+			if (fill && c is Renderer r) r.m_Shared = new[] { new Material { name = go.name } }; // a prefab's renderer has its material
 			if (fill) Placeholders.Fill(c);
 			if (c is MonoBehaviour mb && go.ActiveInScene) Awaken(mb);
 			return c;

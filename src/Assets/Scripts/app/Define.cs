@@ -23,7 +23,7 @@ public class Define : briteren.framework.Define {
 	public static int COMBO_BONUS_COUNT = 5;
 
 	public class GeoHash {
-		public static int Precision = 7;
+		public static int Precision = 5;
 		public static float TileSize = 0.15f;
 	}
 

@@ -97,7 +97,13 @@ namespace app.scene.maingame.radar
 				update(value.longtitude, value.latitude, (float)value.radius);
 			}).AddTo(gameObject);	
 			
-			yield return StartCoroutine(manage());
+			yield return null;
+		}
+		
+		void OnEnable()
+		{
+			// GPSサーチ中に非アクティブにされると止まるので、アクティブになるたびに監視を始める
+			StartCoroutine(manage());
 		}
 		
 		IEnumerator manage()

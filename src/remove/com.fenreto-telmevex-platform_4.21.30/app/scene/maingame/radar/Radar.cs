@@ -55,6 +55,12 @@ namespace app.scene.maingame.radar {
 		[SerializeField]
 		private target.treasure.ViewManager _treasureViewManager;
 
+		[SerializeField]
+		private MovingDistanceManager _movingDistanceManager;
+
+		[SerializeField]
+		private TextingWhileWalking _textingWhileWalking;
+
 		private RadarBg _radarBg;
 		private map.RadarCircle _radarCircle;
 

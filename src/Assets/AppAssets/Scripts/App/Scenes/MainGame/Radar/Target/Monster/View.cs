@@ -10,7 +10,7 @@ namespace app.scene.maingame.radar.target.monster
     /// <summary>
     /// レーダー上のモンスター
     /// </summary>
-    public class View : target.View
+    public class View : target.View, UnityEngine.EventSystems.IPointerUpHandler
     {
         public data.radar.monster.Target _data;
         public data.radar.monster.Target data { get { return _data; } }
@@ -71,6 +71,12 @@ namespace app.scene.maingame.radar.target.monster
 
             Vector3 position = Scene.Object.scene.radar.画面中心からの座標(data.longitude, data.latitude, Scene.Object.scene.radar.radarScale.zoomLv);
             transform.localPosition = position;
+        }
+
+        // タップ (コライダーに当たったポインター)
+        void UnityEngine.EventSystems.IPointerUpHandler.OnPointerUp(UnityEngine.EventSystems.PointerEventData eventData)
+        {
+            if (_collider.enabled) OnPointerUp();
         }
 
         public void OnPointerUp()

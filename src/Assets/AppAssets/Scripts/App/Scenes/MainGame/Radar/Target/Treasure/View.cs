@@ -7,7 +7,7 @@ using briteren.framework.resource;
 using briteren.framework;
 
 namespace app.scene.maingame.radar.target.treasure {
-	public class View : target.View {
+	public class View : target.View, UnityEngine.EventSystems.IPointerUpHandler {
 
         public data.TreasurePoint _data;
 		public data.TreasurePoint data { get { return _data; } }
@@ -165,6 +165,11 @@ namespace app.scene.maingame.radar.target.treasure {
 			return scale;
 		}
 		
+		// タップ (コライダーに当たったポインター)
+		void UnityEngine.EventSystems.IPointerUpHandler.OnPointerUp (UnityEngine.EventSystems.PointerEventData eventData) {
+			if (_collider.enabled) OnPointerUp ();
+		}
+
 		public void OnPointerUp () {
 			if (!Radar.InputPermitCheck ()) {
 				return;
