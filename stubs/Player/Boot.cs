@@ -31,7 +31,7 @@ namespace Player
 			Child<SceneManager>(root, "SceneManager");
 			Child<SoundManager>(root, "SoundManager");
 			var overlay = Child<OverlayManager>(root, "OverlayManager");
-			overlay.gameObject.AddComponent<Canvas>();
+			overlay.gameObject.AddComponent<Canvas>().worldCamera = Child<Camera>(overlay.gameObject, "Camera"); // the overlay's UI camera (the code scan clears it)
 			Prefab<DialogManager>(overlay.gameObject, "DialogManager");
 			Child<FlowManager>(root, "FlowManager");
 			Child<HttpManager>(root, "HttpManager");

@@ -1,7 +1,7 @@
 // Stands in for the editor's prefabs and Unity's serialisation (design point 4): Resources.Load gives blank placeholder
 // prefabs; on a placeholder object GetComponent/GetComponentInChildren of a missing concrete component adds it (and
 // Transform.Find of a missing child makes a blank placeholder child), with its
-// null serialized Unity-object fields (and the null slots of sized arrays) filled by blank children named after the fields; Instantiate clones GameObject
+// null serialized Unity-object fields (also those inside its plain [Serializable] class fields) (and the null slots of sized arrays) filled by blank children named after the fields; Instantiate clones GameObject
 // trees (serialized fields copied, references into the clone remapped, UnityEvents fresh). Also UnityEngine.Resources.
 using System;
 using System.Collections;
@@ -24,6 +24,7 @@ namespace UnityEngine
 		{
 			if (t == null || !typeof(Component).IsAssignableFrom(t) || t.IsInterface || t.ContainsGenericParameters) return null;
 			if (t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour)) return null;
+			if (t.IsGenericType) return null; // a prefab never holds a generic MonoBehaviour (Unity cannot serialize one)
 			if (!t.IsAbstract) return t;
 			if (t == typeof(Renderer)) return typeof(MeshRenderer);
 			if (t == typeof(Collider)) return typeof(BoxCollider);
@@ -50,9 +51,11 @@ namespace UnityEngine
 		}
 
 		/// <summary>Fills the null serialized fields of a component that was added to a placeholder object.</summary>
-		internal static void Fill(Component c)
+		internal static void Fill(Component c) => Fill(c, c.m_GameObject);
+		// a plain [Serializable] class of the game's, which Unity always makes and whose fields the prefab fills
+		static bool IsSerializedClass(Type t) => t.IsClass && t.IsSerializable && !t.IsAbstract && !t.IsGenericType && t.Assembly != typeof(object).Assembly && t.Assembly != typeof(Object).Assembly;
+		static void Fill(object c, GameObject go)
 		{
-			var go = c.m_GameObject;
 			s_Chain.Add(c.GetType());
 			try
 			{
@@ -67,6 +70,11 @@ namespace UnityEngine
 						if (s_Chain.Contains(ft) || s_Chain.Count >= MaxDepth) continue;
 						var v = Blank(go, f.Name.StartsWith("m_") && f.DeclaringType.Assembly == typeof(Object).Assembly ? f.Name.Substring(2) : f.Name, ft);
 						if (v != null) f.SetValue(c, v);
+					}
+					else if (IsSerializedClass(ft) && !s_Chain.Contains(ft) && s_Chain.Count < MaxDepth)
+					{
+						if (cur == null) try { f.SetValue(c, cur = Activator.CreateInstance(ft, true)); } catch { continue; }
+						Fill(cur, go);
 					}
 					else if (cur == null) FillValue(c, f, ft);
 					else if (cur is Array slots && typeof(Object).IsAssignableFrom(ft.GetElementType()) && !s_Chain.Contains(ft.GetElementType()))

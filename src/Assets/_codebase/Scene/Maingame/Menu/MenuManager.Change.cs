@@ -20,7 +20,7 @@ namespace app.scene.maingame.menu
 
                 var slideOutMenu = currentMenu;
                 var slideInMenu = func(gameObject);
-                slideInMenu.gameObject.SetActive(false);
+                slideInMenu.setupInitialPosition();
 
                 if (slideInMenu is ITopLevelMenu)
                 {
