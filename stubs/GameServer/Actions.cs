@@ -62,6 +62,7 @@ namespace GameServer
 				other = new object[]
 				{
 					new { name = "おしらせ", link = "--おしらせ--", tag = "", param = "" },
+					new { name = "メール", link = "--メール--", tag = "", param = "" },
 					new { name = "オプション", link = "--オプション--", tag = "", param = "" },
 					new { name = "ヘルプ", link = WebUrl + "help", tag = "", param = "" },
 					new { name = "利用規約", link = WebUrl + "terms", tag = "利用規約", param = "" },
