@@ -1,8 +1,9 @@
-// Stands in for the editor's prefabs and Unity's serialisation (design point 4): Resources.Load gives blank placeholder
-// prefabs; on a placeholder object GetComponent/GetComponentInChildren of a missing concrete component adds it (not a game type an ancestor holds) (and
-// Transform.Find of a missing child makes a blank placeholder child), with its
-// null serialized Unity-object fields (also those inside its plain [Serializable] class fields) (and the null slots of sized arrays) filled by blank children named after the fields; Instantiate clones GameObject
-// trees (serialized fields copied, references into the clone remapped, UnityEvents fresh). Also UnityEngine.Resources.
+// Stands in for the editor's prefabs and Unity's serialisation (design point 4). Resources.Load gives blank placeholder
+// prefabs. On a placeholder object, GetComponent/GetComponentInChildren of a missing concrete component adds it (unless it
+// is a game type an ancestor holds), and Transform.Find of a missing child makes a blank placeholder child. An added
+// component's null serialized Unity-object fields (also inside its plain [Serializable] class fields, and the null slots of
+// sized arrays) are filled by blank children named after the fields. Instantiate clones GameObject trees (serialized
+// fields copied, references into the clone remapped, UnityEvents fresh). Also UnityEngine.Resources.
 using System;
 using System.Collections;
 using System.Collections.Generic;
