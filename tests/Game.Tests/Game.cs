@@ -1,6 +1,7 @@
 // Test host: a server stand-in, a fresh data folder and the Player's boot scene, driven frame by frame.
 using System;
 using System.IO;
+using UniRx;
 using UnityEngine;
 using Xunit;
 
@@ -59,17 +60,50 @@ namespace Game.Tests
 			Player.Boot.Frames(1);
 		}
 
-		/// <summary>A first start: the notice, the terms and privacy dialogs, the title's START, the sync, up to the main game.</summary>
-		public app.scene.maingame.Scene StartToMainGame()
+		/// <summary>A first start: the notice, the terms and privacy dialogs, up to the title's START.</summary>
+		public void StartToTitle()
 		{
 			Boot();
 			Assert.True(RunUntil(() => StandIn.Engine.FindTappable("同意する") != null), "no terms dialog\n" + Log);
 			Tap("同意する");
+			Run(1f);
 			Tap("同意する");
+			Run(1f);
 			Tap("Yes");
+			Assert.True(RunUntil(() => StandIn.Engine.FindTappable("_startButton") != null), "no START\n" + Log);
+		}
+
+		/// <summary>A first start: the title's START, the sync, up to the main game.</summary>
+		public app.scene.maingame.Scene StartToMainGame()
+		{
+			StartToTitle();
 			Tap("_startButton");
 			Assert.True(RunUntil(() => app.scene.maingame.Scene.instance != null && app.scene.maingame.Scene.instance.currentMenu != null), "no main game\n" + Log);
 			return app.scene.maingame.Scene.instance;
+		}
+
+		/// <summary>Boots until the base JSON is in, then logs in through ApiCatalog.ログイン and sets the keys up as app.Longin does; the pid.</summary>
+		public int Login()
+		{
+			Boot();
+			Assert.True(RunUntil(() => Log.ToString().Contains("基本データダウンロード: 完了")), "no base JSON\n" + Log);
+			if (string.IsNullOrEmpty(app.data.DataInterface.uuid)) app.data.DataInterface.uuid = Guid.NewGuid().ToString("N");
+			var login = Call(app.web.api.ApiCatalog.ログイン());
+			Assert.Null(login.error);
+			app.data.DataInterface.pid = login.response.id;
+			app.web.api.ApiCrypto.setup(login.response.ak, login.response.time, login.response.sk);
+			return login.response.id;
+		}
+
+		/// <summary>Runs an API request (queued on App.apiManager) until it answers: its response or its error.</summary>
+		public (T response, Exception error) Call<T>(IObservable<T> api, float seconds = 30f)
+		{
+			T response = default;
+			Exception error = null;
+			bool done = false;
+			api.Subscribe(r => { response = r; done = true; }, e => { error = e; done = true; });
+			Assert.True(RunUntil(() => done, seconds), "no answer\n" + Log);
+			return (response, error);
 		}
 
 		public void Dispose()
