@@ -29,6 +29,7 @@ namespace Game.Tests
 		{
 			StandIn.Engine.Reset();
 			StandIn.Engine.DataPath = DataPath;
+			app.LocalSaveManager.load();   // the save statics as a new process has them (else the last game's are saved here)
 			Player.Boot.Start();
 		}
 
@@ -82,11 +83,10 @@ namespace Game.Tests
 			return app.scene.maingame.Scene.instance;
 		}
 
-		/// <summary>Boots until the base JSON is in, then logs in through ApiCatalog.ログイン and sets the keys up as app.Longin does; the pid.</summary>
+		/// <summary>At the title (the base JSON is in, no dialog open), logs in through ApiCatalog.ログイン and sets the keys up as app.Longin does; the pid.</summary>
 		public int Login()
 		{
-			Boot();
-			Assert.True(RunUntil(() => Log.ToString().Contains("基本データダウンロード: 完了")), "no base JSON\n" + Log);
+			StartToTitle();
 			if (string.IsNullOrEmpty(app.data.DataInterface.uuid)) app.data.DataInterface.uuid = Guid.NewGuid().ToString("N");
 			var login = Call(app.web.api.ApiCatalog.ログイン());
 			Assert.Null(login.error);
