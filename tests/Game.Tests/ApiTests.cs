@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using UniRx;
 using app.web.api;
 using app.web.api.error;
@@ -49,6 +48,7 @@ namespace Game.Tests
 				Assert.True(game.RunUntil(() => StandIn.Engine.Tree().Contains("\"ただいまメンテナンス中です。\"")), StandIn.Engine.Tree());
 			}
 		}
+
 		// res codes -> the game's error classes: a plain one with the server's msg, 31 with its msg for the dialog,
 		// 701 which makes App.apiManager hold the next request for the base JSON's retry time (rs)
 		[Fact]
@@ -58,9 +58,8 @@ namespace Game.Tests
 			{
 				var pid = game.Login();
 
-				var shortOfDrops = game.Call(ApiCatalog.ドロップ交換(1, "3,3,3,0,0,0")).error;
-				Assert.IsType<ドロップ不足>(shortOfDrops);
-				Assert.Equal((5, 706, "drops short"), (((ApiError)shortOfDrops).apiId, ((ApiError)shortOfDrops).errorCode, ((ApiError)shortOfDrops).detail));
+				var shortOfDrops = Assert.IsType<ドロップ不足>(game.Call(ApiCatalog.ドロップ交換(1, "3,3,3,0,0,0")).error);
+				Assert.Equal((5, 706, "drops short"), (shortOfDrops.apiId, shortOfDrops.errorCode, shortOfDrops.detail));
 
 				app.data.DataInterface.pid = pid + 1;
 				Assert.IsType<ユーザ未登録>(game.Call(ApiCatalog.プレイヤー情報を取得()).error);
