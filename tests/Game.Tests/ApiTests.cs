@@ -114,5 +114,23 @@ namespace Game.Tests
 				Assert.IsType<システムネットワークエラー>(game.Call(ApiCatalog.プレイヤー情報を取得()).error);
 			}
 		}
+
+		// the title's base-JSON download (DownloadSettings) maps its failure too, and tries again after the dialog's OK
+		[Fact]
+		public void TheBaseJsonDownloadTriesAgainAfterTheErrorDialog()
+		{
+			using (var game = new Game())
+			{
+				var port = game.Server.Port;
+				game.Server.Stop();
+				game.Boot();
+				Assert.True(game.RunUntil(() => StandIn.Engine.FindTappable("通信エラーダイアログ/Content/Buttons/OK") != null), game.Log.ToString());
+				Assert.Contains("エラーコード: 101-0", StandIn.Engine.Tree());
+
+				game.Server.Start(port);
+				game.Tap("通信エラーダイアログ/Content/Buttons/OK");
+				Assert.True(game.RunUntil(() => StandIn.Engine.FindTappable("同意する") != null), game.Log.ToString());
+			}
+		}
 	}
 }
