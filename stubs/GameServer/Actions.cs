@@ -84,7 +84,7 @@ namespace GameServer
 					new { img = ImageUrl + "banner/2.png", link = WebUrl + "news/2" },
 				},
 				ng_list = new object[] { new { app = "com.example.fakegps", stat = "1" } },
-				settings = new object[] { new { key = "データ修復", value = "true" } },
+				settings = new object[] { new { key = "データ修復", value = DataRepair ? "true" : "false" } },
 			};
 		}
 

@@ -27,7 +27,8 @@ namespace Player
 			// the editor's empty prefabs (the game's createEmptyGameObject, createFullRegion, createRegion)
 			StandIn.Engine.EmptyPrefabs.UnionWith(new[] { "Prefabs/Empty", "Prefabs/FullRegion", "Prefabs/Region" });
 			var root = new GameObject("App");
-			Prefab<InputManager>(root, "InputManager");
+			var input = Prefab<InputManager>(root, "InputManager");
+			input.transform.Find("_eventSystem").gameObject.AddComponent<UnityEngine.EventSystems.EventSystem>();   // switched off while input is locked
 			Child<SceneManager>(root, "SceneManager");
 			Child<SoundManager>(root, "SoundManager");
 			var overlay = Child<OverlayManager>(root, "OverlayManager");

@@ -41,6 +41,7 @@ namespace Player
 				if (words.Length == 0 || words[0].StartsWith("#")) continue;
 				Console.WriteLine("> " + line.Trim());
 				if (!Command(words)) break;
+				if (StandIn.Engine.QuitRequested) { Console.WriteLine("(the game quit)"); break; }
 			}
 			StandIn.Engine.Quit();
 			local?.Stop();

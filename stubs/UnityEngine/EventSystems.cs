@@ -91,6 +91,12 @@ namespace UnityEngine.EventSystems
 		public bool IsPointerOverGameObject(int pointerId) => false;
 		protected override void OnEnable() { s_Current = this; }
 		protected override void OnDisable() { if (s_Current == this) s_Current = null; }
+
+		static readonly List<EventSystem> s_Systems = new List<EventSystem>();
+		protected override void Awake() { s_Systems.Add(this); }
+		/// <summary>False while every EventSystem there is is switched off (the game's InputManager deactivates it while input
+		/// is locked): a tap then reaches nothing, as in Unity.</summary>
+		internal static bool InputOn { get { s_Systems.RemoveAll(s => s == null); return s_Systems.Count == 0 || s_Systems.Exists(s => s.isActiveAndEnabled); } }
 	}
 
 	public static class ExecuteEvents

@@ -21,6 +21,8 @@ namespace Game.Tests
 			foreach (var host in GameServer.Server.Hosts) StandIn.Engine.HostMap[host] = Server.Address;
 			StandIn.Engine.Log = Log;
 			Player.Boot.Speed = 10f;
+			// a process's first request is slow (JIT, sockets): at 10x game time it could outlast the game's 10 s HTTP timeout
+			using (var www = new WWW(Server.BaseUrl + "bj/prbase-adr-jp.json")) while (!www.isDone) System.Threading.Thread.Sleep(10);
 		}
 
 		/// <summary>Starts the game anew on the same data folder (a restart of the app).</summary>
@@ -28,6 +30,9 @@ namespace Game.Tests
 		{
 			StandIn.Engine.Reset();
 			StandIn.Engine.DataPath = DataPath;
+			// a start is a new process: the game's statics that outlive scenes start afresh, and the save is read from the data folder
+			app.LocalSaveManager.load();
+			app.data.DataInterface.masterData = new app.data.MasterData();
 			Player.Boot.Start();
 		}
 
@@ -53,8 +58,10 @@ namespace Game.Tests
 			Player.Boot.Frames(1);
 		}
 
+		/// <summary>The back key, once the game takes input again (a locked input ignores it, as on the phone).</summary>
 		public void Back()
 		{
+			Assert.True(RunUntil(() => StandIn.Engine.InputOn, 10f), "input stays locked\n" + Log);
 			StandIn.Engine.PressBack();
 			Player.Boot.Frames(1);
 		}
@@ -63,10 +70,32 @@ namespace Game.Tests
 		public app.scene.maingame.Scene StartToMainGame()
 		{
 			Boot();
+			Agree();
+			return PressStart();
+		}
+
+		/// <summary>The first start's dialogs on the title: agree to the terms, to the privacy policy, and yes.</summary>
+		public void Agree()
+		{
 			Assert.True(RunUntil(() => StandIn.Engine.FindTappable("同意する") != null), "no terms dialog\n" + Log);
 			Tap("同意する");
 			Tap("同意する");
 			Tap("Yes");
+		}
+
+		/// <summary>Waits for the title's checks to end: its START shows. The title prefab's buttons are placeholders, active until
+		/// the title's setup hides them, so the setup must have run (the version text is set).</summary>
+		public app.scene.title.Scene Title()
+		{
+			Assert.True(RunUntil(() => Scene<app.scene.title.Scene>() != null && StandIn.Engine.FindTappable("_startButton") != null
+				&& StandIn.Engine.Tree().Contains("_version [Text] \"Version ")), "no START\n" + Log);
+			return Scene<app.scene.title.Scene>();
+		}
+
+		/// <summary>Taps the title's START once it shows; the sync runs up to the main game.</summary>
+		public app.scene.maingame.Scene PressStart()
+		{
+			Title();
 			Tap("_startButton");
 			Assert.True(RunUntil(() => app.scene.maingame.Scene.instance != null && app.scene.maingame.Scene.instance.currentMenu != null), "no main game\n" + Log);
 			return app.scene.maingame.Scene.instance;

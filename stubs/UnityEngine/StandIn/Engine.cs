@@ -74,17 +74,20 @@ namespace StandIn
 
 		/// <summary>KeyCode.Escape down and up during the next frame.</summary>
 		public static void PressBack() => Input.QueueKey(KeyCode.Escape);
+		/// <summary>False while the game has locked the input (its EventSystem is off): taps reach nothing.</summary>
+		public static bool InputOn => EventSystem.InputOn;
 
 		/// <summary>Sets Input.location.lastData (and the native GetLocationData answer); status is Running once Start() was called.</summary>
 		public static void SetLocation(double lat, double lon, float accuracy = 10f) => Input.location.Set(lat, lon, accuracy);
 
 		/// <summary>The active object with an interactable Button/Toggle or an enabled pointer handler whose name or hierarchy path
 		/// ends with suffix; the last in hierarchy order, or with "suffix#N" the N-th from 0. Else the tappable child of the first object whose
-		/// path ends with suffix. Null if none.</summary>
+		/// path ends with suffix. Null if none, and while the game has locked the input (its EventSystem is off).</summary>
 		public static GameObject FindTappable(string suffix)
 		{
 			int index = -1, hash = suffix.LastIndexOf('#');
 			if (hash > 0 && int.TryParse(suffix.Substring(hash + 1), out index)) suffix = suffix.Substring(0, hash); // NAME#N: the N-th from 0
+			if (!EventSystem.InputOn) return null;
 			GameObject found = null;
 			int count = 0;
 			foreach (var root in Roots) Walk(root, g =>
@@ -122,7 +125,7 @@ namespace StandIn
 		/// <summary>Input.touchCount = 1 for the next frame; pointerDown, pointerUp and pointerClick are executed on target now.</summary>
 		public static bool Tap(GameObject target)
 		{
-			if (target == null || !target.activeInHierarchy) return false;
+			if (target == null || !target.activeInHierarchy || !EventSystem.InputOn) return false;
 			var pos = new Vector2(Screen.width / 2f, Screen.height / 2f);
 			Input.QueueTouch(pos);
 			var ped = new PointerEventData(EventSystem.current) { position = pos, pressPosition = pos, clickCount = 1, eligibleForClick = true, pointerPress = target, rawPointerPress = target, pointerEnter = target };
