@@ -60,6 +60,28 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheNoticeGoesOnAtATapOnlyOnceTheTermsAreAgreed()
+		{
+			using (var game = new Game())
+			{
+				System.Func<bool> noticeShown = () => game.Scene<app.scene.notice.Scene>() != null && StandIn.Engine.Tree().Contains(Messages.GetMessage("歩きスマホに注意/文言").Replace("\n", "\\n"));
+				game.Boot();
+				Assert.True(game.RunUntil(noticeShown), game.Log.ToString());
+				game.Tap("_fullScreenButton");
+				game.Run(2f);
+				Assert.NotNull(game.Scene<app.scene.notice.Scene>());
+				Assert.True(game.RunUntil(() => game.Scene<app.scene.title.Scene>() != null, 10f));
+
+				game.Agree();
+				game.PressStart();
+				game.Boot();
+				Assert.True(game.RunUntil(noticeShown));
+				game.Tap("_fullScreenButton");
+				Assert.True(game.RunUntil(() => game.Scene<app.scene.title.Scene>() != null, 2f));
+			}
+		}
+
+		[Fact]
 		public void MaintenanceStopsTheTitleAtTheMaintenanceDialog()
 		{
 			using (var game = new Game(server => server.Maintenance = true))
