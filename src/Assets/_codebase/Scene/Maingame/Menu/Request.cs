@@ -1,6 +1,6 @@
 namespace app.scene.maingame.menu
 {
-    public abstract class Request<T> : app.util.Behaviour
+    public class Request<T> : app.util.Behaviour
     {
     }
 }
