@@ -208,6 +208,7 @@ namespace GameServer
 			var player = new Player { Pid = 100000001 + _players.Count, Uuid = uuid };
 			player.Name = "プレイヤー" + (player.Pid % 10000).ToString("D4");
 			player.Leader = new long[] { 1 + player.Pid % Master.Monsters.Length, 10, 0, 0, 0 };
+			player.Drops = (int[])StartDrops.Clone();
 			player.NextSearch = player.NextNeighborSearch = Now;
 			_players[player.Pid] = player;
 			_byUuid[uuid] = player;

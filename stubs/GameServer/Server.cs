@@ -40,6 +40,7 @@ namespace GameServer
 		public List<NeighborSeed> ExtraNeighbors = new List<NeighborSeed>();   // given to each new player
 		public List<MailSeed> ExtraMails = new List<MailSeed>();               // in each new player's mailbox
 		public List<int> ExtraPxStampTypes = new List<int>();                  // px codes each new player holds
+		public int[] StartDrops = new int[6];                                  // drops each new player holds (red, blue, green, yellow, purple, rainbow)
 		public List<PxMonsterCode> PxMonsterCodes = new List<PxMonsterCode>    // codes the code scan accepts
 		{
 			new PxMonsterCode { Code = "PADX-0001-RADAR", MonsterId = 7 },

@@ -15,15 +15,17 @@ namespace UnityEngine
 	{
 		const int MaxDepth = 8;
 		static readonly List<Type> s_Chain = new List<Type>();
+		static readonly List<Component> s_Owners = new List<Component>();   // the components being filled, along s_Chain
 		const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-		internal static void Reset() { s_Chain.Clear(); Resources.s_Cache.Clear(); }
+		internal static void Reset() { s_Chain.Clear(); s_Owners.Clear(); Resources.s_Cache.Clear(); }
 
 		/// <summary>The type to add for an abstract component type the game asks for.</summary>
 		internal static Type Concrete(Type t)
 		{
 			if (t == null || !typeof(Component).IsAssignableFrom(t) || t.IsInterface || t.ContainsGenericParameters) return null;
 			if (t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour)) return null;
+			if (t.IsGenericType) return null; // a prefab never holds a generic MonoBehaviour (Unity cannot serialize one)
 			if (!t.IsAbstract) return t;
 			if (t == typeof(Renderer)) return typeof(MeshRenderer);
 			if (t == typeof(Collider)) return typeof(BoxCollider);
@@ -54,6 +56,7 @@ namespace UnityEngine
 		{
 			var go = c.m_GameObject;
 			s_Chain.Add(c.GetType());
+			s_Owners.Add(c);
 			try
 			{
 				foreach (var f in SerializedFields(c.GetType()))
@@ -64,7 +67,8 @@ namespace UnityEngine
 					if (typeof(Object).IsAssignableFrom(ft))
 					{
 						if (cur is Object o && (o.IsAlive || !(o is Component))) continue;
-						if (s_Chain.Contains(ft) || s_Chain.Count >= MaxDepth) continue;
+						if (s_Chain.Contains(ft)) { var up = s_Owners.FindLast(w => w != c && ft.IsInstanceOfType(w)); if (up != null) f.SetValue(c, up); continue; } // the prefab's reference up to its owner
+						if (s_Chain.Count >= MaxDepth) continue;
 						var v = Blank(go, f.Name.StartsWith("m_") && f.DeclaringType.Assembly == typeof(Object).Assembly ? f.Name.Substring(2) : f.Name, ft);
 						if (v != null) f.SetValue(c, v);
 					}
@@ -74,7 +78,7 @@ namespace UnityEngine
 							if (!(slots.GetValue(i) is Object e && e.IsAlive)) slots.SetValue(Blank(go, f.Name + "[" + i + "]", ft.GetElementType()), i);
 				}
 			}
-			finally { s_Chain.RemoveAt(s_Chain.Count - 1); }
+			finally { s_Chain.RemoveAt(s_Chain.Count - 1); s_Owners.RemoveAt(s_Owners.Count - 1); }
 		}
 		static void FillValue(object owner, FieldInfo f, Type ft)
 		{

@@ -28,6 +28,7 @@ namespace Game.Tests
 		{
 			StandIn.Engine.Reset();
 			StandIn.Engine.DataPath = DataPath;
+			app.LocalSaveManager.load(); // the save as a new process finds it, not the last test's in memory
 			Player.Boot.Start();
 		}
 
@@ -55,18 +56,28 @@ namespace Game.Tests
 
 		public void Back()
 		{
+			RunUntil(() => briteren.framework.Managers.inputManager.enable, 10f); // the key counts only while the game takes input
 			StandIn.Engine.PressBack();
 			Player.Boot.Frames(1);
 		}
 
-		/// <summary>A first start: the notice, the terms and privacy dialogs, the title's START, the sync, up to the main game.</summary>
-		public app.scene.maingame.Scene StartToMainGame()
+		/// <summary>A first start: the notice, the terms and privacy dialogs, up to the title's START.</summary>
+		public void StartToTitle()
 		{
 			Boot();
 			Assert.True(RunUntil(() => StandIn.Engine.FindTappable("同意する") != null), "no terms dialog\n" + Log);
 			Tap("同意する");
+			Run(1f);
 			Tap("同意する");
+			Run(1f);
 			Tap("Yes");
+			Assert.True(RunUntil(() => StandIn.Engine.FindTappable("_startButton") != null), "no START\n" + Log);
+		}
+
+		/// <summary>A first start: the title's START, the sync, up to the main game.</summary>
+		public app.scene.maingame.Scene StartToMainGame()
+		{
+			StartToTitle();
 			Tap("_startButton");
 			Assert.True(RunUntil(() => app.scene.maingame.Scene.instance != null && app.scene.maingame.Scene.instance.currentMenu != null), "no main game\n" + Log);
 			return app.scene.maingame.Scene.instance;

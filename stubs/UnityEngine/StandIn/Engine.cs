@@ -93,13 +93,13 @@ namespace StandIn
 				if (g.name.EndsWith(suffix, StringComparison.Ordinal) || g.transform.Path().EndsWith(suffix, StringComparison.Ordinal))
 					if (index < 0 || count++ == index) found = g;
 			});
-			if (index >= 0) return found;
-			if (found == null) // a part named suffix whose own button is a child of it (e.g. a dialog button "OK" holding "_button")
-				foreach (var root in Roots) Walk(root, g =>
-				{
-					if (found == null && g.transform.Path().EndsWith(suffix, StringComparison.Ordinal))
-						foreach (var t in g.transform.m_Children) if (t.m_GameObject.activeInHierarchy && IsTappable(t.m_GameObject)) { found = t.m_GameObject; break; }
-				});
+			if (found != null) return found;
+			count = 0; // a part named suffix whose own button is a child of it (e.g. a dialog button "OK" holding "_button")
+			foreach (var root in Roots) Walk(root, g =>
+			{
+				if (found == null && g.transform.Path().EndsWith(suffix, StringComparison.Ordinal))
+					foreach (var t in g.transform.m_Children) if (t.m_GameObject.activeInHierarchy && IsTappable(t.m_GameObject)) { if (index < 0 || count++ == index) found = t.m_GameObject; break; }
+			});
 			return found;
 		}
 		static void Walk(GameObject g, Action<GameObject> f)

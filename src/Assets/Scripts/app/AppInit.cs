@@ -28,6 +28,7 @@ namespace app {
 			app.native.LocationManager.Create();
 			app.native.Beacon.Create();
 			app.native.Utility.Create();
+			DataInterface.androidSdkVersion = new UnityEngine.AndroidJavaClass("android.os.Build$VERSION").GetStatic<int>("SDK_INT");
 
 			LocalSaveManager.load();
 			DataInterface.init();
