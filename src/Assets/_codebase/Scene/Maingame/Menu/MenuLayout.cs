@@ -64,6 +64,7 @@ namespace app.scene.maingame.menu
             layout._buttonAnchor.SetActive(false); // 戻るボタンはsetupBackButtonまで非表示 (プレハブの初期状態)
 
             layout.setupName("レイアウト");
+            layout._buttonAnchor.SetActive(false); // as the prefab holds it: shown by setupBackButton
 
             return layout;
         }
