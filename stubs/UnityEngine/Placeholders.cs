@@ -16,7 +16,7 @@ namespace UnityEngine
 	{
 		const int MaxDepth = 8;
 		static readonly List<Type> s_Chain = new List<Type>();
-		static readonly List<Component> s_Owners = new List<Component>();   // the components being filled, along s_Chain
+		static readonly List<object> s_Owners = new List<object>();   // the components (and classes) being filled, along s_Chain
 		const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
 		internal static void Reset() { s_Chain.Clear(); s_Owners.Clear(); Resources.s_Cache.Clear(); }

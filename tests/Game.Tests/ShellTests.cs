@@ -70,12 +70,12 @@ namespace Game.Tests
 				CloseStartupDialogs(game);
 				game.Tap("FooterMenuButton#5");
 				Assert.True(game.RunUntil(() => scene.currentMenu is app.scene.maingame.menu.others.Menu && !menus.isBusy), game.Log.ToString());
-				game.Tap("ListViewItem#7"); // その他: a sub-menu over the others menu
+				TapRow(game, menus, "その他"); // a sub-menu over the others menu
 				Assert.True(game.RunUntil(() => menus.prevMenu is app.scene.maingame.menu.others.Menu && !menus.isBusy), game.Log.ToString());
 				game.Back();
 				Assert.True(game.RunUntil(() => scene.currentMenu is app.scene.maingame.menu.others.Menu && menus.prevMenu == null && !menus.isBusy), game.Log.ToString());
 				Assert.False(Dialog("タイトルに戻る確認"));
-				game.Tap("ListViewItem#7");
+				TapRow(game, menus, "その他");
 				Assert.True(game.RunUntil(() => menus.prevMenu is app.scene.maingame.menu.others.Menu && !menus.isBusy), game.Log.ToString());
 				game.Tap("FooterMenuButton#0");
 				Assert.True(game.RunUntil(() => scene.currentMenu is app.scene.maingame.menu.map.Menu && menus.prevMenu == null && !menus.isBusy), game.Log.ToString());
@@ -145,6 +145,15 @@ namespace Game.Tests
 		{
 			var menus = scene.menuManager.GetComponentsInChildren<Menu>();
 			return menus.Length == 0 ? null : Text(menus[menus.Length - 1].GetComponentInChildren<MenuTitle>(), "_text");
+		}
+
+		static void TapRow(Game game, MenuManager menus, string text)
+		{
+			app.scene.maingame.menu.others.ListViewItem row = null;
+			Assert.True(game.RunUntil(() => (row = menus.GetComponentsInChildren<app.scene.maingame.menu.others.ListViewItem>()
+				.FirstOrDefault(r => r.GetComponentsInChildren<UnityEngine.UI.Text>().Any(t => t.text == text))) != null), "no row " + text);
+			StandIn.Engine.Tap(row.transform.Find("_button").gameObject);
+			game.Run(0.1f);
 		}
 
 		// The welcome dialog of a first start, then the PAD-link dialog.

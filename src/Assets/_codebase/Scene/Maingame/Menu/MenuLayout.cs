@@ -61,7 +61,6 @@ namespace app.scene.maingame.menu
         public static MenuLayout create(GameObject parent)
         {
             var layout = parent.loadPrefabFromResources<MenuLayout>(prefabPath);
-            layout._buttonAnchor.SetActive(false); // 戻るボタンはsetupBackButtonまで非表示 (プレハブの初期状態)
 
             layout.setupName("レイアウト");
             layout._buttonAnchor.SetActive(false); // as the prefab holds it: shown by setupBackButton
