@@ -88,7 +88,9 @@ namespace Game.Tests
 		{
 			Assert.True(RunUntil(() => StandIn.Engine.FindTappable("同意する") != null), "no terms dialog\n" + Log);
 			Tap("同意する");
+			Run(1f);
 			Tap("同意する");
+			Run(1f);
 			Tap("Yes");
 		}
 
