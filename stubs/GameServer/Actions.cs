@@ -62,6 +62,7 @@ namespace GameServer
 				other = new object[]
 				{
 					new { name = "おしらせ", link = "--おしらせ--", tag = "", param = "" },
+					new { name = "メール", link = "--メール--", tag = "", param = "" },
 					new { name = "オプション", link = "--オプション--", tag = "", param = "" },
 					new { name = "ヘルプ", link = WebUrl + "help", tag = "", param = "" },
 					new { name = "利用規約", link = WebUrl + "terms", tag = "利用規約", param = "" },
@@ -84,7 +85,7 @@ namespace GameServer
 					new { img = ImageUrl + "banner/2.png", link = WebUrl + "news/2" },
 				},
 				ng_list = new object[] { new { app = "com.example.fakegps", stat = "1" } },
-				settings = new object[] { new { key = "データ修復", value = "true" } },
+				settings = new object[] { new { key = "データ修復", value = DataRepair ? "true" : "false" } },
 			};
 		}
 
@@ -208,6 +209,7 @@ namespace GameServer
 			var player = new Player { Pid = 100000001 + _players.Count, Uuid = uuid };
 			player.Name = "プレイヤー" + (player.Pid % 10000).ToString("D4");
 			player.Leader = new long[] { 1 + player.Pid % Master.Monsters.Length, 10, 0, 0, 0 };
+			player.Drops = (int[])StartDrops.Clone();
 			player.NextSearch = player.NextNeighborSearch = Now;
 			_players[player.Pid] = player;
 			_byUuid[uuid] = player;
@@ -471,7 +473,7 @@ namespace GameServer
 				return new Treasure { MapId = kind + id + "-" + tile + "-" + i, Kind = kind, Stype = stype, Geo = geo, Begin = period, Finish = period.AddDays(1) };
 			};
 			var normal = Master.StampTypes(0);
-			for (int i = r.Next(3); i > 0; i--) list.Add(make('n', i, normal[r.Next(normal.Length)]));
+			for (int i = 16 + r.Next(16); i > 0; i--) list.Add(make('n', i, normal[r.Next(normal.Length)]));
 			if (r.Next(4) == 0) list.Add(make('e', 0, Master.StampTypes(1)[0]));
 			if (r.Next(8) == 0)
 			{

@@ -33,11 +33,12 @@ namespace Player
 				"app.scene.maingame.menu.treasure.qr.ListViewItem._expiratedText", "app.scene.maingame.menu.drop.wallpaper.ListViewItem._receivedImage",
 			});
 			var root = new GameObject("App");
-			Prefab<InputManager>(root, "InputManager");
+			var input = Prefab<InputManager>(root, "InputManager");
+			input.transform.Find("_eventSystem").gameObject.AddComponent<UnityEngine.EventSystems.EventSystem>();   // switched off while input is locked
 			Child<SceneManager>(root, "SceneManager");
 			Child<SoundManager>(root, "SoundManager");
 			var overlay = Child<OverlayManager>(root, "OverlayManager");
-			overlay.gameObject.AddComponent<Canvas>();
+			overlay.gameObject.AddComponent<Canvas>().worldCamera = Child<Camera>(overlay.gameObject, "Camera"); // the overlay's UI camera (the code scan clears it)
 			Prefab<DialogManager>(overlay.gameObject, "DialogManager");
 			Child<FlowManager>(root, "FlowManager");
 			Child<HttpManager>(root, "HttpManager");

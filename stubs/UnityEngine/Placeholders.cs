@@ -1,8 +1,9 @@
-// Stands in for the editor's prefabs and Unity's serialisation (design point 4): Resources.Load gives blank placeholder
-// prefabs; on a placeholder object GetComponent/GetComponentInChildren of a missing concrete component adds it (and
-// Transform.Find of a missing child makes a blank placeholder child), with its
-// null serialized Unity-object fields (and the null slots of sized arrays and lists) filled by blank children named after the fields; Instantiate clones GameObject
-// trees (serialized fields copied, references into the clone remapped, UnityEvents fresh). Also UnityEngine.Resources.
+// Stands in for the editor's prefabs and Unity's serialisation (design point 4). Resources.Load gives blank placeholder
+// prefabs. On a placeholder object, GetComponent/GetComponentInChildren of a missing concrete component adds it (unless it
+// is a game type an ancestor holds), and Transform.Find of a missing child makes a blank placeholder child. An added
+// component's null serialized Unity-object fields (also inside its plain [Serializable] class fields, and the null slots of
+// sized arrays and lists) are filled by blank children named after the fields (those StandIn.Engine.InactiveFields names start inactive). Instantiate clones GameObject trees (serialized
+// fields copied, references into the clone remapped, UnityEvents fresh). Also UnityEngine.Resources.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -15,15 +16,17 @@ namespace UnityEngine
 	{
 		const int MaxDepth = 8;
 		static readonly List<Type> s_Chain = new List<Type>();
+		static readonly List<object> s_Owners = new List<object>();   // the components (and classes) being filled, along s_Chain
 		const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-		internal static void Reset() { s_Chain.Clear(); Resources.s_Cache.Clear(); }
+		internal static void Reset() { s_Chain.Clear(); s_Owners.Clear(); Resources.s_Cache.Clear(); }
 
 		/// <summary>The type to add for an abstract component type the game asks for.</summary>
 		internal static Type Concrete(Type t)
 		{
 			if (t == null || !typeof(Component).IsAssignableFrom(t) || t.IsInterface || t.ContainsGenericParameters) return null;
 			if (t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour)) return null;
+			if (t.IsGenericType) return null; // a prefab never holds a generic MonoBehaviour (Unity cannot serialize one)
 			if (!t.IsAbstract) return t;
 			if (t == typeof(Renderer)) return typeof(MeshRenderer);
 			if (t == typeof(Collider)) return typeof(BoxCollider);
@@ -35,7 +38,14 @@ namespace UnityEngine
 		{
 			var c = Concrete(t);
 			if (c == null || typeof(Transform).IsAssignableFrom(c) || s_Chain.Count >= MaxDepth) return null;
+			if (t.Assembly != typeof(Object).Assembly && HeldAbove(go, t)) return null; // the game looks upward for the one an ancestor holds
 			return Runtime.AddComponent(go, c, true);
+		}
+
+		static bool HeldAbove(GameObject go, Type t)
+		{
+			for (var p = go.m_Transform.m_Parent; p != null; p = p.m_Parent) if (p.m_GameObject.FindComponent(t) != null) return true;
+			return false;
 		}
 
 		internal static bool IsSerialized(FieldInfo f)
@@ -50,10 +60,13 @@ namespace UnityEngine
 		}
 
 		/// <summary>Fills the null serialized fields of a component that was added to a placeholder object.</summary>
-		internal static void Fill(Component c)
+		internal static void Fill(Component c) => Fill(c, c.m_GameObject);
+		// a plain [Serializable] class of the game's, which Unity always makes and whose fields the prefab fills
+		static bool IsSerializedClass(Type t) => t.IsClass && t.IsSerializable && !t.IsAbstract && !t.IsGenericType && t.Assembly != typeof(object).Assembly && t.Assembly != typeof(Object).Assembly;
+		static void Fill(object c, GameObject go)
 		{
-			var go = c.m_GameObject;
 			s_Chain.Add(c.GetType());
+			s_Owners.Add(c);
 			try
 			{
 				foreach (var f in SerializedFields(c.GetType()))
@@ -64,10 +77,16 @@ namespace UnityEngine
 					if (typeof(Object).IsAssignableFrom(ft))
 					{
 						if (cur is Object o && (o.IsAlive || !(o is Component))) continue;
-						if (s_Chain.Contains(ft) || s_Chain.Count >= MaxDepth) continue;
+						if (s_Chain.Contains(ft)) { var up = s_Owners.FindLast(w => w != c && ft.IsInstanceOfType(w)); if (up != null) f.SetValue(c, up); continue; } // the prefab's reference up to its owner
+						if (s_Chain.Count >= MaxDepth) continue;
 						var v = Blank(go, f.Name.StartsWith("m_") && f.DeclaringType.Assembly == typeof(Object).Assembly ? f.Name.Substring(2) : f.Name, ft);
 						if (v != null) f.SetValue(c, v);
 						if (StandIn.Engine.InactiveFields.Contains(f.DeclaringType.FullName + "." + f.Name)) (v as GameObject ?? (v as Component)?.m_GameObject)?.SetActive(false);
+					}
+					else if (IsSerializedClass(ft) && !s_Chain.Contains(ft) && s_Chain.Count < MaxDepth)
+					{
+						if (cur == null) try { f.SetValue(c, cur = Activator.CreateInstance(ft, true)); } catch { continue; }
+						Fill(cur, go);
 					}
 					else if (cur == null) FillValue(c, f, ft);
 					else if (cur is IList slots && (ft.IsArray ? ft.GetElementType() : ft.IsGenericType ? ft.GetGenericArguments()[0] : null) is Type et && typeof(Object).IsAssignableFrom(et) && !s_Chain.Contains(et))
@@ -75,7 +94,7 @@ namespace UnityEngine
 							if (!(slots[i] is Object e && e.IsAlive)) slots[i] = Blank(go, f.Name + "[" + i + "]", et);
 				}
 			}
-			finally { s_Chain.RemoveAt(s_Chain.Count - 1); }
+			finally { s_Chain.RemoveAt(s_Chain.Count - 1); s_Owners.RemoveAt(s_Owners.Count - 1); }
 		}
 		static void FillValue(object owner, FieldInfo f, Type ft)
 		{

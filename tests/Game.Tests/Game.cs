@@ -1,6 +1,7 @@
 // Test host: a server stand-in, a fresh data folder and the Player's boot scene, driven frame by frame.
 using System;
 using System.IO;
+using UniRx;
 using UnityEngine;
 using Xunit;
 
@@ -21,6 +22,8 @@ namespace Game.Tests
 			foreach (var host in GameServer.Server.Hosts) StandIn.Engine.HostMap[host] = Server.Address;
 			StandIn.Engine.Log = Log;
 			Player.Boot.Speed = 10f;
+			// a process's first request is slow (JIT, sockets): at 10x game time it could outlast the game's 10 s HTTP timeout
+			using (var www = new WWW(Server.BaseUrl + "bj/prbase-adr-jp.json")) while (!www.isDone) System.Threading.Thread.Sleep(10);
 		}
 
 		/// <summary>Starts the game anew on the same data folder (a restart of the app).</summary>
@@ -28,7 +31,9 @@ namespace Game.Tests
 		{
 			StandIn.Engine.Reset();
 			StandIn.Engine.DataPath = DataPath;
-			app.LocalSaveManager.load(); // the save as a new process finds it, not the last test's in memory
+			// a start is a new process: the game's statics that outlive scenes start afresh, and the save is read from the data folder
+			app.LocalSaveManager.load();
+			app.data.DataInterface.masterData = new app.data.MasterData();
 			Player.Boot.Start();
 		}
 
@@ -49,13 +54,15 @@ namespace Game.Tests
 
 		public void Tap(string name)
 		{
-			Assert.True(RunUntil(() => StandIn.Engine.FindTappable(name) != null && InputOn, 10f), "nothing to tap named " + name + "\n" + StandIn.Engine.Tree());
+			Assert.True(RunUntil(() => StandIn.Engine.FindTappable(name) != null, 10f), "nothing to tap named " + name + "\n" + StandIn.Engine.Tree());
 			StandIn.Engine.Tap(StandIn.Engine.FindTappable(name));
 			Player.Boot.Frames(1);
 		}
 
+		/// <summary>The back key, once the game takes input again (a locked input ignores it, as on the phone).</summary>
 		public void Back()
 		{
+			Assert.True(RunUntil(() => StandIn.Engine.InputOn, 10f), "input stays locked\n" + Log);
 			StandIn.Engine.PressBack();
 			Player.Boot.Frames(1);
 		}
@@ -64,19 +71,42 @@ namespace Game.Tests
 		public void StartToTitle()
 		{
 			Boot();
+			Agree();
+			Title();
+		}
+
+		/// <summary>A first start: the notice, the terms and privacy dialogs, the title's START, the sync, up to the main game.</summary>
+		public app.scene.maingame.Scene StartToMainGame()
+		{
+			Boot();
+			Agree();
+			return PressStart();
+		}
+
+		/// <summary>The first start's dialogs on the title: agree to the terms, to the privacy policy, and yes.</summary>
+		public void Agree()
+		{
 			Assert.True(RunUntil(() => StandIn.Engine.FindTappable("同意する") != null), "no terms dialog\n" + Log);
 			Tap("同意する");
 			Run(1f);
 			Tap("同意する");
 			Run(1f);
 			Tap("Yes");
-			Assert.True(RunUntil(() => StandIn.Engine.FindTappable("_startButton") != null), "no START\n" + Log);
 		}
 
-		/// <summary>A first start: the title's START, the sync, up to the main game.</summary>
-		public app.scene.maingame.Scene StartToMainGame()
+		/// <summary>Waits for the title's checks to end: its START shows. The title prefab's buttons are placeholders, active until
+		/// the title's setup hides them, so the setup must have run (the version text is set).</summary>
+		public app.scene.title.Scene Title()
 		{
-			StartToTitle();
+			Assert.True(RunUntil(() => Scene<app.scene.title.Scene>() != null && StandIn.Engine.FindTappable("_startButton") != null
+				&& StandIn.Engine.Tree().Contains("_version [Text] \"Version ")), "no START\n" + Log);
+			return Scene<app.scene.title.Scene>();
+		}
+
+		/// <summary>Taps the title's START once it shows; the sync runs up to the main game.</summary>
+		public app.scene.maingame.Scene PressStart()
+		{
+			Title();
 			Tap("_startButton");
 			Assert.True(RunUntil(() => app.scene.maingame.Scene.instance != null && app.scene.maingame.Scene.instance.currentMenu != null), "no main game\n" + Log);
 			return app.scene.maingame.Scene.instance;
@@ -89,36 +119,44 @@ namespace Game.Tests
 			Player.Boot.Frames(1);
 		}
 
-		/// <summary>A restart on the same data folder: the title's START (the terms were agreed), the sync, up to the main game.</summary>
-		public app.scene.maingame.Scene RestartToMainGame()
-		{
-			Boot();
-			// the title prefab's START is a placeholder, active until the title's setup hides it: wait for the setup (the version text)
-			Assert.True(RunUntil(() => Scene<app.scene.title.Scene>() != null && StandIn.Engine.FindTappable("_startButton") != null
-				&& StandIn.Engine.Tree().Contains("_version [Text] \"Version ")), "no START\n" + Log);
-			Tap("_startButton");
-			Assert.True(RunUntil(() => app.scene.maingame.Scene.instance != null && app.scene.maingame.Scene.instance.currentMenu != null), "no main game\n" + Log);
-			return app.scene.maingame.Scene.instance;
-		}
-
-		// the InputManager's event system is on (a button press, a menu change turn it off for a moment)
-		static bool InputOn => briteren.framework.Managers.inputManager == null || briteren.framework.Managers.inputManager.enable;
-
-		public static bool DialogOpen => briteren.framework.Managers.overlayManager.dialogManager.isDialogExist();
-
-		/// <summary>Answers the start-up dialogs (welcome, PAD link done) with OK.</summary>
+		/// <summary>Answers the start-up dialogs (welcome, PAD link done) with OK, until none is open.</summary>
 		public void CloseStartupDialogs()
 		{
-			for (int i = 0; i < 4 && RunUntil(() => DialogOpen, 3f); i++) Tap("OK");
+			for (int i = 0; i < 4 && RunUntil(() => StandIn.Engine.FindTappable("OK") != null && StandIn.Engine.InputOn, 3f); i++) Tap("OK");
+			Assert.True(RunUntil(() => !briteren.framework.Managers.overlayManager.dialogManager.isDialogExist()), "a dialog stays open\n" + StandIn.Engine.Tree());
 		}
 
-		/// <summary>Taps footer button N and waits until its menu T is open and idle.</summary>
+		/// <summary>Taps footer button N (0 map .. 5 others) and waits until its menu T is open and idle.</summary>
 		public T OpenMenu<T>(int footerButton) where T : app.scene.maingame.menu.Menu
 		{
-			var scene = app.scene.maingame.Scene.instance;
+			var menus = app.scene.maingame.Scene.instance.menuManager;
+			Assert.True(RunUntil(() => StandIn.Engine.InputOn, 10f), "input stays locked\n" + Log);
 			Tap("FooterMenuButton#" + footerButton);
-			Assert.True(RunUntil(() => scene.currentMenu is T && !scene.menuManager.isBusy), "no menu " + typeof(T) + "\n" + Log);
-			return (T)scene.currentMenu;
+			Assert.True(RunUntil(() => menus.currentMenu is T && !menus.isBusy), "no menu " + typeof(T) + "\n" + Log);
+			return (T)menus.currentMenu;
+		}
+
+		/// <summary>At the title (the base JSON is in, no dialog open), logs in through ApiCatalog.ログイン and sets the keys up as app.Longin does; the pid.</summary>
+		public int Login()
+		{
+			StartToTitle();
+			if (string.IsNullOrEmpty(app.data.DataInterface.uuid)) app.data.DataInterface.uuid = Guid.NewGuid().ToString("N");
+			var login = Call(app.web.api.ApiCatalog.ログイン());
+			Assert.Null(login.error);
+			app.data.DataInterface.pid = login.response.id;
+			app.web.api.ApiCrypto.setup(login.response.ak, login.response.time, login.response.sk);
+			return login.response.id;
+		}
+
+		/// <summary>Runs an API request (queued on App.apiManager) until it answers: its response or its error.</summary>
+		public (T response, Exception error) Call<T>(IObservable<T> api, float seconds = 30f)
+		{
+			T response = default;
+			Exception error = null;
+			bool done = false;
+			api.Subscribe(r => { response = r; done = true; }, e => { error = e; done = true; });
+			Assert.True(RunUntil(() => done, seconds), "no answer\n" + Log);
+			return (response, error);
 		}
 
 		public void Dispose()

@@ -19,7 +19,7 @@ namespace Game.Tests
 		// the main game at Tokyo station, the start-up dialogs answered
 		internal static void MainGame(Game game, bool restart = false)
 		{
-			if (restart) game.RestartToMainGame(); else game.StartToMainGame();
+			if (restart) { game.Boot(); game.PressStart(); } else game.StartToMainGame();
 			game.Gps(35.6812, 139.7671);
 			game.CloseStartupDialogs();
 		}
