@@ -122,7 +122,7 @@ namespace Game.Tests
 		/// <summary>Answers the start-up dialogs (welcome, PAD link done) with OK, until none is open.</summary>
 		public void CloseStartupDialogs()
 		{
-			for (int i = 0; i < 4 && RunUntil(() => StandIn.Engine.FindTappable("OK") != null && StandIn.Engine.InputOn, 3f); i++) Tap("OK");
+			for (int i = 0; i < 4 && RunUntil(() => StandIn.Engine.FindTappable("OK") != null && StandIn.Engine.InputOn, i == 0 ? 10f : 3f); i++) Tap("OK");
 			Assert.True(RunUntil(() => !briteren.framework.Managers.overlayManager.dialogManager.isDialogExist()), "a dialog stays open\n" + StandIn.Engine.Tree());
 		}
 
