@@ -37,6 +37,7 @@ namespace GameServer
 		public int NeighborSearchIntervalSeconds = 60;  // time until the next neighbour search (nus_time)
 		public int SameSpotMinutes = 10;                // a search at the same spot within this time gets ap = 0
 		public int MonsterMax = 9;                      // mmax
+		public bool Guests;                             // new players are guests, not linked to PAD (a pid of ten digits, as the game tells them)
 		public bool DataRepair = true;                  // prpad.settings データ修復: the title shows the data-repair button (when there is a download cache)
 		public List<NeighborSeed> ExtraNeighbors = new List<NeighborSeed>();   // given to each new player
 		public List<MailSeed> ExtraMails = new List<MailSeed>();               // in each new player's mailbox

@@ -34,6 +34,7 @@ namespace Game.Tests
 			// a start is a new process: the game's statics that outlive scenes start afresh, and the save is read from the data folder
 			app.LocalSaveManager.load();
 			app.data.DataInterface.masterData = new app.data.MasterData();
+			app.data.drop.award.Manager._freeList.Clear();
 			Player.Boot.Start();
 		}
 
@@ -117,6 +118,15 @@ namespace Game.Tests
 		{
 			StandIn.Engine.SetLocation(lat, lon, accuracy);
 			Player.Boot.Frames(1);
+		}
+
+		/// <summary>A first start (restart: a start on the same data folder) up to the main game at Tokyo station, the start-up dialogs answered.</summary>
+		public app.scene.maingame.Scene MainGame(bool restart = false)
+		{
+			if (restart) { Boot(); PressStart(); } else StartToMainGame();
+			Gps(35.6812, 139.7671);
+			CloseStartupDialogs();
+			return app.scene.maingame.Scene.instance;
 		}
 
 		/// <summary>Answers the start-up dialogs (welcome, PAD link done) with OK, until none is open.</summary>

@@ -16,17 +16,9 @@ namespace Game.Tests
 
 		static bool Active(Component part, string child) => part.transform.Find(child).gameObject.activeSelf;
 
-		// the main game at Tokyo station, the start-up dialogs answered
-		internal static void MainGame(Game game, bool restart = false)
-		{
-			if (restart) { game.Boot(); game.PressStart(); } else game.StartToMainGame();
-			game.Gps(35.6812, 139.7671);
-			game.CloseStartupDialogs();
-		}
-
 		static CodeMenu OpenCodeList(Game game)
 		{
-			MainGame(game);
+			game.MainGame();
 			game.OpenMenu<TreasureMenu>(1);
 			game.Tap("_showQrCodeTreasureButton");
 			var scene = app.scene.maingame.Scene.instance;
@@ -44,7 +36,7 @@ namespace Game.Tests
 				var player = game.Server.Players.Single();
 				player.Stamps[1] = 2;
 				player.Stamps[11] = 1;
-				MainGame(game, restart: true);
+				game.MainGame(restart: true);
 				var menu = game.OpenMenu<TreasureMenu>(1);
 				var rows = menu.GetComponentsInChildren<TreasureRow>();
 				Assert.True(game.RunUntil(() => rows.All(r => r.transform.Find("_stamps[0]").GetComponent<Image>().sprite != null)), "stamps not loaded\n" + game.Log);
