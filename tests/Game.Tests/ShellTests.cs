@@ -61,6 +61,28 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheStartupDialogsComeOnlyOnAFirstStart()
+		{
+			using (var game = new Game())
+			{
+				game.StartToMainGame();
+				CloseStartupDialogs(game);
+				game.Back();
+				game.Tap("Yes"); // to the title: the scene change saves the flags
+				Assert.True(game.RunUntil(() => game.Scene<app.scene.title.Scene>() != null), game.Log.ToString());
+				game.Boot(); // a restart on the same save
+				Assert.True(game.RunUntil(() => game.Scene<app.scene.title.Scene>() != null), game.Log.ToString());
+				game.Run(0.5f); // the title's Start hides START until its checks are done
+				game.Tap("_startButton");
+				Assert.True(game.RunUntil(() => app.scene.maingame.Scene.instance != null && app.scene.maingame.Scene.instance.currentMenu != null), game.Log.ToString());
+				game.Run(3f);
+				Assert.Equal(2, game.Log.ToString().Split("スタートアップ処理/実行").Length - 1);
+				Assert.False(Dialog("ようこそダイアログ"));
+				Assert.False(Dialog("パズドラ連動完了"));
+			}
+		}
+
+		[Fact]
 		public void ASubMenuGoesBackOnTheBackKeyAndAFooterMenuReplacesTheStack()
 		{
 			using (var game = new Game())
@@ -127,11 +149,13 @@ namespace Game.Tests
 		{
 			using (var game = new Game())
 			{
-				game.StartToMainGame();
+				var board = game.StartToMainGame().footer.messageBoard;
 				CloseStartupDialogs(game);
 				Assert.False(Dialog("日付変更"));
+				Assert.Equal("今日もサーチしてドロップを集めよう！", Text(board, "_message")); // the server's scroll message (smes)
 				briteren.framework.time.TimeManager.serverTime = Framework.clientTime.AddDays(1);
 				Assert.True(game.RunUntil(() => Dialog("日付変更")), game.Log.ToString());
+				Assert.True(game.RunUntil(() => Text(board, "_message") == "日付が変わりました。タイトルに戻ってください。", 60f)); // its next-day message (nsmes)
 				game.Tap("OK");
 				Assert.True(game.RunUntil(() => game.Scene<app.scene.title.Scene>() != null), game.Log.ToString());
 			}
