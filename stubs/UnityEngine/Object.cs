@@ -117,8 +117,15 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			var c = FindComponent(type);
-			if (c == null && m_Placeholder && !m_Destroyed) c = Placeholders.AutoAdd(this, type);
+			if (c == null && m_Placeholder && !m_Destroyed && !HeldAbove(type)) c = Placeholders.AutoAdd(this, type);
 			return c;
+		}
+		// a game component that a parent holds is what a walk up the parents looks for: the prefab between holds none
+		bool HeldAbove(Type type)
+		{
+			if (type.Assembly == typeof(Object).Assembly) return false;
+			for (var t = m_Transform.m_Parent; t != null; t = t.m_Parent) if (t.m_GameObject.FindComponent(type) != null) return true;
+			return false;
 		}
 		public T[] GetComponents<T>() { var l = new List<T>(); foreach (var c in m_Components) if (!c.m_Destroyed && c is T t) l.Add(t); return l.ToArray(); }
 		public Component[] GetComponents(Type type) { var l = new List<Component>(); foreach (var c in m_Components) if (!c.m_Destroyed && type.IsInstanceOfType(c)) l.Add(c); return l.ToArray(); }

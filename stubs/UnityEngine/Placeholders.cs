@@ -1,7 +1,7 @@
 // Stands in for the editor's prefabs and Unity's serialisation (design point 4): Resources.Load gives blank placeholder
-// prefabs; on a placeholder object GetComponent/GetComponentInChildren of a missing concrete component adds it (not a game type an ancestor holds) (and
+// prefabs; on a placeholder object GetComponent/GetComponentInChildren of a missing concrete component adds it (and
 // Transform.Find of a missing child makes a blank placeholder child), with its
-// null serialized Unity-object fields (and the null slots of sized arrays) filled by blank children named after the fields; Instantiate clones GameObject
+// null serialized Unity-object fields (also those inside its plain [Serializable] class fields) (and the null slots of sized arrays) filled by blank children named after the fields; Instantiate clones GameObject
 // trees (serialized fields copied, references into the clone remapped, UnityEvents fresh). Also UnityEngine.Resources.
 using System;
 using System.Collections;
@@ -36,14 +36,7 @@ namespace UnityEngine
 		{
 			var c = Concrete(t);
 			if (c == null || typeof(Transform).IsAssignableFrom(c) || s_Chain.Count >= MaxDepth) return null;
-			if (t.Assembly != typeof(Object).Assembly && HeldAbove(go, t)) return null; // the game looks upward for the one an ancestor holds
 			return Runtime.AddComponent(go, c, true);
-		}
-
-		static bool HeldAbove(GameObject go, Type t)
-		{
-			for (var p = go.m_Transform.m_Parent; p != null; p = p.m_Parent) if (p.m_GameObject.FindComponent(t) != null) return true;
-			return false;
 		}
 
 		internal static bool IsSerialized(FieldInfo f)
@@ -58,9 +51,11 @@ namespace UnityEngine
 		}
 
 		/// <summary>Fills the null serialized fields of a component that was added to a placeholder object.</summary>
-		internal static void Fill(Component c)
+		internal static void Fill(Component c) => Fill(c, c.m_GameObject);
+		// a plain [Serializable] class of the game's, which Unity always makes and whose fields the prefab fills
+		static bool IsSerializedClass(Type t) => t.IsClass && t.IsSerializable && !t.IsAbstract && !t.IsGenericType && t.Assembly != typeof(object).Assembly && t.Assembly != typeof(Object).Assembly;
+		static void Fill(object c, GameObject go)
 		{
-			var go = c.m_GameObject;
 			s_Chain.Add(c.GetType());
 			try
 			{
@@ -75,6 +70,11 @@ namespace UnityEngine
 						if (s_Chain.Contains(ft) || s_Chain.Count >= MaxDepth) continue;
 						var v = Blank(go, f.Name.StartsWith("m_") && f.DeclaringType.Assembly == typeof(Object).Assembly ? f.Name.Substring(2) : f.Name, ft);
 						if (v != null) f.SetValue(c, v);
+					}
+					else if (IsSerializedClass(ft) && !s_Chain.Contains(ft) && s_Chain.Count < MaxDepth)
+					{
+						if (cur == null) try { f.SetValue(c, cur = Activator.CreateInstance(ft, true)); } catch { continue; }
+						Fill(cur, go);
 					}
 					else if (cur == null) FillValue(c, f, ft);
 					else if (cur is Array slots && typeof(Object).IsAssignableFrom(ft.GetElementType()) && !s_Chain.Contains(ft.GetElementType()))

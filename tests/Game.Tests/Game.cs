@@ -28,6 +28,9 @@ namespace Game.Tests
 		{
 			StandIn.Engine.Reset();
 			StandIn.Engine.DataPath = DataPath;
+			// a start is a new process: the game's statics that outlive scenes start afresh, and the save is read from the data folder
+			app.LocalSaveManager.load();
+			app.data.DataInterface.masterData = new app.data.MasterData();
 			Player.Boot.Start();
 		}
 
@@ -59,17 +62,33 @@ namespace Game.Tests
 			Player.Boot.Frames(1);
 		}
 
-		/// <summary>A first start: the notice, the terms and privacy dialogs, the title's START, the sync, up to the main game.</summary>
-		public app.scene.maingame.Scene StartToMainGame()
+		/// <summary>A first start: the notice, the terms and privacy dialogs, up to the title's START.</summary>
+		public void StartToTitle()
 		{
 			Boot();
 			Assert.True(RunUntil(() => StandIn.Engine.FindTappable("同意する") != null), "no terms dialog\n" + Log);
 			Tap("同意する");
+			Run(1f);
 			Tap("同意する");
+			Run(1f);
 			Tap("Yes");
+			Assert.True(RunUntil(() => StandIn.Engine.FindTappable("_startButton") != null), "no START\n" + Log);
+		}
+
+		/// <summary>A first start: the title's START, the sync, up to the main game.</summary>
+		public app.scene.maingame.Scene StartToMainGame()
+		{
+			StartToTitle();
 			Tap("_startButton");
 			Assert.True(RunUntil(() => app.scene.maingame.Scene.instance != null && app.scene.maingame.Scene.instance.currentMenu != null), "no main game\n" + Log);
 			return app.scene.maingame.Scene.instance;
+		}
+
+		/// <summary>The phone's location (the Player's gps command).</summary>
+		public void Gps(double lat, double lon, float accuracy = 10f)
+		{
+			StandIn.Engine.SetLocation(lat, lon, accuracy);
+			Player.Boot.Frames(1);
 		}
 
 		public void Dispose()

@@ -22,9 +22,10 @@ public class Define : briteren.framework.Define {
 	public static int COMBO_BONUS_START_COUNT = 3;
 	public static int COMBO_BONUS_COUNT = 5;
 
+	// ジオハッシュ5文字のタイル (トレジャーはその5文字でタイルに分けられる)、一辺約4.89km
 	public class GeoHash {
 		public static int Precision = 5;
-		public static float TileSize = 0.15f;
+		public static float TileSize = 4.89f;
 	}
 
 	public class Api {

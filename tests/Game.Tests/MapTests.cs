@@ -1,0 +1,130 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using app.data;
+using app.scene.maingame.radar;
+using TreasureView = app.scene.maingame.radar.target.treasure.View;
+using MonsterView = app.scene.maingame.radar.target.monster.View;
+
+namespace Game.Tests
+{
+	public class MapTests
+	{
+		// Tokyo station
+		const double Lat = 35.6812, Lon = 139.7671;
+
+		static bool DialogOpen => briteren.framework.Managers.overlayManager.dialogManager.isDialogExist();
+
+		static bool DialogNamed(string name) => GameObject.Find(name) != null;
+
+		// the main game on the map, the start-up dialogs answered, the phone at (lat, lon)
+		static app.scene.maingame.Scene OnMap(Game game)
+		{
+			var scene = game.StartToMainGame();
+			CloseDialog(game, "ようこそダイアログ");
+			CloseDialog(game, "パズドラ連動完了");
+			game.Gps(Lat, Lon);
+			Assert.True(game.RunUntil(() => scene.menu != null && Radar.instance.latitude == Lat && !app.service.LocationService.isSearchingGps), "not on the map\n" + game.Log);
+			return scene;
+		}
+
+		static void Search(Game game)
+		{
+			var searches = game.Server.Players.Single().SearchCount;
+			game.Tap("SearchButton");
+			Assert.True(game.RunUntil(() => game.Server.Players.Single().SearchCount > searches && DataInterface.search.lastSearchDateTime != null
+				&& app.scene.maingame.Scene.instance.menu.GetComponent<app.scene.maingame.menu.map.request.Search>() == null), "no search\n" + game.Log);
+			game.Run(1f);
+		}
+
+		static T[] Views<T>(Component root) where T : Component => root.GetComponentsInChildren<T>();
+
+		static void TapView(Game game, Component view)
+		{
+			StandIn.Engine.Tap(view.gameObject);
+			game.Run(0.1f);
+		}
+
+		static void CloseDialog(Game game, string name)
+		{
+			Assert.True(game.RunUntil(() => DialogNamed(name), 5f), "no dialog " + name + "\n" + StandIn.Engine.Tree());
+			game.Tap(name + "/Content/Buttons/OK");
+			Assert.True(game.RunUntil(() => !DialogOpen, 5f), name + " stays\n" + StandIn.Engine.Tree());
+		}
+
+		static TreasureView[] Treasures(Game game)
+		{
+			Assert.True(game.RunUntil(() => Views<TreasureView>(Radar.instance.geoHashTileManager).Length > 0, 10f), "no treasures\n" + game.Log);
+			return Views<TreasureView>(Radar.instance.geoHashTileManager);
+		}
+
+		[Fact]
+		public void ATreasureIsUnknownBeforeASearchOutOfRangeFarAndGetsItsStampNearby()
+		{
+			using (var game = new Game())
+			{
+				OnMap(game);
+				var player = game.Server.Players.Single();
+				TapView(game, Treasures(game).First(v => v.data is CurrentNormalTreasurePoint));
+				CloseDialog(game, "正体不明のトレジャー");
+
+				Search(game);
+				var treasure = Treasures(game).Where(v => v.data is CurrentNormalTreasurePoint && Radar.instance.現在位置からの距離(v.data.longitude, v.data.latitude) > RadarScale.TREASURE_COLLECT_RADIUS)
+					.OrderBy(v => Radar.instance.現在位置からの距離(v.data.longitude, v.data.latitude)).First();
+				TapView(game, treasure);
+				CloseDialog(game, "取得範囲外のトレジャー");
+				Assert.Empty(player.GotMapIds);
+
+				game.Gps(treasure.data.latitude, treasure.data.longitude);
+				Assert.True(game.RunUntil(() => Radar.instance.latitude == treasure.data.latitude));
+				TapView(game, treasure);
+				Assert.True(game.RunUntil(() => DialogNamed("トレジャーダイアログ")), "no stamp dialog\n" + game.Log);
+				Assert.Contains(treasure.data.map_id, player.GotMapIds);
+				Assert.Equal(1, player.Stamps[treasure.data.stampType]);
+				Assert.Equal(1, DataInterface.treasures.Value[treasure.data.stampType]);
+			}
+		}
+
+		[Fact]
+		public void TappingAMonsterCatchesItIntoTheCollectionAndShowsTheAchievementItCompletes()
+		{
+			using (var game = new Game())
+			{
+				OnMap(game);
+				var player = game.Server.Players.Single();
+				player.Achievements[3] = 2; // two monsters caught before: the next completes モンスターコレクター
+				Search(game);
+				var monster = Views<MonsterView>(app.scene.maingame.radar.target.monster.ViewManager.instance).First();
+				var mid = monster.data.mid;
+
+				TapView(game, monster);
+				CloseDialog(game, "モンスター詳細ダイアログ");
+				Assert.Equal(1, player.Monsters[mid]);
+				Assert.Equal(1, DataInterface.monsterCollection[mid].個数);
+				Assert.True(monster == null);
+				Assert.Contains(3, player.Achieved);
+				Assert.True(game.RunUntil(() => DialogNamed("達成内容ダイアログ")), "no achievement dialog\n" + game.Log);
+				Assert.True(game.RunUntil(() => !DialogOpen), "the achievement dialog stays\n" + StandIn.Engine.Tree());
+			}
+		}
+
+		[Fact]
+		public void SearchPlacesTheDropsAndMonstersTheServerFoundAroundTheGeohash()
+		{
+			using (var game = new Game())
+			{
+				OnMap(game);
+				Search(game);
+
+				var player = game.Server.Players.Single();
+				Assert.Contains(sharonjl.utils.Geohash.Encode(Lat, Lon, Define.GeoHash.Precision), player.LastSearchSpot.Split(','));
+				var drops = Views<DropPointDrawer>(app.scene.maingame.radar.target.drop.ViewManager.instance);
+				Assert.NotEmpty(drops);
+				Assert.Equal(drops.Length, DataInterface.search.dropPoints.Count);
+				var monsters = Views<MonsterView>(app.scene.maingame.radar.target.monster.ViewManager.instance);
+				Assert.Equal(player.AppearedMonsters.OrderBy(m => m), monsters.Select(v => v.data.mid).OrderBy(m => m));
+				Assert.Contains("DropPointDrawer", StandIn.Engine.Tree());
+			}
+		}
+	}
+}
