@@ -135,6 +135,13 @@ namespace Game.Tests
 			return (response, error);
 		}
 
+		/// <summary>The phone's location (the Player's gps command).</summary>
+		public void Gps(double lat, double lon, float accuracy = 10f)
+		{
+			StandIn.Engine.SetLocation(lat, lon, accuracy);
+			Player.Boot.Frames(1);
+		}
+
 		public void Dispose()
 		{
 			StandIn.Engine.Reset();
