@@ -64,7 +64,7 @@ namespace GameServer
 					new { name = "おしらせ", link = "--おしらせ--", tag = "", param = "" },
 					new { name = "メール", link = "--メール--", tag = "", param = "" },
 					new { name = "オプション", link = "--オプション--", tag = "", param = "" },
-					new { name = "ヘルプ", link = WebUrl + "help", tag = "", param = "" },
+					new { name = "ヘルプ", link = "http://" + WebHost + "/www/help", tag = "", param = "" },   // the others menu opens http:// and ihttp:// links
 					new { name = "利用規約", link = WebUrl + "terms", tag = "利用規約", param = "" },
 					new { name = "プライバシーポリシー", link = WebUrl + "privacy", tag = "プライバシーポリシー", param = "" },
 					new { name = "サポート", link = "--サポート--", tag = "", param = WebUrl + "support" },
@@ -218,6 +218,7 @@ namespace GameServer
 			foreach (var seed in ExtraNeighbors)
 				player.Neighbors.Add(new Player.Neighbor { Pid = seed.Pid, Name = seed.Name, Rank = seed.Rank, Camp = seed.Camp, Crowns = seed.Crowns, Leader = new long[] { seed.LeaderId, 50, 0, 0, 0 } });
 			foreach (var stype in ExtraPxStampTypes) AddPxCode(player, stype, "seed" + stype);
+			foreach (var m in StartMonsters) player.Monsters[m.Key] = m.Value;
 			Log("GameServer: new player " + player.Pid);
 			return player;
 		}

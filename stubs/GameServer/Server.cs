@@ -37,6 +37,7 @@ namespace GameServer
 		public int NeighborSearchIntervalSeconds = 60;  // time until the next neighbour search (nus_time)
 		public int SameSpotMinutes = 10;                // a search at the same spot within this time gets ap = 0
 		public int MonsterMax = 9;                      // mmax
+		public Dictionary<int, int> StartMonsters = new Dictionary<int, int>();  // monsters each new player holds (monster id => count)
 		public List<NeighborSeed> ExtraNeighbors = new List<NeighborSeed>();   // given to each new player
 		public List<MailSeed> ExtraMails = new List<MailSeed>();               // in each new player's mailbox
 		public List<int> ExtraPxStampTypes = new List<int>();                  // px codes each new player holds

@@ -274,8 +274,8 @@ namespace UnityEngine
 			m_Width = 16; m_Height = 16;
 		}
 		float requestedFPS_;
-		/// <summary>One back camera.</summary>
-		public static WebCamDevice[] devices => new[] { new WebCamDevice { name = "StandIn Camera", isFrontFacing = false } };
+		/// <summary>One back camera (none when StandIn.DeviceCamera.Present is false).</summary>
+		public static WebCamDevice[] devices => StandIn.DeviceCamera.Present ? new[] { new WebCamDevice { name = "StandIn Camera", isFrontFacing = false } } : new WebCamDevice[0];
 		public string deviceName { get; set; }
 		public int requestedWidth { get; set; }
 		public int requestedHeight { get; set; }

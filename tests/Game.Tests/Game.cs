@@ -48,7 +48,7 @@ namespace Game.Tests
 
 		public void Tap(string name)
 		{
-			Assert.True(RunUntil(() => StandIn.Engine.FindTappable(name) != null, 10f), "nothing to tap named " + name + "\n" + StandIn.Engine.Tree());
+			Assert.True(RunUntil(() => StandIn.Engine.FindTappable(name) != null && InputOn, 10f), "nothing to tap named " + name + "\n" + StandIn.Engine.Tree());
 			StandIn.Engine.Tap(StandIn.Engine.FindTappable(name));
 			Player.Boot.Frames(1);
 		}
@@ -72,8 +72,57 @@ namespace Game.Tests
 			return app.scene.maingame.Scene.instance;
 		}
 
+		/// <summary>StartToMainGame, and OK on the first start's dialogs (welcome, PAD link done).</summary>
+		public app.scene.maingame.Scene StartToMainMenu()
+		{
+			var scene = StartToMainGame();
+			Tap("OK");
+			Tap("OK");
+			Assert.True(RunUntil(() => !briteren.framework.Managers.overlayManager.dialogManager.isDialogExist()), StandIn.Engine.Tree());
+			return scene;
+		}
+
+		/// <summary>Opens a menu with its footer button (0 map .. 5 others) and waits until it is the current menu.</summary>
+		public T Footer<T>(int id) where T : app.scene.maingame.menu.Menu
+		{
+			Tap("FooterMenuButton/_button#" + id);
+			return Menu<T>();
+		}
+
+		/// <summary>Waits until the current menu is a T (opened and slid in).</summary>
+		public T Menu<T>() where T : app.scene.maingame.menu.Menu
+		{
+			var menus = app.scene.maingame.Scene.instance.menuManager;
+			Assert.True(RunUntil(() => menus.currentMenu is T && !menus.isBusy), "no " + typeof(T) + "\n" + Log);
+			return (T)menus.currentMenu;
+		}
+
+		/// <summary>Taps the button of the list row that shows label.</summary>
+		public void TapRow(string label)
+		{
+			Assert.True(RunUntil(() => Row(label) != null && InputOn, 10f), "no row " + label + "\n" + StandIn.Engine.Tree());
+			StandIn.Engine.Tap(Row(label));
+			Player.Boot.Frames(1);
+		}
+		static GameObject Row(string label)
+		{
+			foreach (var text in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>())
+				if (text.text == label)
+					foreach (var button in text.transform.parent.GetComponentsInChildren<UnityEngine.UI.Button>())
+						if (button.IsInteractable()) return button.gameObject;
+			return null;
+		}
+
+		// the InputManager's event system is on (a button press, a menu change turn it off for a moment)
+		static bool InputOn => briteren.framework.Managers.inputManager == null || briteren.framework.Managers.inputManager.enable;
+
+		/// <summary>The active hierarchy shows s (an object's name or a text).</summary>
+		public bool Shows(string s) => StandIn.Engine.Tree().Contains(s);
+
 		public void Dispose()
 		{
+			StandIn.DeviceCamera.ImagePath = null;
+			StandIn.DeviceCamera.Present = true;
 			StandIn.Engine.Reset();
 			StandIn.Engine.Log = Console.Out;
 			Server.Stop();

@@ -181,5 +181,7 @@ namespace StandIn
 	public static class DeviceCamera
 	{
 		public static string ImagePath;
+		/// <summary>The phone has a camera (WebCamTexture.devices lists one); false = a phone without one.</summary>
+		public static bool Present = true;
 	}
 }
