@@ -1,8 +1,9 @@
-// Stands in for the editor's prefabs and Unity's serialisation (design point 4): Resources.Load gives blank placeholder
-// prefabs; on a placeholder object GetComponent/GetComponentInChildren of a missing concrete component adds it (and
-// Transform.Find of a missing child makes a blank placeholder child), with its
-// null serialized Unity-object fields (also those inside its plain [Serializable] class fields) (and the null slots of sized arrays) filled by blank children named after the fields; Instantiate clones GameObject
-// trees (serialized fields copied, references into the clone remapped, UnityEvents fresh). Also UnityEngine.Resources.
+// Stands in for the editor's prefabs and Unity's serialisation (design point 4). Resources.Load gives blank placeholder
+// prefabs. On a placeholder object, GetComponent/GetComponentInChildren of a missing concrete component adds it (unless it
+// is a game type an ancestor holds), and Transform.Find of a missing child makes a blank placeholder child. An added
+// component's null serialized Unity-object fields (also inside its plain [Serializable] class fields, and the null slots of
+// sized arrays) are filled by blank children named after the fields. Instantiate clones GameObject trees (serialized
+// fields copied, references into the clone remapped, UnityEvents fresh). Also UnityEngine.Resources.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -36,7 +37,14 @@ namespace UnityEngine
 		{
 			var c = Concrete(t);
 			if (c == null || typeof(Transform).IsAssignableFrom(c) || s_Chain.Count >= MaxDepth) return null;
+			if (t.Assembly != typeof(Object).Assembly && HeldAbove(go, t)) return null; // the game looks upward for the one an ancestor holds
 			return Runtime.AddComponent(go, c, true);
+		}
+
+		static bool HeldAbove(GameObject go, Type t)
+		{
+			for (var p = go.m_Transform.m_Parent; p != null; p = p.m_Parent) if (p.m_GameObject.FindComponent(t) != null) return true;
+			return false;
 		}
 
 		internal static bool IsSerialized(FieldInfo f)
