@@ -76,6 +76,7 @@ namespace Game.Tests
 				Assert.Equal(1, DataInterface.monsterCollection[7].個数);
 				StandIn.DeviceCamera.ImagePath = null;
 				game.Tap("OK");
+				Assert.True(game.RunUntil(() => !game.DialogOpen));
 
 				game.Back();                                                       // the refreshed book
 				Assert.Same(book, game.Menu<collection.Menu>());

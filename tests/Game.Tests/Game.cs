@@ -28,6 +28,7 @@ namespace Game.Tests
 		{
 			StandIn.Engine.Reset();
 			StandIn.Engine.DataPath = DataPath;
+			app.LocalSaveManager.load(); // the save as a new process finds it, not the last test's in memory
 			Player.Boot.Start();
 		}
 
@@ -55,6 +56,7 @@ namespace Game.Tests
 
 		public void Back()
 		{
+			Assert.True(RunUntil(() => InputOn, 10f), "input locked\n" + Log);
 			StandIn.Engine.PressBack();
 			Player.Boot.Frames(1);
 		}
@@ -78,7 +80,7 @@ namespace Game.Tests
 			var scene = StartToMainGame();
 			Tap("OK");
 			Tap("OK");
-			Assert.True(RunUntil(() => !briteren.framework.Managers.overlayManager.dialogManager.isDialogExist()), StandIn.Engine.Tree());
+			Assert.True(RunUntil(() => !DialogOpen), StandIn.Engine.Tree());
 			return scene;
 		}
 
@@ -115,6 +117,8 @@ namespace Game.Tests
 
 		// the InputManager's event system is on (a button press, a menu change turn it off for a moment)
 		static bool InputOn => briteren.framework.Managers.inputManager == null || briteren.framework.Managers.inputManager.enable;
+
+		public bool DialogOpen => briteren.framework.Managers.overlayManager.dialogManager.isDialogExist();
 
 		/// <summary>The active hierarchy shows s (an object's name or a text).</summary>
 		public bool Shows(string s) => StandIn.Engine.Tree().Contains(s);
