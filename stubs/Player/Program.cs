@@ -58,7 +58,7 @@ namespace Player
 				case "tap":
 					var name = string.Join(" ", words, 1, words.Length - 1);
 					var target = StandIn.Engine.FindTappable(name);
-					if (target == null) Console.WriteLine("tap: nothing to tap named " + name);
+					if (target == null) Console.WriteLine(StandIn.Engine.InputOn ? "tap: nothing to tap named " + name : "tap: the game has locked the input; nothing tapped");
 					else StandIn.Engine.Tap(target);
 					Boot.Frames(1);
 					break;
