@@ -28,8 +28,7 @@ namespace Game.Tests
 		{
 			using (var game = new Game())
 			{
-				var scene = game.StartToMainGame();
-				CloseStartupDialogs(game);
+				var scene = game.StartToMainMenu();
 				Assert.Equal(6, scene.footer.menuBar.GetComponentsInChildren<app.scene.maingame.footer.FooterMenuButton>().Length);
 				string[] titles = { "マップ", "トレジャー", "ドロップ", "助っ人", "コレクション", "その他" };
 				foreach (var i in new[] { 1, 2, 3, 4, 5, 0 })
@@ -52,7 +51,10 @@ namespace Game.Tests
 				game.Run(1f);
 				Assert.True(Dialog("ようこそダイアログ"));
 				Assert.False(Dialog("タイトルに戻る確認"));
-				CloseStartupDialogs(game);
+				game.Tap("OK");
+				Assert.True(game.RunUntil(() => Dialog("パズドラ連動完了")), game.Log.ToString());
+				game.Tap("OK");
+				Assert.True(game.RunUntil(() => !game.DialogOpen), game.Log.ToString());
 				game.Back();
 				Assert.True(game.RunUntil(() => Dialog("タイトルに戻る確認")), game.Log.ToString());
 				game.Tap("Yes");
@@ -65,16 +67,12 @@ namespace Game.Tests
 		{
 			using (var game = new Game())
 			{
-				game.StartToMainGame();
-				CloseStartupDialogs(game);
+				game.StartToMainMenu();
 				game.Back();
 				game.Tap("Yes"); // to the title: the scene change saves the flags
-				Assert.True(game.RunUntil(() => game.Scene<app.scene.title.Scene>() != null), game.Log.ToString());
+				game.Title();
 				game.Boot(); // a restart on the same save
-				Assert.True(game.RunUntil(() => game.Scene<app.scene.title.Scene>() != null), game.Log.ToString());
-				game.Run(0.5f); // the title's Start hides START until its checks are done
-				game.Tap("_startButton");
-				Assert.True(game.RunUntil(() => app.scene.maingame.Scene.instance != null && app.scene.maingame.Scene.instance.currentMenu != null), game.Log.ToString());
+				game.PressStart();
 				game.Run(3f);
 				Assert.Equal(2, game.Log.ToString().Split("スタートアップ処理/実行").Length - 1);
 				Assert.False(Dialog("ようこそダイアログ"));
@@ -87,17 +85,15 @@ namespace Game.Tests
 		{
 			using (var game = new Game())
 			{
-				var scene = game.StartToMainGame();
+				var scene = game.StartToMainMenu();
 				var menus = scene.menuManager;
-				CloseStartupDialogs(game);
-				game.Tap("FooterMenuButton#5");
-				Assert.True(game.RunUntil(() => scene.currentMenu is app.scene.maingame.menu.others.Menu && !menus.isBusy), game.Log.ToString());
-				TapRow(game, menus, "その他"); // a sub-menu over the others menu
+				game.Footer<app.scene.maingame.menu.others.Menu>(5);
+				game.TapRow("その他"); // a sub-menu over the others menu
 				Assert.True(game.RunUntil(() => menus.prevMenu is app.scene.maingame.menu.others.Menu && !menus.isBusy), game.Log.ToString());
 				game.Back();
 				Assert.True(game.RunUntil(() => scene.currentMenu is app.scene.maingame.menu.others.Menu && menus.prevMenu == null && !menus.isBusy), game.Log.ToString());
 				Assert.False(Dialog("タイトルに戻る確認"));
-				TapRow(game, menus, "その他");
+				game.TapRow("その他");
 				Assert.True(game.RunUntil(() => menus.prevMenu is app.scene.maingame.menu.others.Menu && !menus.isBusy), game.Log.ToString());
 				game.Tap("FooterMenuButton#0");
 				Assert.True(game.RunUntil(() => scene.currentMenu is app.scene.maingame.menu.map.Menu && menus.prevMenu == null && !menus.isBusy), game.Log.ToString());
@@ -115,8 +111,7 @@ namespace Game.Tests
 		{
 			using (var game = new Game())
 			{
-				game.StartToMainGame();
-				CloseStartupDialogs(game);
+				game.StartToMainMenu();
 				try
 				{
 					Phone(dialog, false);
@@ -149,8 +144,7 @@ namespace Game.Tests
 		{
 			using (var game = new Game())
 			{
-				var board = game.StartToMainGame().footer.messageBoard;
-				CloseStartupDialogs(game);
+				var board = game.StartToMainMenu().footer.messageBoard;
 				Assert.False(Dialog("日付変更"));
 				Assert.Equal("今日もサーチしてドロップを集めよう！", Text(board, "_message")); // the server's scroll message (smes)
 				briteren.framework.time.TimeManager.serverTime = Framework.clientTime.AddDays(1);
@@ -169,25 +163,6 @@ namespace Game.Tests
 		{
 			var menus = scene.menuManager.GetComponentsInChildren<Menu>();
 			return menus.Length == 0 ? null : Text(menus[menus.Length - 1].GetComponentInChildren<MenuTitle>(), "_text");
-		}
-
-		static void TapRow(Game game, MenuManager menus, string text)
-		{
-			app.scene.maingame.menu.others.ListViewItem row = null;
-			Assert.True(game.RunUntil(() => (row = menus.GetComponentsInChildren<app.scene.maingame.menu.others.ListViewItem>()
-				.FirstOrDefault(r => r.GetComponentsInChildren<UnityEngine.UI.Text>().Any(t => t.text == text))) != null), "no row " + text);
-			StandIn.Engine.Tap(row.transform.Find("_button").gameObject);
-			game.Run(0.1f);
-		}
-
-		// The welcome dialog of a first start, then the PAD-link dialog.
-		static void CloseStartupDialogs(Game game)
-		{
-			Assert.True(game.RunUntil(() => Dialog("ようこそダイアログ")), game.Log.ToString());
-			game.Tap("OK");
-			Assert.True(game.RunUntil(() => Dialog("パズドラ連動完了") && !Dialog("ようこそダイアログ")), game.Log.ToString());
-			game.Tap("OK");
-			Assert.True(game.RunUntil(() => !Dialog("パズドラ連動完了")), game.Log.ToString());
 		}
 
 		static void Phone(string dialog, bool mended)
