@@ -108,6 +108,57 @@ namespace Game.Tests
 			}
 		}
 
+		static int Walked => DataInterface.todaysActivityInfo.Value.movingDistance;
+
+		// steps of `metres` to the north, one every two seconds
+		static void Walk(Game game, int steps, double metres, float accuracy = 10f)
+		{
+			for (int i = 0; i < steps; i++)
+			{
+				game.Gps(Radar.instance.latitude + MapCalculator.GetLatitudeDegree((float)(metres / 1000.0)), Radar.instance.longitude, accuracy);
+				game.Run(2f);
+			}
+		}
+
+		[Fact]
+		public void WalkingRaisesTheHeadersDistanceAndWarnsPastTheThresholds()
+		{
+			using (var game = new Game())
+			{
+				OnMap(game);
+				Assert.Equal(0, Walked);
+				Walk(game, 8, 50);
+
+				Assert.InRange(Walked, 200, 400);
+				var digits = app.scene.maingame.Scene.instance.header.GetComponentsInChildren<UnityEngine.UI.Image>().Count(i => i.name.StartsWith("m_Num"));
+				Assert.Equal(Walked.ToString().Length, digits);
+				Assert.True(game.RunUntil(() => DialogNamed("歩きスマホに注意ダイアログ")), "no walking warning\n" + game.Log);
+			}
+		}
+
+		[Fact]
+		public void TheDistanceSkipsInaccurateFixesAndStartsAfreshAfterAGap()
+		{
+			using (var game = new Game())
+			{
+				OnMap(game);
+				Walk(game, 6, 50);
+				var walked = Walked;
+				Assert.True(walked > 0);
+
+				Walk(game, 3, 500, 80f);
+				Assert.Equal(walked, Walked);
+
+				Walk(game, 1, 50);
+				walked = Walked;
+				game.Run(25f);
+				Walk(game, 1, 500);
+				Assert.Equal(walked, Walked);
+				Walk(game, 2, 500);
+				Assert.True(Walked > walked);
+			}
+		}
+
 		[Fact]
 		public void SearchPlacesTheDropsAndMonstersTheServerFoundAroundTheGeohash()
 		{
