@@ -62,8 +62,9 @@ namespace GameServer
 				other = new object[]
 				{
 					new { name = "おしらせ", link = "--おしらせ--", tag = "", param = "" },
+					new { name = "メール", link = "--メール--", tag = "", param = "" },
 					new { name = "オプション", link = "--オプション--", tag = "", param = "" },
-					new { name = "ヘルプ", link = WebUrl + "help", tag = "", param = "" },
+					new { name = "ヘルプ", link = "http://" + WebHost + "/www/help", tag = "", param = "" },   // the others menu opens http:// and ihttp:// links
 					new { name = "利用規約", link = WebUrl + "terms", tag = "利用規約", param = "" },
 					new { name = "プライバシーポリシー", link = WebUrl + "privacy", tag = "プライバシーポリシー", param = "" },
 					new { name = "サポート", link = "--サポート--", tag = "", param = WebUrl + "support" },
@@ -84,7 +85,7 @@ namespace GameServer
 					new { img = ImageUrl + "banner/2.png", link = WebUrl + "news/2" },
 				},
 				ng_list = new object[] { new { app = "com.example.fakegps", stat = "1" } },
-				settings = new object[] { new { key = "データ修復", value = "true" } },
+				settings = new object[] { new { key = "データ修復", value = DataRepair ? "true" : "false" } },
 			};
 		}
 
@@ -208,6 +209,7 @@ namespace GameServer
 			var player = new Player { Pid = 100000001 + _players.Count, Uuid = uuid };
 			player.Name = "プレイヤー" + (player.Pid % 10000).ToString("D4");
 			player.Leader = new long[] { 1 + player.Pid % Master.Monsters.Length, 10, 0, 0, 0 };
+			player.Drops = (int[])StartDrops.Clone();
 			player.NextSearch = player.NextNeighborSearch = Now;
 			_players[player.Pid] = player;
 			_byUuid[uuid] = player;
@@ -217,6 +219,7 @@ namespace GameServer
 			foreach (var seed in ExtraNeighbors)
 				player.Neighbors.Add(new Player.Neighbor { Pid = seed.Pid, Name = seed.Name, Rank = seed.Rank, Camp = seed.Camp, Crowns = seed.Crowns, Leader = new long[] { seed.LeaderId, 50, 0, 0, 0 } });
 			foreach (var stype in ExtraPxStampTypes) AddPxCode(player, stype, "seed" + stype);
+			foreach (var m in StartMonsters) player.Monsters[m.Key] = m.Value;
 			Log("GameServer: new player " + player.Pid);
 			return player;
 		}
