@@ -13,16 +13,12 @@ namespace Game.Tests
 		// Tokyo station
 		const double Lat = 35.6812, Lon = 139.7671;
 
-		static bool DialogOpen => briteren.framework.Managers.overlayManager.dialogManager.isDialogExist();
-
 		static bool DialogNamed(string name) => GameObject.Find(name) != null;
 
 		// the main game on the map, the start-up dialogs answered, the phone at (lat, lon)
 		static app.scene.maingame.Scene OnMap(Game game)
 		{
-			var scene = game.StartToMainGame();
-			CloseDialog(game, "ようこそダイアログ");
-			CloseDialog(game, "パズドラ連動完了");
+			var scene = game.StartToMainMenu();
 			game.Gps(Lat, Lon);
 			Assert.True(game.RunUntil(() => scene.menu != null && Radar.instance.latitude == Lat && !app.service.LocationService.isSearchingGps), "not on the map\n" + game.Log);
 			return scene;
@@ -49,7 +45,7 @@ namespace Game.Tests
 		{
 			Assert.True(game.RunUntil(() => DialogNamed(name), 5f), "no dialog " + name + "\n" + StandIn.Engine.Tree());
 			game.Tap(name + "/Content/Buttons/OK");
-			Assert.True(game.RunUntil(() => !DialogOpen, 5f), name + " stays\n" + StandIn.Engine.Tree());
+			Assert.True(game.RunUntil(() => !game.DialogOpen, 5f), name + " stays\n" + StandIn.Engine.Tree());
 		}
 
 		static TreasureView[] Treasures(Game game)
@@ -104,7 +100,7 @@ namespace Game.Tests
 				Assert.True(monster == null);
 				Assert.Contains(3, player.Achieved);
 				Assert.True(game.RunUntil(() => DialogNamed("達成内容ダイアログ")), "no achievement dialog\n" + game.Log);
-				Assert.True(game.RunUntil(() => !DialogOpen), "the achievement dialog stays\n" + StandIn.Engine.Tree());
+				Assert.True(game.RunUntil(() => !game.DialogOpen), "the achievement dialog stays\n" + StandIn.Engine.Tree());
 			}
 		}
 
