@@ -2,7 +2,7 @@
 // prefabs. On a placeholder object, GetComponent/GetComponentInChildren of a missing concrete component adds it (unless it
 // is a game type an ancestor holds), and Transform.Find of a missing child makes a blank placeholder child. An added
 // component's null serialized Unity-object fields (also inside its plain [Serializable] class fields, and the null slots of
-// sized arrays) are filled by blank children named after the fields. Instantiate clones GameObject trees (serialized
+// sized arrays and lists) are filled by blank children named after the fields (those StandIn.Engine.InactiveFields names start inactive). Instantiate clones GameObject trees (serialized
 // fields copied, references into the clone remapped, UnityEvents fresh). Also UnityEngine.Resources.
 using System;
 using System.Collections;
@@ -74,6 +74,7 @@ namespace UnityEngine
 						if (s_Chain.Count >= MaxDepth) continue;
 						var v = Blank(go, f.Name.StartsWith("m_") && f.DeclaringType.Assembly == typeof(Object).Assembly ? f.Name.Substring(2) : f.Name, ft);
 						if (v != null) f.SetValue(c, v);
+						if (StandIn.Engine.InactiveFields.Contains(f.DeclaringType.FullName + "." + f.Name)) (v as GameObject ?? (v as Component)?.m_GameObject)?.SetActive(false);
 					}
 					else if (IsSerializedClass(ft) && !s_Chain.Contains(ft) && s_Chain.Count < MaxDepth)
 					{
@@ -81,9 +82,9 @@ namespace UnityEngine
 						Fill(cur, go);
 					}
 					else if (cur == null) FillValue(c, f, ft);
-					else if (cur is Array slots && typeof(Object).IsAssignableFrom(ft.GetElementType()) && !s_Chain.Contains(ft.GetElementType()))
-						for (int i = 0; i < slots.Length; i++) // the slots a sized array declares, as the prefab filled them
-							if (!(slots.GetValue(i) is Object e && e.IsAlive)) slots.SetValue(Blank(go, f.Name + "[" + i + "]", ft.GetElementType()), i);
+					else if (cur is IList slots && (ft.IsArray ? ft.GetElementType() : ft.IsGenericType ? ft.GetGenericArguments()[0] : null) is Type et && typeof(Object).IsAssignableFrom(et) && !s_Chain.Contains(et))
+						for (int i = 0; i < slots.Count; i++) // the slots a sized array or list declares, as the prefab filled them
+							if (!(slots[i] is Object e && e.IsAlive)) slots[i] = Blank(go, f.Name + "[" + i + "]", et);
 				}
 			}
 			finally { s_Chain.RemoveAt(s_Chain.Count - 1); s_Owners.RemoveAt(s_Owners.Count - 1); }

@@ -34,6 +34,7 @@ namespace Game.Tests
 			// a start is a new process: the game's statics that outlive scenes start afresh, and the save is read from the data folder
 			app.LocalSaveManager.load();
 			app.data.DataInterface.masterData = new app.data.MasterData();
+			app.data.drop.award.Manager._freeList.Clear();
 			Player.Boot.Start();
 		}
 
@@ -110,6 +111,39 @@ namespace Game.Tests
 			Tap("_startButton");
 			Assert.True(RunUntil(() => app.scene.maingame.Scene.instance != null && app.scene.maingame.Scene.instance.currentMenu != null), "no main game\n" + Log);
 			return app.scene.maingame.Scene.instance;
+		}
+
+		/// <summary>The phone's location (the Player's gps command).</summary>
+		public void Gps(double lat, double lon, float accuracy = 10f)
+		{
+			StandIn.Engine.SetLocation(lat, lon, accuracy);
+			Player.Boot.Frames(1);
+		}
+
+		/// <summary>A first start (restart: a start on the same data folder) up to the main game at Tokyo station, the start-up dialogs answered.</summary>
+		public app.scene.maingame.Scene MainGame(bool restart = false)
+		{
+			if (restart) { Boot(); PressStart(); } else StartToMainGame();
+			Gps(35.6812, 139.7671);
+			CloseStartupDialogs();
+			return app.scene.maingame.Scene.instance;
+		}
+
+		/// <summary>Answers the start-up dialogs (welcome, PAD link done) with OK, until none is open.</summary>
+		public void CloseStartupDialogs()
+		{
+			for (int i = 0; i < 4 && RunUntil(() => StandIn.Engine.FindTappable("OK") != null && StandIn.Engine.InputOn, i == 0 ? 10f : 3f); i++) Tap("OK");
+			Assert.True(RunUntil(() => !briteren.framework.Managers.overlayManager.dialogManager.isDialogExist()), "a dialog stays open\n" + StandIn.Engine.Tree());
+		}
+
+		/// <summary>Taps footer button N (0 map .. 5 others) and waits until its menu T is open and idle.</summary>
+		public T OpenMenu<T>(int footerButton) where T : app.scene.maingame.menu.Menu
+		{
+			var menus = app.scene.maingame.Scene.instance.menuManager;
+			Assert.True(RunUntil(() => StandIn.Engine.InputOn, 10f), "input stays locked\n" + Log);
+			Tap("FooterMenuButton#" + footerButton);
+			Assert.True(RunUntil(() => menus.currentMenu is T && !menus.isBusy), "no menu " + typeof(T) + "\n" + Log);
+			return (T)menus.currentMenu;
 		}
 
 		/// <summary>At the title (the base JSON is in, no dialog open), logs in through ApiCatalog.ログイン and sets the keys up as app.Longin does; the pid.</summary>
