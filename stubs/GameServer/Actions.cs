@@ -85,7 +85,7 @@ namespace GameServer
 					new { img = ImageUrl + "banner/2.png", link = WebUrl + "news/2" },
 				},
 				ng_list = new object[] { new { app = "com.example.fakegps", stat = "1" } },
-				settings = new object[] { new { key = "データ修復", value = "true" } },
+				settings = new object[] { new { key = "データ修復", value = DataRepair ? "true" : "false" } },
 			};
 		}
 
@@ -209,6 +209,7 @@ namespace GameServer
 			var player = new Player { Pid = 100000001 + _players.Count, Uuid = uuid };
 			player.Name = "プレイヤー" + (player.Pid % 10000).ToString("D4");
 			player.Leader = new long[] { 1 + player.Pid % Master.Monsters.Length, 10, 0, 0, 0 };
+			player.Drops = (int[])StartDrops.Clone();
 			player.NextSearch = player.NextNeighborSearch = Now;
 			_players[player.Pid] = player;
 			_byUuid[uuid] = player;

@@ -16,9 +16,10 @@ namespace UnityEngine
 	{
 		const int MaxDepth = 8;
 		static readonly List<Type> s_Chain = new List<Type>();
+		static readonly List<object> s_Owners = new List<object>();   // the components (and classes) being filled, along s_Chain
 		const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-		internal static void Reset() { s_Chain.Clear(); Resources.s_Cache.Clear(); }
+		internal static void Reset() { s_Chain.Clear(); s_Owners.Clear(); Resources.s_Cache.Clear(); }
 
 		/// <summary>The type to add for an abstract component type the game asks for.</summary>
 		internal static Type Concrete(Type t)
@@ -37,14 +38,7 @@ namespace UnityEngine
 		{
 			var c = Concrete(t);
 			if (c == null || typeof(Transform).IsAssignableFrom(c) || s_Chain.Count >= MaxDepth) return null;
-			if (t.Assembly != typeof(Object).Assembly && HeldAbove(go, t)) return null; // the game looks upward for the one an ancestor holds
 			return Runtime.AddComponent(go, c, true);
-		}
-
-		static bool HeldAbove(GameObject go, Type t)
-		{
-			for (var p = go.m_Transform.m_Parent; p != null; p = p.m_Parent) if (p.m_GameObject.FindComponent(t) != null) return true;
-			return false;
 		}
 
 		internal static bool IsSerialized(FieldInfo f)
@@ -65,6 +59,7 @@ namespace UnityEngine
 		static void Fill(object c, GameObject go)
 		{
 			s_Chain.Add(c.GetType());
+			s_Owners.Add(c);
 			try
 			{
 				foreach (var f in SerializedFields(c.GetType()))
@@ -75,7 +70,8 @@ namespace UnityEngine
 					if (typeof(Object).IsAssignableFrom(ft))
 					{
 						if (cur is Object o && (o.IsAlive || !(o is Component))) continue;
-						if (s_Chain.Contains(ft) || s_Chain.Count >= MaxDepth) continue;
+						if (s_Chain.Contains(ft)) { var up = s_Owners.FindLast(w => w != c && ft.IsInstanceOfType(w)); if (up != null) f.SetValue(c, up); continue; } // the prefab's reference up to its owner
+						if (s_Chain.Count >= MaxDepth) continue;
 						var v = Blank(go, f.Name.StartsWith("m_") && f.DeclaringType.Assembly == typeof(Object).Assembly ? f.Name.Substring(2) : f.Name, ft);
 						if (v != null) f.SetValue(c, v);
 					}
@@ -90,7 +86,7 @@ namespace UnityEngine
 							if (!(slots.GetValue(i) is Object e && e.IsAlive)) slots.SetValue(Blank(go, f.Name + "[" + i + "]", ft.GetElementType()), i);
 				}
 			}
-			finally { s_Chain.RemoveAt(s_Chain.Count - 1); }
+			finally { s_Chain.RemoveAt(s_Chain.Count - 1); s_Owners.RemoveAt(s_Owners.Count - 1); }
 		}
 		static void FillValue(object owner, FieldInfo f, Type ft)
 		{
