@@ -54,7 +54,7 @@ namespace Game.Tests
 
 		public void Tap(string name)
 		{
-			Assert.True(RunUntil(() => StandIn.Engine.FindTappable(name) != null, 10f), "nothing to tap named " + name + "\n" + StandIn.Engine.Tree());
+			Assert.True(RunUntil(() => StandIn.Engine.FindTappable(name) != null && StandIn.Engine.InputOn, 10f), "nothing to tap named " + name + "\n" + StandIn.Engine.Tree());
 			StandIn.Engine.Tap(StandIn.Engine.FindTappable(name));
 			Player.Boot.Frames(1);
 		}
@@ -112,6 +112,36 @@ namespace Game.Tests
 			return app.scene.maingame.Scene.instance;
 		}
 
+		/// <summary>At the title (the base JSON is in, no dialog open), logs in through ApiCatalog.ログイン and sets the keys up as app.Longin does; the pid.</summary>
+		public int Login()
+		{
+			StartToTitle();
+			if (string.IsNullOrEmpty(app.data.DataInterface.uuid)) app.data.DataInterface.uuid = Guid.NewGuid().ToString("N");
+			var login = Call(app.web.api.ApiCatalog.ログイン());
+			Assert.Null(login.error);
+			app.data.DataInterface.pid = login.response.id;
+			app.web.api.ApiCrypto.setup(login.response.ak, login.response.time, login.response.sk);
+			return login.response.id;
+		}
+
+		/// <summary>Runs an API request (queued on App.apiManager) until it answers: its response or its error.</summary>
+		public (T response, Exception error) Call<T>(IObservable<T> api, float seconds = 30f)
+		{
+			T response = default;
+			Exception error = null;
+			bool done = false;
+			api.Subscribe(r => { response = r; done = true; }, e => { error = e; done = true; });
+			Assert.True(RunUntil(() => done, seconds), "no answer\n" + Log);
+			return (response, error);
+		}
+
+		/// <summary>The phone's location (the Player's gps command).</summary>
+		public void Gps(double lat, double lon, float accuracy = 10f)
+		{
+			StandIn.Engine.SetLocation(lat, lon, accuracy);
+			Player.Boot.Frames(1);
+		}
+
 		/// <summary>StartToMainGame, and OK on the first start's dialogs (welcome, PAD link done).</summary>
 		public app.scene.maingame.Scene StartToMainMenu()
 		{
@@ -157,35 +187,6 @@ namespace Game.Tests
 
 		/// <summary>The active hierarchy shows s (an object's name or a text).</summary>
 		public bool Shows(string s) => StandIn.Engine.Tree().Contains(s);
-		/// <summary>At the title (the base JSON is in, no dialog open), logs in through ApiCatalog.ログイン and sets the keys up as app.Longin does; the pid.</summary>
-		public int Login()
-		{
-			StartToTitle();
-			if (string.IsNullOrEmpty(app.data.DataInterface.uuid)) app.data.DataInterface.uuid = Guid.NewGuid().ToString("N");
-			var login = Call(app.web.api.ApiCatalog.ログイン());
-			Assert.Null(login.error);
-			app.data.DataInterface.pid = login.response.id;
-			app.web.api.ApiCrypto.setup(login.response.ak, login.response.time, login.response.sk);
-			return login.response.id;
-		}
-
-		/// <summary>Runs an API request (queued on App.apiManager) until it answers: its response or its error.</summary>
-		public (T response, Exception error) Call<T>(IObservable<T> api, float seconds = 30f)
-		{
-			T response = default;
-			Exception error = null;
-			bool done = false;
-			api.Subscribe(r => { response = r; done = true; }, e => { error = e; done = true; });
-			Assert.True(RunUntil(() => done, seconds), "no answer\n" + Log);
-			return (response, error);
-		}
-
-		/// <summary>The phone's location (the Player's gps command).</summary>
-		public void Gps(double lat, double lon, float accuracy = 10f)
-		{
-			StandIn.Engine.SetLocation(lat, lon, accuracy);
-			Player.Boot.Frames(1);
-		}
 
 		public void Dispose()
 		{
