@@ -39,6 +39,7 @@ namespace GameServer
 		public int MonsterMax = 9;                      // mmax
 		public bool Guests;                             // new players are guests, not linked to PAD (a pid of ten digits, as the game tells them)
 		public bool DataRepair = true;                  // prpad.settings データ修復: the title shows the data-repair button (when there is a download cache)
+		public Dictionary<int, int> StartMonsters = new Dictionary<int, int>();  // monsters each new player holds (monster id => count)
 		public List<NeighborSeed> ExtraNeighbors = new List<NeighborSeed>();   // given to each new player
 		public List<MailSeed> ExtraMails = new List<MailSeed>();               // in each new player's mailbox
 		public List<int> ExtraPxStampTypes = new List<int>();                  // px codes each new player holds
