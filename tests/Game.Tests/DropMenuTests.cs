@@ -24,7 +24,7 @@ namespace Game.Tests
 		{
 			game.MainGame();
 			game.Server.Players.Single().Drops = drops;
-			var menu = game.OpenMenu<DropMenu>(2);
+			var menu = game.Footer<DropMenu>(2);
 			Assert.True(game.RunUntil(() => menu.GetComponentInChildren<app.scene.maingame.menu.drop.TabPages>() != null), "no tabs\n" + game.Log);
 			Tap(game, menu.GetComponentInChildren<TTab>(), "_tabButton");
 			return menu;

@@ -136,16 +136,6 @@ namespace Game.Tests
 			Assert.True(RunUntil(() => !briteren.framework.Managers.overlayManager.dialogManager.isDialogExist()), "a dialog stays open\n" + StandIn.Engine.Tree());
 		}
 
-		/// <summary>Taps footer button N (0 map .. 5 others) and waits until its menu T is open and idle.</summary>
-		public T OpenMenu<T>(int footerButton) where T : app.scene.maingame.menu.Menu
-		{
-			var menus = app.scene.maingame.Scene.instance.menuManager;
-			Assert.True(RunUntil(() => StandIn.Engine.InputOn, 10f), "input stays locked\n" + Log);
-			Tap("FooterMenuButton#" + footerButton);
-			Assert.True(RunUntil(() => menus.currentMenu is T && !menus.isBusy), "no menu " + typeof(T) + "\n" + Log);
-			return (T)menus.currentMenu;
-		}
-
 		/// <summary>At the title (the base JSON is in, no dialog open), logs in through ApiCatalog.ログイン and sets the keys up as app.Longin does; the pid.</summary>
 		public int Login()
 		{
@@ -167,13 +157,6 @@ namespace Game.Tests
 			api.Subscribe(r => { response = r; done = true; }, e => { error = e; done = true; });
 			Assert.True(RunUntil(() => done, seconds), "no answer\n" + Log);
 			return (response, error);
-		}
-
-		/// <summary>The phone's location (the Player's gps command).</summary>
-		public void Gps(double lat, double lon, float accuracy = 10f)
-		{
-			StandIn.Engine.SetLocation(lat, lon, accuracy);
-			Player.Boot.Frames(1);
 		}
 
 		/// <summary>StartToMainGame, and OK on the first start's dialogs (welcome, PAD link done).</summary>

@@ -51,7 +51,7 @@ namespace Game.Tests
 			using (var game = WithNeighbors(2))
 			{
 				game.MainGame();
-				var menu = game.OpenMenu<NeighborMenu>(3);
+				var menu = game.Footer<NeighborMenu>(3);
 				Assert.Equal(new[] { "助っ人1", "助っ人2" }, Names(menu));
 				Assert.Equal("ランク: 20", Text(Row(menu, "助っ人2"), "_playerRankText"));
 				Assert.Equal("更新", Text(Content(menu), "updateButtonAnchor/Button/_text"));
@@ -72,7 +72,7 @@ namespace Game.Tests
 			using (var game = WithNeighbors(2))
 			{
 				game.MainGame();
-				var menu = game.OpenMenu<NeighborMenu>(3);
+				var menu = game.Footer<NeighborMenu>(3);
 				var row = Row(menu, "助っ人1");
 				Tap(game, row, "_protectButton");
 				var neighbor = game.Server.Players.Single().Neighbors.Single(n => n.Name == "助っ人1");
@@ -97,7 +97,7 @@ namespace Game.Tests
 			{
 				game.MainGame();
 				foreach (var n in game.Server.Players.Single().Neighbors.Take(5)) { n.Used = true; n.UsedLimit = DateTime.Now.AddHours(5).ToString("yyMMddHHmmss"); }
-				var menu = game.OpenMenu<NeighborMenu>(3);
+				var menu = game.Footer<NeighborMenu>(3);
 				Search(game, menu);
 				Assert.Equal(" <color=yellow>助っ人 : 5/5</color>", Text(Content(menu), "_usedStatus"));
 

@@ -19,7 +19,7 @@ namespace Game.Tests
 		static CodeMenu OpenCodeList(Game game)
 		{
 			game.MainGame();
-			game.OpenMenu<TreasureMenu>(1);
+			game.Footer<TreasureMenu>(1);
 			game.Tap("_showQrCodeTreasureButton");
 			var scene = app.scene.maingame.Scene.instance;
 			Assert.True(game.RunUntil(() => scene.currentMenu is CodeMenu && !scene.menuManager.isBusy), "no code list\n" + game.Log);
@@ -37,7 +37,7 @@ namespace Game.Tests
 				player.Stamps[1] = 2;
 				player.Stamps[11] = 1;
 				game.MainGame(restart: true);
-				var menu = game.OpenMenu<TreasureMenu>(1);
+				var menu = game.Footer<TreasureMenu>(1);
 				var rows = menu.GetComponentsInChildren<TreasureRow>();
 				Assert.True(game.RunUntil(() => rows.All(r => r.transform.Find("_stamps[0]").GetComponent<Image>().sprite != null)), "stamps not loaded\n" + game.Log);
 
