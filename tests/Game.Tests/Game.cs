@@ -169,13 +169,6 @@ namespace Game.Tests
 			return (response, error);
 		}
 
-		/// <summary>The phone's location (the Player's gps command).</summary>
-		public void Gps(double lat, double lon, float accuracy = 10f)
-		{
-			StandIn.Engine.SetLocation(lat, lon, accuracy);
-			Player.Boot.Frames(1);
-		}
-
 		/// <summary>StartToMainGame, and OK on the first start's dialogs (welcome, PAD link done).</summary>
 		public app.scene.maingame.Scene StartToMainMenu()
 		{
