@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.IO;
 
 /// <summary>
 /// 文言テーブル
@@ -8,79 +9,26 @@ using System.Collections.Generic;
 /// </summary>
 public static class Messages
 {
-	public const string ResourceName = "Messages.json";
-
 	private static Dictionary<string, string> _table;
-	private static HashSet<string> _reported = new HashSet<string>();
-	private static readonly object _lock = new object();
 
 	public static string GetMessage(string key)
 	{
-		if (key == null)
+		if (_table == null)
 		{
-			return string.Empty;
-		}
-
-		lock (_lock)
-		{
-			string text;
-			if (table.TryGetValue(key, out text))
+			using (var reader = new StreamReader(typeof(Messages).Assembly.GetManifestResourceStream("Messages.json")))
 			{
-				return text;
-			}
-
-			// 未登録のキーはキーそのものを返す(ログは一度だけ)
-			if (_reported.Add(key))
-			{
-				Debug.Log("Messages: 未登録のキー \"" + key + "\"");
-			}
-			return key;
-		}
-	}
-
-	private static Dictionary<string, string> table
-	{
-		get
-		{
-			if (_table == null)
-			{
-				_table = load();
-			}
-			return _table;
-		}
-	}
-
-	private static Dictionary<string, string> load()
-	{
-		var assembly = typeof(Messages).Assembly;
-		using (var stream = assembly.GetManifestResourceStream(ResourceName))
-		{
-			if (stream == null)
-			{
-				Debug.LogError("Messages: 文言テーブル " + ResourceName + " が見つかりません");
-				return new Dictionary<string, string>();
-			}
-
-			using (var reader = new System.IO.StreamReader(stream, System.Text.Encoding.UTF8))
-			{
-				var json = reader.ReadToEnd();
-				var table = LitJson.JsonMapper.ToObject<Dictionary<string, string>>(json);
-				return table ?? new Dictionary<string, string>();
+				_table = LitJson.JsonMapper.ToObject<Dictionary<string, string>>(reader.ReadToEnd());
 			}
 		}
-	}
-}
 
-namespace data
-{
-	/// <summary>
-	/// using Messages = data.Messages; で参照される文言テーブル (global::Messages と同じもの)
-	/// </summary>
-	public static class Messages
-	{
-		public static string GetMessage(string key)
+		string text;
+		if (_table.TryGetValue(key, out text))
 		{
-			return global::Messages.GetMessage(key);
+			return text;
 		}
+
+		// 未登録のキーはキーそのものを返す
+		Debug.Log("Messages: 未登録のキー \"" + key + "\"");
+		return key;
 	}
 }
