@@ -78,6 +78,7 @@ namespace Game.Tests
 				Assert.Contains(treasure.data.map_id, player.GotMapIds);
 				Assert.Equal(1, player.Stamps[treasure.data.stampType]);
 				Assert.Equal(1, DataInterface.treasures.Value[treasure.data.stampType]);
+				Assert.True(game.RunUntil(() => !game.DialogOpen && !app.scene.maingame.radar.target.treasure.ViewManager.instance.isGetting), "the stamp dialog stays\n" + StandIn.Engine.Tree());
 			}
 		}
 
@@ -128,7 +129,8 @@ namespace Game.Tests
 				Assert.InRange(Walked, 200, 400);
 				var digits = app.scene.maingame.Scene.instance.header.GetComponentsInChildren<UnityEngine.UI.Image>().Count(i => i.name.StartsWith("m_Num"));
 				Assert.Equal(Walked.ToString().Length, digits);
-				Assert.True(game.RunUntil(() => DialogNamed("歩きスマホに注意ダイアログ")), "no walking warning\n" + game.Log);
+				// the time threshold (wws, 10 s) runs on the phone's clock, not on game time
+				Assert.True(game.RunUntil(() => DialogNamed("歩きスマホに注意ダイアログ"), 200f), "no walking warning\n" + game.Log);
 			}
 		}
 
