@@ -124,6 +124,7 @@ namespace UnityEngine
 		bool HeldAbove(Type type)
 		{
 			if (type.Assembly == typeof(Object).Assembly) return false;
+			if (FindComponent(typeof(Collider)) != null) return true; // a raycast hit's object, asked what it is: it holds only what it has
 			for (var t = m_Transform.m_Parent; t != null; t = t.m_Parent) if (t.m_GameObject.FindComponent(type) != null) return true;
 			return false;
 		}
