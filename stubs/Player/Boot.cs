@@ -74,7 +74,8 @@ namespace Player
 			{
 				var start = DateTime.UtcNow;
 				StandIn.Engine.Frame(Delta);
-				var rest = TimeSpan.FromSeconds(Delta / Speed) - (DateTime.UtcNow - start);
+				// while a request is out, game time keeps to the wall clock, so the game's HTTP timeouts last as long as on the phone
+				var rest = TimeSpan.FromSeconds(Delta / (StandIn.Engine.RequestsInFlight > 0 ? 1f : Speed)) - (DateTime.UtcNow - start);
 				if (rest > TimeSpan.Zero) Thread.Sleep(rest);
 			}
 		}

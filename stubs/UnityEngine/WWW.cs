@@ -19,6 +19,7 @@ namespace UnityEngine
 		static readonly HttpClient s_Client = new HttpClient(new SocketsHttpHandler { UseCookies = false, AllowAutoRedirect = true, AutomaticDecompression = DecompressionMethods.All })
 		{ Timeout = TimeSpan.FromSeconds(100) };
 
+		internal static int s_InFlight; // requests sent and not answered yet
 		readonly string m_Url;
 		readonly CancellationTokenSource m_Cts = new CancellationTokenSource();
 		volatile bool m_Done;
@@ -34,6 +35,7 @@ namespace UnityEngine
 		{
 			m_Url = url;
 			var h = headers == null ? new Dictionary<string, string>() : new Dictionary<string, string>(headers);
+			Interlocked.Increment(ref s_InFlight);
 			Task.Run(() => Send(url, postData, h));
 		}
 
@@ -90,7 +92,7 @@ namespace UnityEngine
 			catch (OperationCanceledException) { m_Error = "Request timeout"; }
 			catch (HttpRequestException e) { m_Error = e.InnerException is System.Net.Sockets.SocketException ? "Cannot connect to destination host" : e.Message; }
 			catch (Exception e) { m_Error = e.Message; }
-			finally { m_Done = true; }
+			finally { m_Done = true; Interlocked.Decrement(ref s_InFlight); }
 		}
 		static string Reason(HttpStatusCode c)
 		{

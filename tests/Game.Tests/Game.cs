@@ -162,11 +162,9 @@ namespace Game.Tests
 		/// <summary>StartToMainGame, and OK on the first start's dialogs (welcome, PAD link done).</summary>
 		public app.scene.maingame.Scene StartToMainMenu()
 		{
-			var scene = StartToMainGame();
-			Tap("OK");
-			Tap("OK");
-			Assert.True(RunUntil(() => !DialogOpen), StandIn.Engine.Tree());
-			return scene;
+			StartToMainGame();
+			CloseStartupDialogs();
+			return app.scene.maingame.Scene.instance;
 		}
 
 		/// <summary>Opens a menu with its footer button (0 map .. 5 others) and waits until it is the current menu.</summary>

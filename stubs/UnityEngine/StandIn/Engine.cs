@@ -66,6 +66,9 @@ namespace StandIn
 			return d;
 		}
 
+		/// <summary>HTTP requests (WWW) sent and not answered yet.</summary>
+		public static int RequestsInFlight => WWW.s_InFlight;
+
 		/// <summary>Prefab paths whose prefab really holds nothing (an empty object): they give a plain prefab, not a placeholder.</summary>
 		public static ISet<string> EmptyPrefabs { get; } = new HashSet<string>();
 
