@@ -16,7 +16,7 @@ public class Define : briteren.framework.Define {
 
 	//サーチ半径(km)
 	public static float searchRadius = 0.3f;
-	public static float dropSearchRadius = 0.1f;
+	public static float dropSearchRadius = 0.3f;
 
 	//コンボボーナス
 	public static int COMBO_BONUS_START_COUNT = 3;
