@@ -30,7 +30,7 @@ namespace UnityEngine
 			if (!t.IsAbstract) return t;
 			if (t == typeof(Renderer)) return typeof(MeshRenderer);
 			if (t == typeof(Collider)) return typeof(BoxCollider);
-			if (t == typeof(UI.Graphic) || t == typeof(UI.MaskableGraphic)) return typeof(UI.Image);
+			if (t == typeof(UI.Graphic)) return typeof(UI.Image);
 			return null;
 		}
 
@@ -128,7 +128,6 @@ namespace UnityEngine
 		internal static GameObject Child(GameObject owner, string name)
 		{
 			var g = new GameObject(name, owner.m_IsAsset) { m_Placeholder = true };
-			if (!owner.m_IsAsset) { } // registered by the ctor
 			g.m_Transform.m_Parent = owner.m_Transform;
 			owner.m_Transform.m_Children.Add(g.m_Transform);
 			return g;

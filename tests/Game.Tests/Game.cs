@@ -194,7 +194,7 @@ namespace Game.Tests
 			foreach (var text in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>())
 				if (text.text == label)
 					foreach (var button in text.transform.parent.GetComponentsInChildren<UnityEngine.UI.Button>())
-						if (button.IsInteractable()) return button.gameObject;
+						if (button.interactable) return button.gameObject;
 			return null;
 		}
 

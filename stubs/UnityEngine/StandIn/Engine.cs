@@ -86,7 +86,7 @@ namespace StandIn
 		/// <summary>Sets Input.location.lastData (and the native GetLocationData answer); status is Running once Start() was called.</summary>
 		public static void SetLocation(double lat, double lon, float accuracy = 10f) => Input.location.Set(lat, lon, accuracy);
 
-		/// <summary>The active object with an interactable Button/Toggle or an enabled pointer handler whose name or hierarchy path
+		/// <summary>The active object with an interactable Button or an enabled pointer handler whose name or hierarchy path
 		/// ends with suffix; the last in hierarchy order, or with "suffix#N" the N-th from 0. Else the tappable child of the first object whose
 		/// path ends with suffix. Null if none, and while the game has locked the input (its EventSystem is off).</summary>
 		public static GameObject FindTappable(string suffix)
@@ -122,7 +122,7 @@ namespace StandIn
 			foreach (var c in g.m_Components)
 			{
 				if (c.m_Destroyed) continue;
-				if (c is UnityEngine.UI.Selectable s) { if (s.isActiveAndEnabled && s.IsInteractable()) return true; continue; }
+				if (c is UnityEngine.UI.Selectable s) { if (s.isActiveAndEnabled && s.interactable) return true; continue; }
 				if ((c is IPointerClickHandler || c is IPointerDownHandler || c is IPointerUpHandler) && (!(c is Behaviour b) || b.isActiveAndEnabled)) return true;
 			}
 			return false;
@@ -134,8 +134,7 @@ namespace StandIn
 			if (target == null || !target.activeInHierarchy || !EventSystem.InputOn) return false;
 			var pos = new Vector2(Screen.width / 2f, Screen.height / 2f);
 			Input.QueueTouch(pos);
-			var ped = new PointerEventData(EventSystem.current) { position = pos, pressPosition = pos, clickCount = 1, eligibleForClick = true, pointerPress = target, rawPointerPress = target, pointerEnter = target };
-			ExecuteEvents.Execute(target, ped, ExecuteEvents.pointerEnterHandler);
+			var ped = new PointerEventData { position = pos };
 			ExecuteEvents.Execute(target, ped, ExecuteEvents.pointerDownHandler);
 			ExecuteEvents.Execute(target, ped, ExecuteEvents.pointerUpHandler);
 			ExecuteEvents.Execute(target, ped, ExecuteEvents.pointerClickHandler);
