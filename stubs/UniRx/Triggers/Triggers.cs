@@ -1,10 +1,9 @@
 // Stands in for UniRx.Triggers: ObservableDestroyTrigger (OnDestroyAsObservable, AddTo), ObservableUpdateTrigger
-// (UpdateAsObservable), ObservableEventTrigger (the pointer and drag handler streams) and the extension methods on
+// (UpdateAsObservable), ObservableEventTrigger (the pointer-up and drag handler streams) and the extension methods on
 // Component/GameObject that add them.
 using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using Rx = System.Reactive.Linq.Observable;
 
 namespace UniRx.Triggers
 {
@@ -20,10 +19,8 @@ namespace UniRx.Triggers
 		bool m_Called;
 		Subject<Unit> m_OnDestroy;
 		CompositeDisposable m_Disposables;
-		public bool IsCalledOnDestroy => m_Called;
 		internal static ObservableDestroyTrigger GetOrAdd(GameObject go) => GetOrAdd<ObservableDestroyTrigger>(go);
-		void IDestroyHook.OnEngineDestroy() => RaiseOnDestroy();
-		void RaiseOnDestroy()
+		void IDestroyHook.OnEngineDestroy()
 		{
 			if (m_Called) return;
 			m_Called = true;
@@ -41,7 +38,6 @@ namespace UniRx.Triggers
 			if (this == null || m_Called) return Observable.Return(Unit.Default);
 			return m_OnDestroy ??= new Subject<Unit>();
 		}
-		public void ForceRaiseOnDestroy() => RaiseOnDestroy();
 	}
 
 	[DisallowMultipleComponent]
@@ -53,38 +49,22 @@ namespace UniRx.Triggers
 		void IDestroyHook.OnEngineDestroy() => m_Update?.OnCompleted();
 	}
 
-	/// <summary>Pointer and drag handler streams (UniRx's ObservableEventTrigger).</summary>
+	/// <summary>Pointer-up and drag handler streams (UniRx's ObservableEventTrigger).</summary>
 	[DisallowMultipleComponent]
-	public class ObservableEventTrigger : ObservableTriggerBase, IDestroyHook,
-		IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler,
-		IInitializePotentialDragHandler, IBeginDragHandler, IDragHandler, IEndDragHandler, IDropHandler, IScrollHandler
+	public class ObservableEventTrigger : ObservableTriggerBase, IDestroyHook, IPointerUpHandler, IBeginDragHandler, IDragHandler, IEndDragHandler
 	{
-		Subject<PointerEventData> m_Enter, m_Exit, m_Down, m_Up, m_Click, m_InitDrag, m_BeginDrag, m_Drag, m_EndDrag, m_Drop, m_Scroll;
-		void IPointerEnterHandler.OnPointerEnter(PointerEventData e) => m_Enter?.OnNext(e);
-		void IPointerExitHandler.OnPointerExit(PointerEventData e) => m_Exit?.OnNext(e);
-		void IPointerDownHandler.OnPointerDown(PointerEventData e) => m_Down?.OnNext(e);
+		Subject<PointerEventData> m_Up, m_BeginDrag, m_Drag, m_EndDrag;
 		void IPointerUpHandler.OnPointerUp(PointerEventData e) => m_Up?.OnNext(e);
-		void IPointerClickHandler.OnPointerClick(PointerEventData e) => m_Click?.OnNext(e);
-		void IInitializePotentialDragHandler.OnInitializePotentialDrag(PointerEventData e) => m_InitDrag?.OnNext(e);
 		void IBeginDragHandler.OnBeginDrag(PointerEventData e) => m_BeginDrag?.OnNext(e);
 		void IDragHandler.OnDrag(PointerEventData e) => m_Drag?.OnNext(e);
 		void IEndDragHandler.OnEndDrag(PointerEventData e) => m_EndDrag?.OnNext(e);
-		void IDropHandler.OnDrop(PointerEventData e) => m_Drop?.OnNext(e);
-		void IScrollHandler.OnScroll(PointerEventData e) => m_Scroll?.OnNext(e);
-		public IObservable<PointerEventData> OnPointerEnterAsObservable() => m_Enter ??= new Subject<PointerEventData>();
-		public IObservable<PointerEventData> OnPointerExitAsObservable() => m_Exit ??= new Subject<PointerEventData>();
-		public IObservable<PointerEventData> OnPointerDownAsObservable() => m_Down ??= new Subject<PointerEventData>();
 		public IObservable<PointerEventData> OnPointerUpAsObservable() => m_Up ??= new Subject<PointerEventData>();
-		public IObservable<PointerEventData> OnPointerClickAsObservable() => m_Click ??= new Subject<PointerEventData>();
-		public IObservable<PointerEventData> OnInitializePotentialDragAsObservable() => m_InitDrag ??= new Subject<PointerEventData>();
 		public IObservable<PointerEventData> OnBeginDragAsObservable() => m_BeginDrag ??= new Subject<PointerEventData>();
 		public IObservable<PointerEventData> OnDragAsObservable() => m_Drag ??= new Subject<PointerEventData>();
 		public IObservable<PointerEventData> OnEndDragAsObservable() => m_EndDrag ??= new Subject<PointerEventData>();
-		public IObservable<PointerEventData> OnDropAsObservable() => m_Drop ??= new Subject<PointerEventData>();
-		public IObservable<PointerEventData> OnScrollAsObservable() => m_Scroll ??= new Subject<PointerEventData>();
 		void IDestroyHook.OnEngineDestroy()
 		{
-			foreach (var s in new[] { m_Enter, m_Exit, m_Down, m_Up, m_Click, m_InitDrag, m_BeginDrag, m_Drag, m_EndDrag, m_Drop, m_Scroll }) s?.OnCompleted();
+			foreach (var s in new[] { m_Up, m_BeginDrag, m_Drag, m_EndDrag }) s?.OnCompleted();
 		}
 	}
 
@@ -96,22 +76,9 @@ namespace UniRx.Triggers
 			=> component == null ? Observable.Return(Unit.Default) : OnDestroyAsObservable(component.gameObject);
 		public static IObservable<Unit> UpdateAsObservable(this Component component)
 			=> component == null ? Observable.Empty<Unit>() : ObservableTriggerBase.GetOrAdd<ObservableUpdateTrigger>(component.gameObject).UpdateAsObservable();
-		public static IObservable<Unit> UpdateAsObservable(this GameObject gameObject)
-			=> gameObject == null ? Observable.Empty<Unit>() : ObservableTriggerBase.GetOrAdd<ObservableUpdateTrigger>(gameObject).UpdateAsObservable();
 		static ObservableEventTrigger Events(Component c) => ObservableTriggerBase.GetOrAdd<ObservableEventTrigger>(c.gameObject);
-		public static IObservable<PointerEventData> OnPointerDownAsObservable(this Component component) => component == null ? Observable.Empty<PointerEventData>() : Events(component).OnPointerDownAsObservable();
-		public static IObservable<PointerEventData> OnPointerUpAsObservable(this Component component) => component == null ? Observable.Empty<PointerEventData>() : Events(component).OnPointerUpAsObservable();
-		public static IObservable<PointerEventData> OnPointerClickAsObservable(this Component component) => component == null ? Observable.Empty<PointerEventData>() : Events(component).OnPointerClickAsObservable();
-		public static IObservable<PointerEventData> OnPointerEnterAsObservable(this Component component) => component == null ? Observable.Empty<PointerEventData>() : Events(component).OnPointerEnterAsObservable();
-		public static IObservable<PointerEventData> OnPointerExitAsObservable(this Component component) => component == null ? Observable.Empty<PointerEventData>() : Events(component).OnPointerExitAsObservable();
 		public static IObservable<PointerEventData> OnBeginDragAsObservable(this Component component) => component == null ? Observable.Empty<PointerEventData>() : Events(component).OnBeginDragAsObservable();
 		public static IObservable<PointerEventData> OnDragAsObservable(this Component component) => component == null ? Observable.Empty<PointerEventData>() : Events(component).OnDragAsObservable();
 		public static IObservable<PointerEventData> OnEndDragAsObservable(this Component component) => component == null ? Observable.Empty<PointerEventData>() : Events(component).OnEndDragAsObservable();
-	}
-
-	public static class TakeUntilExtensions
-	{
-		public static IObservable<T> TakeUntilDestroy<T>(this IObservable<T> source, Component target) => Rx.TakeUntil(source, target.OnDestroyAsObservable());
-		public static IObservable<T> TakeUntilDestroy<T>(this IObservable<T> source, GameObject target) => Rx.TakeUntil(source, target.OnDestroyAsObservable());
 	}
 }
