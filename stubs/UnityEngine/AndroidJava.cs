@@ -5,7 +5,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 
 namespace UnityEngine
@@ -23,12 +22,7 @@ namespace UnityEngine
 		public T Call<T>(string methodName, params object[] args) => AndroidDispatch.Convert<T>(AndroidDispatch.Invoke(this, methodName, args, false));
 		public void CallStatic(string methodName, params object[] args) => AndroidDispatch.Invoke(this, methodName, args, true);
 		public T CallStatic<T>(string methodName, params object[] args) => AndroidDispatch.Convert<T>(AndroidDispatch.Invoke(this, methodName, args, true));
-		public T Get<T>(string fieldName) => AndroidDispatch.Convert<T>(AndroidDispatch.Field(this, fieldName));
 		public T GetStatic<T>(string fieldName) => AndroidDispatch.Convert<T>(AndroidDispatch.Field(this, fieldName));
-		public void Set<T>(string fieldName, T val) { }
-		public void SetStatic<T>(string fieldName, T val) { }
-		public IntPtr GetRawObject() => IntPtr.Zero;
-		public IntPtr GetRawClass() => IntPtr.Zero;
 		public void Dispose() { }
 	}
 
@@ -40,7 +34,7 @@ namespace UnityEngine
 	internal static class AndroidDispatch
 	{
 		const string Activity = "com.unity3d.player.UnityPlayerActivity";
-		static bool s_StatusBarStandby, s_BeaconRunning, s_LocationUpdates;
+		static bool s_StatusBarStandby, s_BeaconRunning;
 
 		internal static T Convert<T>(object v)
 		{
@@ -51,9 +45,7 @@ namespace UnityEngine
 
 		internal static object Field(AndroidJavaObject o, string name)
 		{
-			StandIn.Android.Calls.Add(o.m_Class + "." + name);
 			if (o.m_Class == "com.unity3d.player.UnityPlayer" && name == "currentActivity") return AndroidJavaObject.Make(Activity);
-			if (o.m_Class == "android.os.Environment" && name.StartsWith("DIRECTORY_")) return name == "DIRECTORY_PICTURES" ? "Pictures" : name.Substring(10, 1) + name.Substring(11).ToLowerInvariant();
 			if (o.m_Class == "android.os.Build$VERSION" && name == "SDK_INT") return 28;
 			Debug.Log("AndroidJavaObject: unhandled field " + o.m_Class + "." + name);
 			return null;
@@ -68,7 +60,6 @@ namespace UnityEngine
 
 		internal static object Invoke(AndroidJavaObject o, string m, object[] a, bool isStatic)
 		{
-			StandIn.Android.Calls.Add(o.m_Class + "." + m + "(" + string.Join(", ", (a ?? new object[0]).Select(x => x is AndroidJavaObject j ? j.m_Class : System.Convert.ToString(x, CultureInfo.InvariantCulture))) + ")");
 			switch (o.m_Class)
 			{
 				case Activity:
@@ -93,8 +84,7 @@ namespace UnityEngine
 						case "GetStatusBarHeight": return StandIn.Android.StatusBarHeight;
 						case "isSilentMode": return StandIn.Android.SilentMode;
 						case "updateMediaMounted": return null;
-						case "LocationStart": s_LocationUpdates = true; return null;
-						case "LocationStop": s_LocationUpdates = false; return null;
+						case "LocationStart": case "LocationStop": return null;
 						case "GetLocationData":
 							{
 								var loc = Input.location;
@@ -116,9 +106,6 @@ namespace UnityEngine
 							Debug.Log("Android: " + m + "(" + string.Join(", ", (a ?? new object[0]).Select(x => System.Convert.ToString(x, CultureInfo.InvariantCulture))) + ")");
 							return null;
 					}
-					break;
-				case "com.unity3d.player.UnityPlayer":
-					if (m == "UnitySendMessage") { var go = GameObject.Find(Arg(a, 0) ?? ""); if (go != null) go.SendMessage(Arg(a, 1), Arg(a, 2)); return null; }
 					break;
 				case "jp.zenvitia.tokioni.BeaconManager":
 					if (m == "instance") return AndroidJavaObject.Make("jp.zenvitia.tokioni.BeaconManager$Instance");
@@ -145,22 +132,14 @@ namespace UnityEngine
 					}
 					break;
 				case "android.os.Environment":
-					if (m == "getExternalStoragePublicDirectory")
-					{
-						var type = Arg(a, 0) ?? "";
-						var path = type == "Pictures" ? StandIn.Android.PicturesDir : Path.Combine(StandIn.Engine.DataPath, type);
-						Directory.CreateDirectory(path);
-						return AndroidJavaObject.Make("java.io.File", path);
-					}
-					if (m == "getExternalStorageDirectory") return AndroidJavaObject.Make("java.io.File", StandIn.Engine.DataPath);
+					if (m == "getExternalStoragePublicDirectory" && Arg(a, 0) == "Pictures") return AndroidJavaObject.Make("java.io.File", StandIn.Android.PicturesDir);
 					break;
 				case "java.io.File":
-					if (m == "getPath" || m == "getAbsolutePath" || m == "toString") return o.m_Path;
+					if (m == "getPath") return o.m_Path;
 					break;
 			}
 			Debug.Log("AndroidJavaObject: unhandled call " + o.m_Class + "." + m);
 			return null;
 		}
-		internal static bool LocationUpdatesRunning => s_LocationUpdates;
 	}
 }

@@ -78,7 +78,7 @@ namespace StandIn
 		/// <summary>Debug.Log target, default Console.Out.</summary>
 		public static TextWriter Log { get; set; } = Console.Out;
 
-		/// <summary>KeyCode.Escape down and up during the next frame.</summary>
+		/// <summary>KeyCode.Escape down and up during the next frame (Input.GetKeyUp(Escape) is true then).</summary>
 		public static void PressBack() => Input.QueueKey(KeyCode.Escape);
 		/// <summary>False while the game has locked the input (its EventSystem is off): taps reach nothing.</summary>
 		public static bool InputOn => EventSystem.InputOn;
@@ -180,8 +180,6 @@ namespace StandIn
 		public static string PicturesDir { get { var p = Path.Combine(Engine.DataPath, "Pictures"); Directory.CreateDirectory(p); return p; } }
 		/// <summary>DataPath/Download (created on demand).</summary>
 		public static string DownloadDir { get { var p = Path.Combine(Engine.DataPath, "Download"); Directory.CreateDirectory(p); return p; } }
-		/// <summary>Every Java call made, as "Class.method(args)", for tests.</summary>
-		public static readonly List<string> Calls = new List<string>();
 		public static bool IsGranted(string permission) => GrantAll || GrantedPermissions.Contains(permission);
 	}
 
