@@ -1,5 +1,5 @@
 // Stands in for Unity's coroutine scheduler and yield instructions: Coroutine, YieldInstruction, WaitForSeconds,
-// WaitForEndOfFrame, CustomYieldInstruction, WaitUntil, WaitWhile, AsyncOperation.
+// WaitForEndOfFrame, CustomYieldInstruction, AsyncOperation.
 // StartCoroutine runs to the first yield at once; null resumes next frame after Update; WaitForSeconds on engine time;
 // a nested IEnumerator or Coroutine resumes its waiter when it ends; WWW/CustomYieldInstruction/AsyncOperation are polled.
 using System;
@@ -42,27 +42,10 @@ namespace UnityEngine
 		public virtual void Reset() { }
 	}
 
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		readonly Func<bool> m_P;
-		public WaitUntil(Func<bool> predicate) { m_P = predicate; }
-		public override bool keepWaiting => !m_P();
-	}
-
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> m_P;
-		public WaitWhile(Func<bool> predicate) { m_P = predicate; }
-		public override bool keepWaiting => m_P();
-	}
-
 	public class AsyncOperation : YieldInstruction
 	{
 		internal bool m_Done = true;
 		public bool isDone => m_Done;
-		public float progress => m_Done ? 1f : 0f;
-		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
 	}
 
 	internal static partial class Runtime
@@ -160,10 +143,6 @@ namespace UnityEngine
 		{
 			if (c == null || c.m_Owner != owner) return;
 			Finish(c, false);
-		}
-		internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-		{
-			foreach (var c in s_Coroutines.ToArray()) if (c.m_Owner == owner && c.m_Routine == routine) Finish(c, false);
 		}
 		internal static void StopAllCoroutines(MonoBehaviour owner)
 		{

@@ -8,12 +8,8 @@ namespace UnityEngine.SceneManagement
 
 namespace UnityEngine.Assertions
 {
-	public static class Assert
-	{
-		public static bool raiseExceptions = false;
-		public static void IsTrue(bool condition) { if (!condition) Debug.Log("Assertion failed"); }
-		public static void IsTrue(bool condition, string message) { if (!condition) Debug.Log("Assertion failed: " + message); }
-	}
+	/// <summary>Placeholder: the game imports the namespace but asserts with Debug.Assert.</summary>
+	public static class AssertionsPlaceholder { }
 }
 
 namespace UnityEngine.Networking

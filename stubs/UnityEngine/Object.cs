@@ -22,7 +22,6 @@ namespace UnityEngine
 		internal virtual bool IsAlive => !m_Destroyed;
 		public virtual string name { get => m_Name; set => m_Name = value; }
 		public HideFlags hideFlags { get => m_HideFlags; set => m_HideFlags = value; }
-		public int GetInstanceID() => m_InstanceID;
 		public override int GetHashCode() => m_InstanceID;
 		public override bool Equals(object other)
 		{
@@ -47,19 +46,10 @@ namespace UnityEngine
 		public static void Destroy(Object obj) => Runtime.Destroy(obj, 0f);
 		public static void Destroy(Object obj, float t) => Runtime.Destroy(obj, t);
 		public static void DestroyImmediate(Object obj) => Runtime.DestroyNow(obj);
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => Runtime.DestroyNow(obj);
 		public static void DontDestroyOnLoad(Object target) { }
 
-		public static Object Instantiate(Object original) => Cloner.Instantiate(original, null, false, null, null);
-		public static Object Instantiate(Object original, Transform parent) => Cloner.Instantiate(original, parent, false, null, null);
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Cloner.Instantiate(original, parent, instantiateInWorldSpace, null, null);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Instantiate(original, null, true, position, rotation);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.Instantiate(original, parent, true, position, rotation);
-		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original, null, false, null, null);
-		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Instantiate(original, parent, false, null, null);
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Cloner.Instantiate(original, parent, worldPositionStays, null, null);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Instantiate(original, null, true, position, rotation);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Cloner.Instantiate(original, parent, true, position, rotation);
+		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original, null, false);
+		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Cloner.Instantiate(original, parent, worldPositionStays);
 
 		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
 		public static Object FindObjectOfType(Type type) { foreach (var o in Runtime.FindObjects(type)) return o; return null; }
@@ -74,11 +64,8 @@ namespace UnityEngine
 		[NonSerialized] internal bool m_IsAsset;
 		[NonSerialized] internal bool m_Placeholder;
 		[NonSerialized] internal int m_Layer;
-		[NonSerialized] internal string m_Tag = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) { Init(name, false); }
-		public GameObject(string name, params Type[] components) { Init(name, false); foreach (var t in components) AddComponent(t); }
 		internal GameObject(string name, bool asset) { Init(name, asset); }
 		void Init(string name, bool asset)
 		{
@@ -93,11 +80,8 @@ namespace UnityEngine
 		public GameObject gameObject => this;
 		public Transform transform => m_Transform;
 		public int layer { get => m_Layer; set => m_Layer = value; }
-		public string tag { get => m_Tag; set => m_Tag = value; }
-		public bool CompareTag(string t) => m_Tag == t;
 		public bool activeSelf => m_ActiveSelf;
 		public bool activeInHierarchy => ActiveChain;
-		public bool isStatic { get; set; }
 		public void SetActive(bool value) => Runtime.SetActive(this, value);
 
 		internal bool ActiveChain { get { for (var t = m_Transform; t != null; t = t.m_Parent) if (!t.m_GameObject.m_ActiveSelf) return false; return true; } }
@@ -111,7 +95,6 @@ namespace UnityEngine
 		}
 
 		public T AddComponent<T>() where T : Component => (T)Runtime.AddComponent(this, typeof(T), false);
-		public Component AddComponent(Type componentType) => Runtime.AddComponent(this, componentType, false);
 
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
 		public Component GetComponent(Type type)
@@ -129,11 +112,8 @@ namespace UnityEngine
 			return false;
 		}
 		public T[] GetComponents<T>() { var l = new List<T>(); foreach (var c in m_Components) if (!c.m_Destroyed && c is T t) l.Add(t); return l.ToArray(); }
-		public Component[] GetComponents(Type type) { var l = new List<Component>(); foreach (var c in m_Components) if (!c.m_Destroyed && type.IsInstanceOfType(c)) l.Add(c); return l.ToArray(); }
 
-		public T GetComponentInChildren<T>() => (T)(object)GetComponentInChildren(typeof(T), false);
 		public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-		public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
 		public Component GetComponentInChildren(Type type, bool includeInactive)
 		{
 			var c = SearchChildren(this, type, includeInactive);
@@ -164,23 +144,6 @@ namespace UnityEngine
 			foreach (var c in g.m_Components) if (!c.m_Destroyed && c is T t) l.Add(t);
 			foreach (var ch in g.m_Transform.m_Children.ToArray()) CollectChildren(ch.m_GameObject, includeInactive, l);
 		}
-		public T GetComponentInParent<T>() => (T)(object)GetComponentInParent(typeof(T));
-		public Component GetComponentInParent(Type type)
-		{
-			for (var t = m_Transform; t != null; t = t.m_Parent) { var c = t.m_GameObject.FindComponent(type); if (c != null) return c; }
-			return null;
-		}
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			var l = new List<T>();
-			for (var t = m_Transform; t != null; t = t.m_Parent) foreach (var c in t.m_GameObject.m_Components) if (!c.m_Destroyed && c is T x) l.Add(x);
-			return l.ToArray();
-		}
-
-		/// <summary>Calls every method named methodName on this object's MonoBehaviours (the Android UnitySendMessage path).</summary>
-		public void SendMessage(string methodName) => SendMessage(methodName, null);
-		public void SendMessage(string methodName, object value) => Runtime.SendMessage(this, methodName, value);
-
 		public static GameObject Find(string name)
 		{
 			foreach (var g in Runtime.SceneObjects()) if (g.ActiveChain && (g.name == name || g.transform.Path() == name.TrimStart('/') || g.transform.Path().EndsWith("/" + name.TrimStart('/')))) return g;
@@ -195,21 +158,12 @@ namespace UnityEngine
 		public GameObject gameObject => m_GameObject;
 		public Transform transform => m_GameObject?.m_Transform;
 		public override string name { get => m_GameObject != null ? m_GameObject.name : m_Name; set { if (m_GameObject != null) m_GameObject.name = value; else m_Name = value; } }
-		public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
-		public bool CompareTag(string t) => m_GameObject.CompareTag(t);
 		public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-		public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
 		public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
-		public Component[] GetComponents(Type type) => m_GameObject.GetComponents(type);
 		public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>(false);
 		public T GetComponentInChildren<T>(bool includeInactive) => m_GameObject.GetComponentInChildren<T>(includeInactive);
-		public Component GetComponentInChildren(Type type) => m_GameObject.GetComponentInChildren(type, false);
 		public T[] GetComponentsInChildren<T>() => m_GameObject.GetComponentsInChildren<T>(false);
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
-		public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
-		public T[] GetComponentsInParent<T>(bool includeInactive = false) => m_GameObject.GetComponentsInParent<T>(includeInactive);
-		public void SendMessage(string methodName) => m_GameObject.SendMessage(methodName, null);
-		public void SendMessage(string methodName, object value) => m_GameObject.SendMessage(methodName, value);
 	}
 
 	public class Behaviour : Component
@@ -224,23 +178,12 @@ namespace UnityEngine
 		[NonSerialized] internal bool m_Awoken, m_EnableCalled, m_Started, m_StartQueued;
 
 		public Coroutine StartCoroutine(IEnumerator routine) => Runtime.StartCoroutine(this, routine);
-		public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			var m = GetType().GetMethod(methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
-			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-			return StartCoroutine((IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }));
-		}
 		public void StopCoroutine(Coroutine routine) => Runtime.StopCoroutine(this, routine);
-		public void StopCoroutine(IEnumerator routine) => Runtime.StopCoroutine(this, routine);
 		public void StopAllCoroutines() => Runtime.StopAllCoroutines(this);
-		public static void print(object message) => Debug.Log(message);
-		public bool useGUILayout { get; set; } = true;
 	}
 
 	public class ScriptableObject : Object
 	{
-		public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
 		public static ScriptableObject CreateInstance(Type type)
 		{
 			var o = (ScriptableObject)Activator.CreateInstance(type, true);

@@ -136,7 +136,7 @@ namespace UnityEngine
 
 	internal static class Cloner
 	{
-		internal static Object Instantiate(Object original, Transform parent, bool worldStays, Vector3? pos, Quaternion? rot)
+		internal static Object Instantiate(Object original, Transform parent, bool worldStays)
 		{
 			if (ReferenceEquals(original, null) || !original.IsAlive) { Debug.LogError("The Object you want to instantiate is null."); return null; }
 			GameObject src = original as GameObject ?? (original as Component)?.m_GameObject;
@@ -153,11 +153,10 @@ namespace UnityEngine
 			foreach (var kv in map.ToArray())
 				if (kv.Key is Component sc && kv.Value is Component dc) CopyFields(sc, dc, map);
 			var t = root.m_Transform;
-			if (pos.HasValue) { t.m_LocalPosition = pos.Value; t.m_LocalRotation = rot ?? Quaternion.identity; }
-			else if (!src.m_IsAsset && src.m_Transform.m_Parent != null) { t.m_LocalPosition = src.m_Transform.position; t.m_LocalRotation = src.m_Transform.rotation; t.m_LocalScale = src.m_Transform.lossyScale; }
+			if (!src.m_IsAsset && src.m_Transform.m_Parent != null) { t.m_LocalPosition = src.m_Transform.position; t.m_LocalRotation = src.m_Transform.rotation; t.m_LocalScale = src.m_Transform.lossyScale; }
 			if (parent != null)
 			{
-				if (pos.HasValue || worldStays) t.SetParent(parent, true);
+				if (worldStays) t.SetParent(parent, true);
 				else { t.m_Parent = parent; parent.m_Children.Add(t); }
 			}
 			if (root.ActiveInScene) Runtime.ActivateTree(root);
@@ -167,7 +166,7 @@ namespace UnityEngine
 
 		static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
 		{
-			var g = new GameObject(src.m_Name, false) { m_ActiveSelf = src.m_ActiveSelf, m_Layer = src.m_Layer, m_Tag = src.m_Tag, m_Placeholder = src.m_Placeholder, m_HideFlags = src.m_HideFlags };
+			var g = new GameObject(src.m_Name, false) { m_ActiveSelf = src.m_ActiveSelf, m_Layer = src.m_Layer, m_Placeholder = src.m_Placeholder, m_HideFlags = src.m_HideFlags };
 			map[src] = g;
 			map[src.m_Transform] = g.m_Transform;
 			foreach (var c in src.m_Components)
@@ -253,12 +252,6 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class ResourceRequest : AsyncOperation
-	{
-		internal Object m_Asset;
-		public Object asset => m_Asset;
-	}
-
 	public static class Resources
 	{
 		internal static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
@@ -291,13 +284,7 @@ namespace UnityEngine
 			}
 			return a;
 		}
-		public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
-		public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
-		public static ResourceRequest LoadAsync(string path, Type type) => new ResourceRequest { m_Asset = Load(path, type) };
 		public static T[] LoadAll<T>(string path) where T : Object => new T[0];
-		public static Object[] LoadAll(string path) => new Object[0];
-		public static Object[] LoadAll(string path, Type systemTypeInstance) => new Object[0];
-		public static void UnloadAsset(Object assetToUnload) { }
 		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
 	}
 }

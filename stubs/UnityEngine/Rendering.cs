@@ -63,16 +63,8 @@ namespace UnityEngine
 		Rect pixelRect { get { var r = rect; return new Rect(r.x * Screen.width, r.y * Screen.height, r.width * Screen.width, r.height * Screen.height); } }
 		float aspect => pixelRect.height > 0 ? pixelRect.width / pixelRect.height : 1f;
 
-		/// <summary>The first enabled camera tagged MainCamera (else the first enabled camera) on an active object.</summary>
-		public static Camera main
-		{
-			get
-			{
-				var cams = allCameras;
-				return cams.FirstOrDefault(c => c.CompareTag("MainCamera")) ?? cams.FirstOrDefault();
-			}
-		}
-		static Camera[] allCameras => Runtime.FindObjects(typeof(Camera)).Cast<Camera>().Where(c => c.isActiveAndEnabled).ToArray();
+		/// <summary>The first enabled camera on an active object (nothing here is tagged MainCamera).</summary>
+		public static Camera main => Runtime.FindObjects(typeof(Camera)).Cast<Camera>().FirstOrDefault(c => c.isActiveAndEnabled);
 
 		static float HalfHeightAt(float z) => z * (float)Math.Tan(FieldOfView * 0.5f * Mathf.Deg2Rad);
 		Vector3 WorldToViewportPoint(Vector3 p)

@@ -85,21 +85,6 @@ namespace UnityEngine
 			Call(o, m.Awake);
 			Call(o, m.OnEnable);
 		}
-		internal static void SendMessage(GameObject go, string method, object value)
-		{
-			foreach (var c in go.m_Components.ToArray())
-			{
-				if (!(c is MonoBehaviour) || c.m_Destroyed) continue;
-				for (var t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-				{
-					var m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-						.FirstOrDefault(x => x.Name == method && x.GetParameters().Length <= 1);
-					if (m == null) continue;
-					Call(c, m, m.GetParameters().Length == 0 ? null : new[] { value });
-					break;
-				}
-			}
-		}
 
 		// ---- components and activation ----
 		internal static Component AddComponent(GameObject go, Type t, bool fill)
@@ -112,9 +97,8 @@ namespace UnityEngine
 			}
 			if (typeof(Transform).IsAssignableFrom(t)) return go.m_Transform;
 			foreach (RequireComponent rc in t.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (var req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-					if (req != null && typeof(Component).IsAssignableFrom(req) && go.FindComponent(req) == null)
-						AddComponent(go, Placeholders.Concrete(req) ?? req, fill);
+				if (typeof(Component).IsAssignableFrom(rc.m_Type0) && go.FindComponent(rc.m_Type0) == null)
+					AddComponent(go, Placeholders.Concrete(rc.m_Type0) ?? rc.m_Type0, fill);
 			Component c;
 			try { c = (Component)Activator.CreateInstance(t, true); }
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); return null; }
@@ -318,7 +302,7 @@ namespace UnityEngine
 		}
 		static void RunInitializeOnLoadMethods()
 		{
-			var found = new List<KeyValuePair<MethodInfo, RuntimeInitializeLoadType>>();
+			var found = new List<MethodInfo>();
 			foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
 			{
 				if (asm.IsDynamic) continue;
@@ -329,11 +313,10 @@ namespace UnityEngine
 				foreach (var t in types)
 					foreach (var m in t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					{
-						var a = m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>();
-						if (a != null && m.GetParameters().Length == 0 && !m.ContainsGenericParameters) found.Add(new KeyValuePair<MethodInfo, RuntimeInitializeLoadType>(m, a.loadType));
+						if (m.IsDefined(typeof(RuntimeInitializeOnLoadMethodAttribute)) && m.GetParameters().Length == 0 && !m.ContainsGenericParameters) found.Add(m);
 					}
 			}
-			foreach (var kv in found.OrderBy(k => k.Value == RuntimeInitializeLoadType.BeforeSceneLoad ? 0 : 1)) Call(null, kv.Key);
+			foreach (var m in found) Call(null, m);
 		}
 
 		internal static void Pause(bool paused)

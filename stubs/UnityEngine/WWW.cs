@@ -3,7 +3,6 @@
 // responseHeaders have upper-case keys and "STATUS", as Unity's; error is "404 Not Found" style or a connection error.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -20,7 +19,6 @@ namespace UnityEngine
 		{ Timeout = TimeSpan.FromSeconds(100) };
 
 		internal static int s_InFlight; // requests sent and not answered yet
-		readonly string m_Url;
 		readonly CancellationTokenSource m_Cts = new CancellationTokenSource();
 		volatile bool m_Done;
 		string m_Error;
@@ -30,10 +28,8 @@ namespace UnityEngine
 
 		public WWW(string url) : this(url, (byte[])null, null) { }
 		public WWW(string url, WWWForm form) : this(url, form?.data ?? new byte[0], form?.headers) { }
-		public WWW(string url, byte[] postData) : this(url, postData, null) { }
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
-			m_Url = url;
 			var h = headers == null ? new Dictionary<string, string>() : new Dictionary<string, string>(headers);
 			Interlocked.Increment(ref s_InFlight);
 			Task.Run(() => Send(url, postData, h));
@@ -102,12 +98,9 @@ namespace UnityEngine
 			return sb.ToString();
 		}
 
-		public string url => m_Url;
 		public bool isDone => m_Done;
 		public override bool keepWaiting => !m_Done;
 		public float progress => m_Done ? 1f : 0f;
-		public float uploadProgress => m_Done ? 1f : 0f;
-		public int bytesDownloaded => m_Done ? m_Bytes.Length : 0;
 		public string error => m_Done ? m_Error : null;
 		public byte[] bytes => m_Done ? m_Bytes : new byte[0];
 		public string text
@@ -130,55 +123,17 @@ namespace UnityEngine
 				return m_Texture;
 			}
 		}
-		public Texture2D textureNonReadable => texture;
-		public void LoadImageIntoTexture(Texture2D tex) { tex?.LoadImage(bytes); }
 		public void Dispose() { if (!m_Done) m_Cts.Cancel(); }
-
-		public static string EscapeURL(string s) => WebUtility.UrlEncode(s);
-		public static string EscapeURL(string s, Encoding e) => WebUtility.UrlEncode(s);
-		public static string UnEscapeURL(string s) => WebUtility.UrlDecode(s);
-		public static string UnEscapeURL(string s, Encoding e) => WebUtility.UrlDecode(s);
 	}
 
 	public class WWWForm
 	{
-		readonly List<KeyValuePair<string, byte[]>> m_Fields = new List<KeyValuePair<string, byte[]>>();
-		readonly List<(string name, byte[] data, string file, string mime)> m_Files = new List<(string, byte[], string, string)>();
-		readonly string m_Boundary = "standin" + Guid.NewGuid().ToString("N").Substring(0, 24);
+		readonly List<KeyValuePair<string, string>> m_Fields = new List<KeyValuePair<string, string>>();
 
-		public void AddField(string fieldName, string value) => AddField(fieldName, value, Encoding.UTF8);
-		public void AddField(string fieldName, string value, Encoding e) => m_Fields.Add(new KeyValuePair<string, byte[]>(fieldName, (e ?? Encoding.UTF8).GetBytes(value ?? "")));
-		public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString(System.Globalization.CultureInfo.InvariantCulture));
-		public void AddBinaryData(string fieldName, byte[] contents) => AddBinaryData(fieldName, contents, null, null);
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName) => AddBinaryData(fieldName, contents, fileName, null);
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType) => m_Files.Add((fieldName, contents ?? new byte[0], fileName ?? fieldName + ".dat", mimeType ?? "application/octet-stream"));
+		public void AddField(string fieldName, string value) => m_Fields.Add(new KeyValuePair<string, string>(fieldName, value ?? ""));
 
-		public Dictionary<string, string> headers => new Dictionary<string, string>
-		{
-			["Content-Type"] = m_Files.Count == 0 ? "application/x-www-form-urlencoded" : "multipart/form-data; boundary=\"" + m_Boundary + "\"",
-		};
+		public Dictionary<string, string> headers => new Dictionary<string, string> { ["Content-Type"] = "application/x-www-form-urlencoded" };
 
-		public byte[] data
-		{
-			get
-			{
-				if (m_Files.Count == 0)
-					return Encoding.ASCII.GetBytes(string.Join("&", m_Fields.Select(f => WebUtility.UrlEncode(f.Key) + "=" + WebUtility.UrlEncode(Encoding.UTF8.GetString(f.Value)))));
-				var ms = new MemoryStream();
-				void W(string s) { var b = Encoding.UTF8.GetBytes(s); ms.Write(b, 0, b.Length); }
-				foreach (var f in m_Fields)
-				{
-					W("--" + m_Boundary + "\r\nContent-Type: text/plain; charset=\"utf-8\"\r\nContent-disposition: form-data; name=\"" + f.Key + "\"\r\n\r\n");
-					ms.Write(f.Value, 0, f.Value.Length); W("\r\n");
-				}
-				foreach (var f in m_Files)
-				{
-					W("--" + m_Boundary + "\r\nContent-Type: " + f.mime + "\r\nContent-disposition: form-data; name=\"" + f.name + "\"; filename=\"" + f.file + "\"\r\n\r\n");
-					ms.Write(f.data, 0, f.data.Length); W("\r\n");
-				}
-				W("--" + m_Boundary + "--\r\n");
-				return ms.ToArray();
-			}
-		}
+		public byte[] data => Encoding.ASCII.GetBytes(string.Join("&", m_Fields.Select(f => WebUtility.UrlEncode(f.Key) + "=" + WebUtility.UrlEncode(f.Value))));
 	}
 }

@@ -105,13 +105,11 @@ namespace UnityEngine.UI
 		/// <summary>0 = left, 1 = right: how far the content is scrolled left of its start.</summary>
 		public float horizontalNormalizedPosition
 		{
-			get { var h = Hidden.x; if (m_Content == null) return 0; if (h <= 0) return -m_Content.anchoredPosition.x > 0 ? 1 : 0; return -m_Content.anchoredPosition.x / h; }
 			set { if (m_Content == null) return; var a = m_Content.anchoredPosition; a.x = -value * Math.Max(0, Hidden.x); m_Content.anchoredPosition = a; }
 		}
 		/// <summary>1 = top, 0 = bottom: how far the content is scrolled up from its start.</summary>
 		public float verticalNormalizedPosition
 		{
-			get { var h = Hidden.y; if (m_Content == null) return 1; if (h <= 0) return m_Content.anchoredPosition.y > 0 ? 0 : 1; return 1f - m_Content.anchoredPosition.y / h; }
 			set { if (m_Content == null) return; var a = m_Content.anchoredPosition; a.y = (1f - value) * Math.Max(0, Hidden.y); m_Content.anchoredPosition = a; }
 		}
 		public virtual void StopMovement() { }
