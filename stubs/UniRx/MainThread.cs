@@ -1,7 +1,7 @@
-// Stands in for UniRx's MainThreadDispatcher and Scheduler.MainThread: a hidden GameObject (made lazily, made again after
-// StandIn.Engine.Reset destroyed it) whose Update pumps an IScheduler on engine time (Time.time), runs EveryUpdate
-// streams and hosts the coroutines of FromCoroutine/ObservableWWW. Every time-based UniRx operator runs here, on the
-// frame loop, never on a thread-pool thread.
+// Stands in for UniRx's MainThreadDispatcher and its main-thread scheduler: a hidden GameObject (made lazily, made again
+// after StandIn.Engine.Reset destroyed it) whose Update pumps an IScheduler on engine time (Time.time), runs EveryUpdate
+// streams and hosts the coroutines of ObservableWWW. Every time-based UniRx operator runs here, on the frame loop, never
+// on a thread-pool thread.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -29,13 +29,7 @@ namespace UniRx
 				return s_Instance;
 			}
 		}
-		public static void Initialize() { var _ = Instance; }
 		public static Coroutine StartCoroutine(IEnumerator routine) => Instance.StartCoroutineOn(routine);
-		public static void StartUpdateMicroCoroutine(IEnumerator routine) => StartCoroutine(routine);
-		public static void StartEndOfFrameMicroCoroutine(IEnumerator routine) => StartCoroutine(routine);
-		/// <summary>Runs action on the next Update.</summary>
-		public static void Post(Action<object> action, object state) => MainThreadScheduler.Instance.Enqueue(TimeSpan.Zero, () => action(state));
-		public static void Send(Action<object> action, object state) => action(state);
 		Coroutine StartCoroutineOn(IEnumerator routine) => base.StartCoroutine(routine);
 
 		internal IDisposable AddUpdate(Action a)
@@ -55,7 +49,7 @@ namespace UniRx
 	}
 
 	/// <summary>IScheduler on engine time, pumped by MainThreadDispatcher.Update.</summary>
-	internal sealed class MainThreadScheduler : IScheduler, ISchedulerPeriodic, IStopwatchProvider, IServiceProvider
+	internal sealed class MainThreadScheduler : IScheduler
 	{
 		internal static readonly MainThreadScheduler Instance = new MainThreadScheduler();
 		static readonly DateTimeOffset s_Epoch = DateTimeOffset.UtcNow;
@@ -95,29 +89,5 @@ namespace UniRx
 			var item = Enqueue(dueTime, () => inner = action(this, state));
 			return Disposable.Create(() => { item.Dispose(); inner?.Dispose(); });
 		}
-		public IDisposable SchedulePeriodic<TState>(TState state, TimeSpan period, Func<TState, TState> action)
-		{
-			bool cancelled = false;
-			Item current = null;
-			void Next() { current = Enqueue(period, () => { if (cancelled) return; state = action(state); if (!cancelled) Next(); }); }
-			Next();
-			return Disposable.Create(() => { cancelled = true; current?.Dispose(); });
-		}
-		sealed class Stopwatch : IStopwatch
-		{
-			readonly float m_Start = Time.time;
-			public TimeSpan Elapsed => TimeSpan.FromSeconds(Math.Max(0, Time.time - m_Start));
-		}
-		public IStopwatch StartStopwatch() => new Stopwatch();
-		public object GetService(Type serviceType) => serviceType == typeof(ISchedulerPeriodic) || serviceType == typeof(IStopwatchProvider) ? this : null;
-	}
-
-	public static class Scheduler
-	{
-		/// <summary>The frame loop's scheduler (engine time).</summary>
-		public static IScheduler MainThread => MainThreadScheduler.Instance;
-		public static IScheduler MainThreadIgnoreTimeScale => MainThreadScheduler.Instance;
-		public static IScheduler Immediate => ImmediateScheduler.Instance;
-		public static IScheduler CurrentThread => CurrentThreadScheduler.Instance;
 	}
 }
