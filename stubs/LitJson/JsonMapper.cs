@@ -16,23 +16,15 @@ using Newtonsoft.Json.Serialization;
 
 namespace LitJson
 {
-	public class JsonException : Exception
-	{
-		public JsonException(string message, Exception inner) : base(message, inner) { }
-	}
-
 	public static class JsonMapper
 	{
 		static readonly JsonSerializerSettings settings = new JsonSerializerSettings
 		{
 			ContractResolver = new DefaultContractResolver { IgnoreSerializableAttribute = true },
-			MissingMemberHandling = MissingMemberHandling.Ignore,
 			NullValueHandling = NullValueHandling.Ignore,
 			ObjectCreationHandling = ObjectCreationHandling.Replace,
 			ConstructorHandling = ConstructorHandling.AllowNonPublicDefaultConstructor,
 			DateParseHandling = DateParseHandling.None,
-			FloatParseHandling = FloatParseHandling.Double,
-			TypeNameHandling = TypeNameHandling.None,
 			Converters = { new ObjectConverter(), new ListSubclassConverter() },
 		};
 
@@ -101,20 +93,6 @@ namespace LitJson
 			}
 		}
 
-		public static T ToObject<T>(string json)
-		{
-			try
-			{
-				return JsonConvert.DeserializeObject<T>(json, settings);
-			}
-			catch (JsonReaderException e)
-			{
-				throw new JsonException("Invalid JSON: " + e.Message, e);
-			}
-			catch (JsonSerializationException e)
-			{
-				throw new JsonException("Can't map JSON onto " + typeof(T).FullName + ": " + e.Message, e);
-			}
-		}
+		public static T ToObject<T>(string json) => JsonConvert.DeserializeObject<T>(json, settings);
 	}
 }

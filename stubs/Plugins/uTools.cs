@@ -22,7 +22,6 @@ namespace uTools
 	public enum LoopStyle
 	{
 		Once,
-		Loop,
 		PingPong,
 	}
 
@@ -36,9 +35,6 @@ namespace uTools
 
 		float mElapsed = 0f;
 		float mFactor = 0f;
-
-		// Progress 0..1 of the current pass (before easing).
-		public float factor { get { return mFactor; } }
 
 		// Starts the tween again from `from` (the delay counts anew).
 		public void ResetToBeginning()
@@ -67,8 +63,6 @@ namespace uTools
 			}
 			else if (duration <= 0f)
 				mFactor = 0f;
-			else if (loopStyle == LoopStyle.Loop)
-				mFactor = p - (float)System.Math.Floor(p);
 			else
 			{
 				// PingPong: there and back, one duration each way
@@ -82,8 +76,7 @@ namespace uTools
 		{
 			Sample(1f, true);
 			enabled = false;
-			if (onFinished != null)
-				onFinished.Invoke();
+			onFinished.Invoke();
 		}
 
 		// Applies the eased value of `factor` (0..1).
@@ -131,19 +124,11 @@ namespace uTools
 		public Vector3 to;
 		public bool worldSpace = false;
 
-		public Vector3 value
-		{
-			get { return worldSpace ? transform.position : transform.localPosition; }
-			set
-			{
-				if (worldSpace) transform.position = value;
-				else transform.localPosition = value;
-			}
-		}
-
 		protected override void OnUpdate(float t, bool isFinished)
 		{
-			value = from + (to - from) * t;
+			var value = from + (to - from) * t;
+			if (worldSpace) transform.position = value;
+			else transform.localPosition = value;
 		}
 
 		public static uTweenPosition Begin(GameObject go, Vector3 from, Vector3 to, float duration = 1f, float delay = 0f)
@@ -160,15 +145,9 @@ namespace uTools
 		public Vector3 from = Vector3.one;
 		public Vector3 to = Vector3.one;
 
-		public Vector3 value
-		{
-			get { return transform.localScale; }
-			set { transform.localScale = value; }
-		}
-
 		protected override void OnUpdate(float t, bool isFinished)
 		{
-			value = from + (to - from) * t;
+			transform.localScale = from + (to - from) * t;
 		}
 
 		public static uTweenScale Begin(GameObject go, Vector3 from, Vector3 to, float duration = 1f, float delay = 0f)
@@ -185,29 +164,16 @@ namespace uTools
 		public float from = 1f;
 		public float to = 1f;
 
-		// The alpha of the first Graphic (Image, Text ...) on the object; setting it sets every Graphic's alpha.
+		// Sets the alpha of every Graphic (Image, Text ...) on the object.
 		// GetComponents (not GetComponent) so that a placeholder object is given no Graphic it lacks.
-		public float value
-		{
-			get
-			{
-				var graphics = GetComponents<Graphic>();
-				return graphics.Length > 0 ? graphics[0].color.a : 1f;
-			}
-			set
-			{
-				foreach (var graphic in GetComponents<Graphic>())
-				{
-					var c = graphic.color;
-					c.a = value;
-					graphic.color = c;
-				}
-			}
-		}
-
 		protected override void OnUpdate(float t, bool isFinished)
 		{
-			value = from + (to - from) * t;
+			foreach (var graphic in GetComponents<Graphic>())
+			{
+				var c = graphic.color;
+				c.a = from + (to - from) * t;
+				graphic.color = c;
+			}
 		}
 
 		public static uTweenAlpha Begin(GameObject go, float from, float to, float duration = 1f, float delay = 0f)
