@@ -30,7 +30,7 @@ namespace GameServer
 			public Refused(int code, string message = null) : base(message) { Code = code; }
 		}
 
-		DateTime Now { get { return Clock(); } }
+		static DateTime Now { get { return DateTime.Now; } }   // server time (local, as the game parses yyMMddHHmmss)
 		static string Time(DateTime t) { return t.ToString("yyMMddHHmmss", CultureInfo.InvariantCulture); }
 		static DateTime ParseTime(string s) { return DateTime.ParseExact("20" + s, "yyyyMMddHHmmss", CultureInfo.InvariantCulture); }
 		static long Unix(DateTime t) { return (long)(t.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds; }
@@ -223,9 +223,6 @@ namespace GameServer
 			Log("GameServer: new player " + player.Pid);
 			return player;
 		}
-
-		// a mail to every player there is (and the seeds for new players are in ExtraMails)
-		public void SendMail(MailSeed mail) { lock (_lock) foreach (var player in _players.Values) AddMail(player, mail); }
 
 		void AddMail(Player player, MailSeed seed)
 		{

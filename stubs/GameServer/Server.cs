@@ -33,10 +33,10 @@ namespace GameServer
 		public string MinimumAppVersion;                // login refuses older clients with 31 (アカバン及びクライアントバージョンエラー)
 		public string StoreUrl = "https://play.google.com/store/apps/details?id=example.radar";
 		public int RetrySeconds = 3;                    // prbase.rs
-		public int SearchIntervalSeconds = 30;          // time until the next search (ts_time)
-		public int NeighborSearchIntervalSeconds = 60;  // time until the next neighbour search (nus_time)
-		public int SameSpotMinutes = 10;                // a search at the same spot within this time gets ap = 0
-		public int MonsterMax = 9;                      // mmax
+		const int SearchIntervalSeconds = 30;           // time until the next search (ts_time)
+		const int NeighborSearchIntervalSeconds = 60;   // time until the next neighbour search (nus_time)
+		const int SameSpotMinutes = 10;                 // a search at the same spot within this time gets ap = 0
+		const int MonsterMax = 9;                       // mmax
 		public bool Guests;                             // new players are guests, not linked to PAD (a pid of ten digits, as the game tells them)
 		public bool DataRepair = true;                  // prpad.settings データ修復: the title shows the data-repair button (when there is a download cache)
 		public Dictionary<int, int> StartMonsters = new Dictionary<int, int>();  // monsters each new player holds (monster id => count)
@@ -44,12 +44,11 @@ namespace GameServer
 		public List<MailSeed> ExtraMails = new List<MailSeed>();               // in each new player's mailbox
 		public List<int> ExtraPxStampTypes = new List<int>();                  // px codes each new player holds
 		public int[] StartDrops = new int[6];                                  // drops each new player holds (red, blue, green, yellow, purple, rainbow)
-		public List<PxMonsterCode> PxMonsterCodes = new List<PxMonsterCode>    // codes the code scan accepts
+		static readonly PxMonsterCode[] PxMonsterCodes =                       // codes the code scan accepts
 		{
 			new PxMonsterCode { Code = "PADX-0001-RADAR", MonsterId = 7 },
 			new PxMonsterCode { Code = "PADX-0002-RADAR", MonsterId = 12 },
 		};
-		public Func<DateTime> Clock = () => DateTime.Now;    // server time (local, as the game parses yyMMddHHmmss)
 		public Action<string> Log = line => Console.WriteLine(line);
 
 		TcpListener _listener;
@@ -59,10 +58,8 @@ namespace GameServer
 		public int Port { get; private set; }
 		public string Address { get { return "127.0.0.1:" + Port; } }
 		public string BaseUrl { get { return "http://" + Address + "/"; } }
-		public bool IsRunning { get { return _listener != null; } }
 
 		// URLs handed out to the game
-		public string BaseJsonUrl { get { return Scheme + "://" + BaseJsonHost + "/bj/prbase-adr-jp.json"; } }
 		public string SettingsJsonUrl { get { return Scheme + "://" + BaseJsonHost + "/bj/prpad-adr-jp.json"; } }
 		public string ApiUrl { get { return Scheme + "://" + ApiHost + "/api/"; } }
 		public string ImageUrl { get { return Scheme + "://" + ImageHost + "/img/"; } }
@@ -71,7 +68,6 @@ namespace GameServer
 
 		public Server Start(int port = 0)
 		{
-			if (_listener != null) throw new InvalidOperationException("already started");
 			_listener = new TcpListener(IPAddress.Loopback, port);
 			_listener.Start();
 			Port = ((IPEndPoint)_listener.LocalEndpoint).Port;

@@ -70,11 +70,10 @@ namespace UniRx
 
 	/// <summary>A value with change notification; Subscribe pushes the current value first, Value's setter notifies on change only.</summary>
 	[Serializable]
-	public class ReactiveProperty<T> : IObservable<T>, IDisposable
+	public class ReactiveProperty<T> : IObservable<T>
 	{
 		[SerializeField] T value;
 		[NonSerialized] Subject<T> m_Publisher;
-		[NonSerialized] bool m_Disposed;
 		protected virtual IEqualityComparer<T> EqualityComparer => EqualityComparer<T>.Default;
 
 		public ReactiveProperty() : this(default(T)) { }
@@ -94,13 +93,11 @@ namespace UniRx
 		public void SetValueAndForceNotify(T v) { SetValue(v); m_Publisher?.OnNext(value); }
 		public IDisposable Subscribe(IObserver<T> observer)
 		{
-			if (m_Disposed) { observer.OnCompleted(); return Disposable.Empty; }
 			var p = m_Publisher ??= new Subject<T>();
 			var s = p.Subscribe(observer);
 			observer.OnNext(value);
 			return s;
 		}
-		public void Dispose() { if (m_Disposed) return; m_Disposed = true; var p = m_Publisher; m_Publisher = null; p?.OnCompleted(); }
 		public override string ToString() => value == null ? "(null)" : value.ToString();
 	}
 

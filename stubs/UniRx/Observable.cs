@@ -1,5 +1,5 @@
 // Stands in for UniRx.Observable: the factory methods and LINQ-style operators the game calls, handing on to
-// System.Reactive (System.Reactive.Linq.Observable); the time-based ones (Timeout, ThrottleFirst, EveryUpdate, TimerFrame)
+// System.Reactive (System.Reactive.Linq.Observable); the time-based ones (Timeout, ThrottleFirst, EveryUpdate)
 // run on the frame loop with engine time.
 using System;
 using System.Collections;
@@ -26,13 +26,6 @@ namespace UniRx
 		public static IObservable<long> EveryUpdate() => Rx.Create<long>(o => { long i = 0; return MainThreadDispatcher.Instance.AddUpdate(() => o.OnNext(i++)); });
 		/// <summary>What the game calls as this.EveryUpdate() on a MonoBehaviour: EveryUpdate until the component is destroyed.</summary>
 		public static IObservable<long> EveryUpdate(this Component component) => Rx.TakeUntil(EveryUpdate(), Triggers.ObservableTriggerExtensions.OnDestroyAsObservable(component));
-		public static IObservable<long> TimerFrame(int dueTimeFrameCount) => Rx.Create<long>(o =>
-		{
-			int n = 0;
-			IDisposable d = null;
-			d = MainThreadDispatcher.Instance.AddUpdate(() => { if (++n < dueTimeFrameCount) return; d.Dispose(); o.OnNext(0); o.OnCompleted(); });
-			return d;
-		});
 		public static IObservable<T> Timeout<T>(this IObservable<T> source, TimeSpan dueTime) => Rx.Timeout(source, dueTime, Main);
 		/// <summary>Passes a value, then ignores values for dueTime (engine time).</summary>
 		public static IObservable<T> ThrottleFirst<T>(this IObservable<T> source, TimeSpan dueTime) => Rx.Create<T>(o =>
