@@ -34,7 +34,7 @@ namespace UnityEngine
 	internal static class AndroidDispatch
 	{
 		const string Activity = "com.unity3d.player.UnityPlayerActivity";
-		static bool s_StatusBarStandby, s_BeaconRunning;
+		static bool s_BeaconRunning;
 
 		internal static T Convert<T>(object v)
 		{
@@ -67,22 +67,16 @@ namespace UnityEngine
 					{
 						case "GetURLScheme": return StandIn.Android.UrlScheme ?? "";
 						case "ClearURLScheme": StandIn.Android.UrlScheme = ""; return null;
-						case "GetStatusBarStandby": return s_StatusBarStandby;
-						case "SetStatusBarStandby": s_StatusBarStandby = a.Length > 0 && a[0] is bool b && b; return null;
+						case "GetStatusBarStandby": return false;
 						case "getPictureDir": return StandIn.Android.PicturesDir;
-						case "getDownloadDir": return StandIn.Android.DownloadDir;
 						case "ChkLocationSetting": return StandIn.Android.LocationEnabled;
-						case "isSelfPermission": return StandIn.Android.IsGranted(Arg(a, 0));
+						case "isSelfPermission": return StandIn.Android.GrantAll;
 						case "requestPermissions": return null;
 						case "isPermissionWindowEnable": return false;
-						case "GetPermissionResult": return Arg(a, 0) == null ? StandIn.Android.GrantAll || StandIn.Android.GrantedPermissions.Count > 0 : StandIn.Android.IsGranted(Arg(a, 0));
 						case "IsMockLocationAllowed": return StandIn.Android.MockLocation;
-						case "GetActivityAppList": return string.Join(",", StandIn.Android.RunningApps);
-						case "GetInstallAppList": return string.Join(",", StandIn.Android.InstalledApps);
 						case "ChkActivityApp": return AnyIn(Arg(a, 0), StandIn.Android.RunningApps);
-						case "ChkInstallApp": return AnyIn(Arg(a, 0), StandIn.Android.InstalledApps);
-						case "GetStatusBarHeight": return StandIn.Android.StatusBarHeight;
-						case "isSilentMode": return StandIn.Android.SilentMode;
+						case "ChkInstallApp": return false;
+						case "GetStatusBarHeight": return 0;
 						case "updateMediaMounted": return null;
 						case "LocationStart": case "LocationStop": return null;
 						case "GetLocationData":
@@ -95,12 +89,8 @@ namespace UnityEngine
 								return string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3},0,0,{4},0,0,{5}",
 									StandIn.Android.MockLocation ? "mock" : "fused", loc.m_Lat.ToString("R", CultureInfo.InvariantCulture), loc.m_Lon.ToString("R", CultureInfo.InvariantCulture), loc.m_Last.altitude, acc, ms);
 							}
-						case "getPlayServicesCondition": return 0;
 						case "LocationServiceSetting":
 						case "IntentDevelopmentService":
-						case "playServicesUpdateReq":
-						case "playServicesEnableReq":
-						case "playServicesErrorReq":
 						case "ShowWebView":
 						case "SetPermissionReqResultCallback":
 							Debug.Log("Android: " + m + "(" + string.Join(", ", (a ?? new object[0]).Select(x => System.Convert.ToString(x, CultureInfo.InvariantCulture))) + ")");

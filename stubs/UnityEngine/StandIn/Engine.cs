@@ -168,19 +168,12 @@ namespace StandIn
 	{
 		public static bool LocationEnabled = true;
 		public static bool GrantAll = true;
-		public static ISet<string> GrantedPermissions = new HashSet<string>();
 		public static bool MockLocation = false;
 		public static bool BluetoothEnabled = true;
 		public static string UrlScheme = "";
 		public static List<string> RunningApps = new List<string>();
-		public static List<string> InstalledApps = new List<string>();
-		public static int StatusBarHeight = 0;
-		public static bool SilentMode = false;
 		/// <summary>DataPath/Pictures (created on demand).</summary>
 		public static string PicturesDir { get { var p = Path.Combine(Engine.DataPath, "Pictures"); Directory.CreateDirectory(p); return p; } }
-		/// <summary>DataPath/Download (created on demand).</summary>
-		public static string DownloadDir { get { var p = Path.Combine(Engine.DataPath, "Download"); Directory.CreateDirectory(p); return p; } }
-		public static bool IsGranted(string permission) => GrantAll || GrantedPermissions.Contains(permission);
 	}
 
 	/// <summary>The picture the device camera sees (QR scan); null = no image.</summary>
