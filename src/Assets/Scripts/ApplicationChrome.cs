@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Androidのステータスバーとナビゲーションバーの表示状態
 /// </summary>
@@ -12,26 +10,6 @@ public static class ApplicationChrome {
 		Hidden,						// 非表示
 	}
 
-	private static States _statusBarState = States.Unknown;
-	private static States _navigationBarState = States.Unknown;
-
-	public static States statusBarState {
-		get { return _statusBarState; }
-		set {
-			if (_statusBarState != value) {
-				Debug.Log("ステータスバー: " + value);
-			}
-			_statusBarState = value;
-		}
-	}
-
-	public static States navigationBarState {
-		get { return _navigationBarState; }
-		set {
-			if (_navigationBarState != value) {
-				Debug.Log("ナビゲーションバー: " + value);
-			}
-			_navigationBarState = value;
-		}
-	}
+	public static States statusBarState = States.Unknown;
+	public static States navigationBarState = States.Unknown;
 }

@@ -12,7 +12,6 @@ public class DirectInput
     /// </summary>
     public class Drag
     {
-        public int fingerId;
         // タッチ開始時のスクリーン座標
         public Vector2 begin;
         // 現在のスクリーン座標
@@ -36,15 +35,12 @@ public class DirectInput
         }
     }
 
-    private Camera _targetCamera;
-
     /// <summary>
-    /// タッチ位置からレイを飛ばすカメラ(指定がなければメインカメラ)
+    /// タッチ位置からレイを飛ばすカメラ(メインカメラ)
     /// </summary>
     public Camera targetCamera
     {
-        get { return _targetCamera != null ? _targetCamera : Camera.main; }
-        set { _targetCamera = value; }
+        get { return Camera.main; }
     }
 
     private int _frameCount = -1;
@@ -100,7 +96,6 @@ public class DirectInput
 
             drags.Add(new Drag
             {
-                fingerId = touch.fingerId,
                 begin = begin,
                 pos = touch.position,
                 raw = touch.position,

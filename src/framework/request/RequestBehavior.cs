@@ -33,15 +33,6 @@ namespace briteren.framework.request{
 		}
 	}
 
-	public class RequestBehavior<TOwner> : RequestBehavior where TOwner : Component {
-		public TOwner owner {
-			get {
-				var owner = GetComponent<TOwner> ();
-				return owner != null ? owner : getComponentForParentDirection<TOwner> ();
-			}
-		}
-	}
-
 	//コンポーネントが破棄されると完了
 	public class RequestComponent : CoroutineBehaviour {
 	}

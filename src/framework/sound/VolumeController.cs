@@ -17,12 +17,6 @@ namespace briteren.framework.sound{
 				return _parent != null ? _parent.actualVolume * volume : volume;
 			}
 		}
-
-		public bool isMute {
-			get {
-				return actualVolume <= 0f;
-			}
-		}
 	}
 
 }

@@ -38,27 +38,18 @@ namespace app.web.api
 				// ApiManagerのキューに積む
 				public static T create<T>() where T : Api
 				{
-						if(ApiManager.instance != null) return ApiManager.instance.request2<T>();
-						var api = new GameObject(typeof(T).Name).AddComponent<T>();
-						api._standalone = true;
-						return api;
+						return ApiManager.instance.request2<T>();
 				}
-				bool _standalone;
 
 				public void setup(GetRequest request)
 				{
 						_request = request;
-						if(_standalone) start();
 				}
 
 				public void setup<TResponse>(GetRequest request) where TResponse : Response
 				{
 						setup(request);
 				}
-
-				public GetRequest request { get { return _request; } }
-
-				public bool isComplete() { return _complete; }
 
 				public string url
 				{
@@ -107,7 +98,7 @@ namespace app.web.api
 						{
 								apiError.apiId = _request.apiId;
 								apiError.url = url;
-								if(apiError is API認証エラー && ApiManager.instance != null) ApiManager.instance.onSignatureExpirated(this);
+								if(apiError is API認証エラー) ApiManager.instance.onSignatureExpirated(this);
 						}
 						Debug.Log("API失敗: " + _request.actionName + " " + error);
 						onFailure(error);
@@ -116,7 +107,7 @@ namespace app.web.api
 
 				void finish()
 				{
-						if(this != null) Destroy(_standalone ? (UnityEngine.Object)gameObject : this);
+						if(this != null) Destroy(this);
 				}
 
 				protected virtual object toResponse(WWW www) { return null; }

@@ -22,8 +22,6 @@ namespace app.web.api
 				// ログイン時のサーバー時刻
 				public static DateTime? serverTimeOnLogin = null;
 
-				public static bool isSetup { get { return !string.IsNullOrEmpty(_sk); } }
-
 				// すべての通信に付けるヘッダー
 				public static Dictionary<string, string> defaltHeaders
 				{
