@@ -1,11 +1,11 @@
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using app.data;
 using achievement = app.scene.maingame.menu.achievement;
 using codeScan = app.scene.maingame.menu.codeScan;
 using collection = app.scene.maingame.menu.collection;
 using Xunit;
+using static Game.Tests.Game;
 
 namespace Game.Tests
 {
@@ -115,44 +115,24 @@ namespace Game.Tests
 			game.Menu<codeScan.Menu>();
 		}
 
-		static string Text(UnityEngine.Component c, string child) => c.transform.Find(child).GetComponent<UnityEngine.UI.Text>().text;
-
-		// A QR code of text as an 8-bit gray PNG, 4 pixels a module.
+		// A QR code of text as a PNG, 4 pixels a module (written by the engine's Texture2D, whose rows go bottom-up).
 		static string QrPng(string folder, string text)
 		{
 			var matrix = new ZXing.QrCode.QRCodeWriter().encode(text, ZXing.BarcodeFormat.QR_CODE, 0, 0);
 			int scale = 4, w = matrix.Width * scale, h = matrix.Height * scale;
-			var raw = new MemoryStream();
+			var pixels = new UnityEngine.Color32[w * h];
 			for (int y = 0; y < h; y++)
-			{
-				raw.WriteByte(0);
-				for (int x = 0; x < w; x++) raw.WriteByte(matrix[x / scale, y / scale] ? (byte)0 : (byte)255);
-			}
-			var idat = new MemoryStream();
-			using (var z = new ZLibStream(idat, CompressionLevel.Optimal, true)) raw.WriteTo(z);
-			var png = new MemoryStream();
-			png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
-			Chunk(png, "IHDR", Be(w).Concat(Be(h)).Concat(new byte[] { 8, 0, 0, 0, 0 }).ToArray());
-			Chunk(png, "IDAT", idat.ToArray());
-			Chunk(png, "IEND", new byte[0]);
+				for (int x = 0; x < w; x++)
+				{
+					byte v = matrix[x / scale, y / scale] ? (byte)0 : (byte)255;
+					pixels[(h - 1 - y) * w + x] = new UnityEngine.Color32(v, v, v, 255);
+				}
+			var texture = new UnityEngine.Texture2D(w, h);
+			texture.SetPixels32(pixels);
 			Directory.CreateDirectory(folder);
 			var path = Path.Combine(folder, "qr" + (uint)text.GetHashCode() + ".png");
-			File.WriteAllBytes(path, png.ToArray());
+			File.WriteAllBytes(path, texture.EncodeToPNG());
 			return path;
-		}
-		static byte[] Be(int v) => new[] { (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v };
-		static void Chunk(Stream s, string type, byte[] data)
-		{
-			var body = System.Text.Encoding.ASCII.GetBytes(type).Concat(data).ToArray();
-			s.Write(Be(data.Length));
-			s.Write(body);
-			uint crc = 0xFFFFFFFF;
-			foreach (var b in body)
-			{
-				crc ^= b;
-				for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
-			}
-			s.Write(Be((int)~crc));
 		}
 	}
 }

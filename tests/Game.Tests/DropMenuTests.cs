@@ -5,6 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 using DropMenu = app.scene.maingame.menu.drop.Menu;
 using DropRow = app.scene.maingame.menu.drop.ListViewItem;
+using static Game.Tests.Game;
 
 namespace Game.Tests
 {
@@ -15,8 +16,6 @@ namespace Game.Tests
 
 		static DropRow Row(DropMenu menu, string name) => menu.GetComponentsInChildren<DropRow>().Single(r => r.transform.Find("_nameText").GetComponent<Text>().text == name);
 
-		static bool Active(Component part, string child) => part.transform.Find(child).gameObject.activeSelf;
-
 		static bool Dialog(string name) => GameObject.Find(name) != null;
 
 		// the main game with these drops on the server, the drop menu open (it takes the drops from the server) on a tab
@@ -26,22 +25,8 @@ namespace Game.Tests
 			game.Server.Players.Single().Drops = drops;
 			var menu = game.Footer<DropMenu>(2);
 			Assert.True(game.RunUntil(() => menu.GetComponentInChildren<app.scene.maingame.menu.drop.TabPages>() != null), "no tabs\n" + game.Log);
-			Tap(game, menu.GetComponentInChildren<TTab>(), "_tabButton");
+			game.Tap(menu.GetComponentInChildren<TTab>(), "_tabButton");
 			return menu;
-		}
-
-		static void Tap(Game game, Component part, string child)
-		{
-			Assert.True(game.RunUntil(() => StandIn.Engine.InputOn, 10f), "input stays locked\n" + game.Log);
-			StandIn.Engine.Tap(part.transform.Find(child).gameObject);
-			Player.Boot.Frames(1);
-		}
-
-		// taps the dialog's button once the dialog is there
-		static void Answer(Game game, string dialog, string button)
-		{
-			Assert.True(game.RunUntil(() => Dialog(dialog)), "no dialog " + dialog + "\n" + game.Log + StandIn.Engine.Tree());
-			game.Tap(dialog + "/Content/Buttons/" + button);
 		}
 
 		[Fact]
@@ -54,9 +39,9 @@ namespace Game.Tests
 				var row = Row(menu, "レーダーダンジョン");
 				Assert.False(Active(row, "_shade"));
 
-				Tap(game, row, "_button");
-				Answer(game, "確認ダイアログ", "Yes");
-				Answer(game, "成功ダイアログ", "OK");
+				game.Tap(row, "_button");
+				game.Answer("確認ダイアログ", "Yes");
+				game.Answer("成功ダイアログ", "OK");
 
 				var player = game.Server.Players.Single();
 				Assert.Contains(11, player.Exchanged);
@@ -74,12 +59,12 @@ namespace Game.Tests
 				var menu = Open<app.scene.maingame.menu.drop.dungeon.TabPage>(game, 4, 5, 4, 5, 5, 1);
 				var row = Row(menu, "レーダーダンジョン");
 				Assert.True(Active(row, "_shade"));
-				Tap(game, row, "_button");
+				game.Tap(row, "_button");
 				game.Run(2f);
 				Assert.False(Dialog("確認ダイアログ"));
 
-				Tap(game, menu.GetComponentInChildren<app.scene.maingame.menu.drop.wallpaper.TabPage>(), "_tabButton");
-				Tap(game, Row(menu, "壁紙 ドラゴン"), "_button");
+				game.Tap(menu.GetComponentInChildren<app.scene.maingame.menu.drop.wallpaper.TabPage>(), "_tabButton");
+				game.Tap(Row(menu, "壁紙 ドラゴン"), "_button");
 				Assert.True(game.RunUntil(() => Dialog("壁紙プレビュー")), "no preview\n" + game.Log + StandIn.Engine.Tree());
 				var preview = Object.FindObjectOfType<app.scene.maingame.menu.drop.wallpaper.Preview>();
 				Assert.Equal(global::Messages.GetMessage("交換ドロップ数不足/文言"), preview.transform.Find("_body").GetComponent<Text>().text);
@@ -98,9 +83,9 @@ namespace Game.Tests
 			{
 				var menu = Open<app.scene.maingame.menu.drop.dungeon.TabPage>(game, 5, 5, 5, 5, 5, 1);
 				game.Server.Players.Single().Drops = new[] { 5, 5, 5, 5, 4, 1 };    // spent elsewhere since the menu took them
-				Tap(game, Row(menu, "レーダーダンジョン"), "_button");
-				Answer(game, "確認ダイアログ", "Yes");
-				Answer(game, "通信エラーダイアログ", "OK");
+				game.Tap(Row(menu, "レーダーダンジョン"), "_button");
+				game.Answer("確認ダイアログ", "Yes");
+				game.Answer("通信エラーダイアログ", "OK");
 				Assert.True(game.RunUntil(() => game.Scene<app.scene.title.Scene>() != null), "no title\n" + game.Log);
 				Assert.Empty(game.Server.Players.Single().Exchanged);
 				Assert.Contains("API失敗: pr_exchange_drop エラーコード: 706", game.Log.ToString());    // ドロップ不足
@@ -113,8 +98,8 @@ namespace Game.Tests
 			using (var game = new Game(server => server.Guests = true))
 			{
 				var menu = Open<app.scene.maingame.menu.drop.dungeon.TabPage>(game, 5, 5, 5, 5, 5, 1);
-				Tap(game, Row(menu, "レーダーダンジョン"), "_button");
-				Answer(game, "パズドラと連動しよう", "OK");
+				game.Tap(Row(menu, "レーダーダンジョン"), "_button");
+				game.Answer("パズドラと連動しよう", "OK");
 				Assert.False(Dialog("確認ダイアログ"));
 				Assert.Empty(game.Server.Players.Single().Exchanged);
 			}
@@ -130,10 +115,10 @@ namespace Game.Tests
 				Assert.False(Active(row, "_receivedImage"));
 				var file = Path.Combine(StandIn.Android.PicturesDir, "wallpaper_1.png");
 
-				Tap(game, row, "_button");
-				Answer(game, "確認ダイアログ", "Yes");
-				Answer(game, "壁紙保存", "Yes");
-				Answer(game, "壁紙保存完了", "OK");
+				game.Tap(row, "_button");
+				game.Answer("確認ダイアログ", "Yes");
+				game.Answer("壁紙保存", "Yes");
+				game.Answer("壁紙保存完了", "OK");
 				Assert.Contains(1, game.Server.Players.Single().Exchanged);
 				Assert.Equal(new[] { 0, 0, 0, 0, 0, 0 }, Header());
 				Assert.True(Active(row, "_receivedImage"));
@@ -142,9 +127,9 @@ namespace Game.Tests
 				Assert.Equal(72, png[16] << 24 | png[17] << 16 | png[18] << 8 | png[19]);    // IHDR width: the server's wallpaper
 
 				File.Delete(file);
-				Tap(game, row, "_button");
-				Answer(game, "壁紙保存", "Yes");
-				Answer(game, "壁紙保存完了", "OK");
+				game.Tap(row, "_button");
+				game.Answer("壁紙保存", "Yes");
+				game.Answer("壁紙保存完了", "OK");
 				Assert.True(File.Exists(file));
 				Assert.Single(game.Server.Players.Single().Exchanged);
 			}

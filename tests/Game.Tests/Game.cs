@@ -198,6 +198,25 @@ namespace Game.Tests
 			return null;
 		}
 
+		/// <summary>Taps the child of a part once the game takes input.</summary>
+		public void Tap(Component part, string child)
+		{
+			Assert.True(RunUntil(() => StandIn.Engine.InputOn, 10f), "input stays locked\n" + Log);
+			StandIn.Engine.Tap(part.transform.Find(child).gameObject);
+			Player.Boot.Frames(1);
+		}
+
+		/// <summary>Taps the dialog's button once the dialog is there.</summary>
+		public void Answer(string dialog, string button)
+		{
+			Assert.True(RunUntil(() => GameObject.Find(dialog) != null), "no dialog " + dialog + "\n" + Log + StandIn.Engine.Tree());
+			Tap(dialog + "/Content/Buttons/" + button);
+		}
+
+		public static string Text(Component part, string child) => part.transform.Find(child).GetComponent<UnityEngine.UI.Text>().text;
+
+		public static bool Active(Component part, string child) => part.transform.Find(child).gameObject.activeSelf;
+
 		public bool DialogOpen => briteren.framework.Managers.overlayManager.dialogManager.isDialogExist();
 
 		/// <summary>The active hierarchy shows s (an object's name or a text).</summary>

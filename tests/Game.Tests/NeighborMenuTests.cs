@@ -5,6 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 using NeighborMenu = app.scene.maingame.menu.neighbor.Menu;
 using NeighborRow = app.scene.maingame.menu.neighbor.ListViewItem;
+using static Game.Tests.Game;
 
 namespace Game.Tests
 {
@@ -14,33 +15,18 @@ namespace Game.Tests
 
 		static Game WithNeighbors(int count) => new Game(server => server.ExtraNeighbors.AddRange(Enumerable.Range(1, count).Select(Seed)));
 
-		static string Text(Component part, string child) => part.transform.Find(child).GetComponent<Text>().text;
-
 		static string[] Names(NeighborMenu menu) => menu.GetComponentsInChildren<NeighborRow>().Select(r => Text(r, "_playerNameText")).ToArray();
 
 		static NeighborRow Row(NeighborMenu menu, string name) => menu.GetComponentsInChildren<NeighborRow>().SingleOrDefault(r => Text(r, "_playerNameText") == name);
 
 		static app.scene.maingame.menu.neighbor.MenuContent Content(NeighborMenu menu) => menu.GetComponentInChildren<app.scene.maingame.menu.neighbor.MenuContent>();
 
-		static void Tap(Game game, Component part, string child)
-		{
-			Assert.True(game.RunUntil(() => StandIn.Engine.InputOn, 10f), "input stays locked\n" + game.Log);
-			StandIn.Engine.Tap(part.transform.Find(child).gameObject);
-			Player.Boot.Frames(1);
-		}
-
-		static void Answer(Game game, string dialog, string button)
-		{
-			Assert.True(game.RunUntil(() => GameObject.Find(dialog) != null), "no dialog " + dialog + "\n" + game.Log + StandIn.Engine.Tree());
-			game.Tap(dialog + "/Content/Buttons/" + button);
-		}
-
 		// the update button: confirm, the server's search, the menu shows its list
 		static void Search(Game game, NeighborMenu menu)
 		{
 			var searches = game.Server.Players.Single().NeighborSearchCount;
-			Tap(game, Content(menu), "updateButtonAnchor/Button/_button");
-			Answer(game, "助っ人更新確認", "Yes");
+			game.Tap(Content(menu), "updateButtonAnchor/Button/_button");
+			game.Answer("助っ人更新確認", "Yes");
 			Assert.True(game.RunUntil(() => game.Server.Players.Single().NeighborSearchCount > searches && menu.GetComponent<app.scene.maingame.menu.neighbor.request.Serach>() == null
 				&& !menu.isBusy && Content(menu) != null), "no search\n" + game.Log);
 		}
@@ -74,7 +60,7 @@ namespace Game.Tests
 				game.MainGame();
 				var menu = game.Footer<NeighborMenu>(3);
 				var row = Row(menu, "助っ人1");
-				Tap(game, row, "_protectButton");
+				game.Tap(row, "_protectButton");
 				var neighbor = game.Server.Players.Single().Neighbors.Single(n => n.Name == "助っ人1");
 				Assert.True(game.RunUntil(() => neighbor.Used && row.transform.Find("_unProtectButton").gameObject.activeSelf && Text(row, "_usedExpiration") != ""), "not used\n" + game.Log);
 				Assert.False(row.transform.Find("_protectButton").gameObject.activeSelf);
@@ -82,8 +68,8 @@ namespace Game.Tests
 				Assert.Equal(left.TotalHours >= 1 ? "あと " + (int)left.TotalHours % 24 + " 時間" : "あと " + (int)left.TotalMinutes % 60 + " 分", Text(row, "_usedExpiration"));
 				Assert.Equal(" <color=yellow>助っ人 : 1/5</color>", Text(Content(menu), "_usedStatus"));
 
-				Tap(game, row, "_unProtectButton");
-				Answer(game, "助っ人解除", "Yes");
+				game.Tap(row, "_unProtectButton");
+				game.Answer("助っ人解除", "Yes");
 				Assert.True(game.RunUntil(() => Row(menu, "助っ人1") == null && menu.GetComponent<app.scene.maingame.menu.neighbor.request.Unuse>() == null), "row stays\n" + game.Log);
 				Assert.Equal(new[] { "助っ人2" }, game.Server.Players.Single().Neighbors.Select(n => n.Name));
 				Assert.Equal(new[] { "助っ人2" }, app.data.DataInterface.neighbors.Value.Select(n => n.name));
@@ -101,8 +87,8 @@ namespace Game.Tests
 				Search(game, menu);
 				Assert.Equal(" <color=yellow>助っ人 : 5/5</color>", Text(Content(menu), "_usedStatus"));
 
-				Tap(game, Row(menu, "助っ人6"), "_protectButton");
-				Answer(game, "助っ人上限", "OK");
+				game.Tap(Row(menu, "助っ人6"), "_protectButton");
+				game.Answer("助っ人上限", "OK");
 				Assert.False(game.Server.Players.Single().Neighbors.Single(n => n.Name == "助っ人6").Used);
 				Assert.DoesNotContain("pr_using_near_user", game.Log.ToString());
 			}

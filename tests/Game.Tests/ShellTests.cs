@@ -2,6 +2,7 @@ using System.Linq;
 using app.scene.maingame.menu;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.Game;
 
 namespace Game.Tests
 {
@@ -156,8 +157,6 @@ namespace Game.Tests
 		}
 
 		static bool Dialog(string name) => StandIn.Engine.Tree().Contains(" " + name + " [app.ui.dialog.parts.Frame");
-
-		static string Text(Component part, string child) => part.transform.Find(child).GetComponent<UnityEngine.UI.Text>().text;
 
 		static string NewestMenuTitle(app.scene.maingame.Scene scene)
 		{

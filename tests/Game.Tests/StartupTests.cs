@@ -28,7 +28,7 @@ namespace Game.Tests
 			{
 				game.StartToMainGame();
 
-				InOrder(game.Log.ToString(), "注意画面", "タイトル画面", "基本データダウンロード: 完了", "メンテナンス無し", "アプリ更新無し",
+				InOrder(game.Log.ToString(), "ロゴ画面", "各種確認/完了", "注意画面", "タイトル画面", "基本データダウンロード: 完了", "メンテナンス無し", "アプリ更新無し",
 					"シーン遷移: app.scene.sync.Scene", "/api/pr_login?", "ログイン: 成功", "/api/pr_download_card_data?", "/api/pr_download_acv_data?",
 					"マスターデータ同期: 完了", "/api/pr_get_drop?", "/api/pr_get_near_user?", "/api/pr_get_player_data?", "サーバー同期: 完了",
 					"BatchDownloadList.jsonをダウンロード/完了", "シーン遷移: app.scene.maingame.Scene");

@@ -7,15 +7,12 @@ using TreasureMenu = app.scene.maingame.menu.treasure.Menu;
 using TreasureRow = app.scene.maingame.menu.treasure.ListViewItem;
 using CodeMenu = app.scene.maingame.menu.treasure.qr.Menu;
 using CodeRow = app.scene.maingame.menu.treasure.qr.ListViewItem;
+using static Game.Tests.Game;
 
 namespace Game.Tests
 {
 	public class TreasureMenuTests
 	{
-		static string Text(Component part, string child) => part.transform.Find(child).GetComponent<Text>().text;
-
-		static bool Active(Component part, string child) => part.transform.Find(child).gameObject.activeSelf;
-
 		static CodeMenu OpenCodeList(Game game)
 		{
 			game.MainGame();
