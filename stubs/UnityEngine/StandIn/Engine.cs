@@ -35,7 +35,7 @@ namespace StandIn
 		/// <summary>URLs given to Application.OpenURL, in order.</summary>
 		public static IReadOnlyList<string> OpenedUrls => s_OpenedUrls;
 
-		/// <summary>Data folder: persistentDataPath = DataPath/files, temporaryCachePath = DataPath/cache, PlayerPrefs DataPath/playerprefs.json,
+		/// <summary>Data folder: persistentDataPath = DataPath/files, PlayerPrefs DataPath/playerprefs.json,
 		/// pictures DataPath/Pictures. Default: env GEOHASHQUEST_DATA, else ./data.</summary>
 		public static string DataPath
 		{
