@@ -16,8 +16,7 @@ namespace app.native {
 		*/
 		public static void chkRefuseApp ()
 		{
-			var ngList = app.data.DataInterface.setting.prpad.ng_list ?? new List<app.data.bootstrap.prpad.NgApp> ();
-			m_RefuseAppList = string.Join (",", ngList
+			m_RefuseAppList = string.Join (",", app.data.DataInterface.setting.prpad.ng_list
 				.Where (ng => ng.stat == "1")			// 有効なものだけ
 				.Where (ng => !string.IsNullOrEmpty (ng.app))
 				.Select (ng => ng.app)

@@ -11,8 +11,6 @@ namespace app.ui.parts.anchor
 
 		void LateUpdate()
 		{
-			if (_text == null) return;
-
 			var width = GetComponent<RectTransform>().rect.width;
 			var scale = 1f;
 			if (width > 0 && _text.preferredWidth > width)

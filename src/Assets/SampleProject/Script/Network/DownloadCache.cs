@@ -108,14 +108,7 @@ namespace briteren.framework.resource
 
             downloader.download( wwww =>
             {
-                try
-                {
-                    cache( path, wwww.bytes );
-                }
-                catch( Exception exception )
-                {
-                    Debug.LogError( "DownloadCache: キャッシュ失敗 " + path + " " + exception.Message );
-                }
+                cache( path, wwww.bytes );
                 onLoad( wwww );
             }, onError );
         }
