@@ -206,7 +206,7 @@ namespace GameServer
 
 		Player NewPlayer(string uuid)
 		{
-			var player = new Player { Pid = (Guests ? 1000000001 : 100000001) + _players.Count, Uuid = uuid };
+			var player = new Player { Pid = (Guests ? 1000000001 : 100000001) + _players.Count };
 			player.Name = "プレイヤー" + (player.Pid % 10000).ToString("D4");
 			player.Leader = new long[] { 1 + player.Pid % Master.Monsters.Length, 10, 0, 0, 0 };
 			player.Drops = (int[])StartDrops.Clone();

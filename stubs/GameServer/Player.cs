@@ -7,7 +7,6 @@ namespace GameServer
 	public sealed class Player
 	{
 		public int Pid;
-		public string Uuid;
 		public string Ak;
 		public string Sk;
 		public string Name;

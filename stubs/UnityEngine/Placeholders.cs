@@ -65,8 +65,7 @@ namespace UnityEngine
 				foreach (var f in SerializedFields(c.GetType()))
 				{
 					var ft = f.FieldType;
-					object cur;
-					try { cur = f.GetValue(c); } catch { continue; }
+					var cur = f.GetValue(c);
 					if (typeof(Object).IsAssignableFrom(ft))
 					{
 						if (cur is Object o && (o.IsAlive || !(o is Component))) continue;
@@ -91,14 +90,10 @@ namespace UnityEngine
 		}
 		static void FillValue(object owner, FieldInfo f, Type ft)
 		{
-			try
-			{
-				if (ft == typeof(string)) f.SetValue(owner, "");
-				else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(owner, Array.CreateInstance(ft.GetElementType(), 0));
-				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(owner, Activator.CreateInstance(ft));
-				else if (typeof(Events.UnityEventBase).IsAssignableFrom(ft) && !ft.IsAbstract) f.SetValue(owner, Activator.CreateInstance(ft, true));
-			}
-			catch { }
+			if (ft == typeof(string)) f.SetValue(owner, "");
+			else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(owner, Array.CreateInstance(ft.GetElementType(), 0));
+			else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(owner, Activator.CreateInstance(ft));
+			else if (typeof(Events.UnityEventBase).IsAssignableFrom(ft) && !ft.IsAbstract) f.SetValue(owner, Activator.CreateInstance(ft, true));
 		}
 		static object Blank(GameObject owner, string name, Type ft)
 		{
