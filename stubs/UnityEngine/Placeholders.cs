@@ -30,7 +30,7 @@ namespace UnityEngine
 			if (!t.IsAbstract) return t;
 			if (t == typeof(Renderer)) return typeof(MeshRenderer);
 			if (t == typeof(Collider)) return typeof(BoxCollider);
-			if (t == typeof(UI.Graphic) || t == typeof(UI.MaskableGraphic)) return typeof(UI.Image);
+			if (t == typeof(UI.Graphic)) return typeof(UI.Image);
 			return null;
 		}
 
@@ -65,8 +65,7 @@ namespace UnityEngine
 				foreach (var f in SerializedFields(c.GetType()))
 				{
 					var ft = f.FieldType;
-					object cur;
-					try { cur = f.GetValue(c); } catch { continue; }
+					var cur = f.GetValue(c);
 					if (typeof(Object).IsAssignableFrom(ft))
 					{
 						if (cur is Object o && (o.IsAlive || !(o is Component))) continue;
@@ -91,14 +90,10 @@ namespace UnityEngine
 		}
 		static void FillValue(object owner, FieldInfo f, Type ft)
 		{
-			try
-			{
-				if (ft == typeof(string)) f.SetValue(owner, "");
-				else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(owner, Array.CreateInstance(ft.GetElementType(), 0));
-				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(owner, Activator.CreateInstance(ft));
-				else if (typeof(Events.UnityEventBase).IsAssignableFrom(ft) && !ft.IsAbstract) f.SetValue(owner, Activator.CreateInstance(ft, true));
-			}
-			catch { }
+			if (ft == typeof(string)) f.SetValue(owner, "");
+			else if (ft.IsArray && ft.GetArrayRank() == 1) f.SetValue(owner, Array.CreateInstance(ft.GetElementType(), 0));
+			else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(owner, Activator.CreateInstance(ft));
+			else if (typeof(Events.UnityEventBase).IsAssignableFrom(ft) && !ft.IsAbstract) f.SetValue(owner, Activator.CreateInstance(ft, true));
 		}
 		static object Blank(GameObject owner, string name, Type ft)
 		{
@@ -128,7 +123,6 @@ namespace UnityEngine
 		internal static GameObject Child(GameObject owner, string name)
 		{
 			var g = new GameObject(name, owner.m_IsAsset) { m_Placeholder = true };
-			if (!owner.m_IsAsset) { } // registered by the ctor
 			g.m_Transform.m_Parent = owner.m_Transform;
 			owner.m_Transform.m_Children.Add(g.m_Transform);
 			return g;
@@ -137,7 +131,7 @@ namespace UnityEngine
 
 	internal static class Cloner
 	{
-		internal static Object Instantiate(Object original, Transform parent, bool worldStays, Vector3? pos, Quaternion? rot)
+		internal static Object Instantiate(Object original, Transform parent, bool worldStays)
 		{
 			if (ReferenceEquals(original, null) || !original.IsAlive) { Debug.LogError("The Object you want to instantiate is null."); return null; }
 			GameObject src = original as GameObject ?? (original as Component)?.m_GameObject;
@@ -154,11 +148,10 @@ namespace UnityEngine
 			foreach (var kv in map.ToArray())
 				if (kv.Key is Component sc && kv.Value is Component dc) CopyFields(sc, dc, map);
 			var t = root.m_Transform;
-			if (pos.HasValue) { t.m_LocalPosition = pos.Value; t.m_LocalRotation = rot ?? Quaternion.identity; }
-			else if (!src.m_IsAsset && src.m_Transform.m_Parent != null) { t.m_LocalPosition = src.m_Transform.position; t.m_LocalRotation = src.m_Transform.rotation; t.m_LocalScale = src.m_Transform.lossyScale; }
+			if (!src.m_IsAsset && src.m_Transform.m_Parent != null) { t.m_LocalPosition = src.m_Transform.position; t.m_LocalRotation = src.m_Transform.rotation; t.m_LocalScale = src.m_Transform.lossyScale; }
 			if (parent != null)
 			{
-				if (pos.HasValue || worldStays) t.SetParent(parent, true);
+				if (worldStays) t.SetParent(parent, true);
 				else { t.m_Parent = parent; parent.m_Children.Add(t); }
 			}
 			if (root.ActiveInScene) Runtime.ActivateTree(root);
@@ -168,7 +161,7 @@ namespace UnityEngine
 
 		static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
 		{
-			var g = new GameObject(src.m_Name, false) { m_ActiveSelf = src.m_ActiveSelf, m_Layer = src.m_Layer, m_Tag = src.m_Tag, m_Placeholder = src.m_Placeholder, m_HideFlags = src.m_HideFlags };
+			var g = new GameObject(src.m_Name, false) { m_ActiveSelf = src.m_ActiveSelf, m_Layer = src.m_Layer, m_Placeholder = src.m_Placeholder, m_HideFlags = src.m_HideFlags };
 			map[src] = g;
 			map[src.m_Transform] = g.m_Transform;
 			foreach (var c in src.m_Components)
@@ -254,12 +247,6 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class ResourceRequest : AsyncOperation
-	{
-		internal Object m_Asset;
-		public Object asset => m_Asset;
-	}
-
 	public static class Resources
 	{
 		internal static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
@@ -292,13 +279,7 @@ namespace UnityEngine
 			}
 			return a;
 		}
-		public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
-		public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
-		public static ResourceRequest LoadAsync(string path, Type type) => new ResourceRequest { m_Asset = Load(path, type) };
 		public static T[] LoadAll<T>(string path) where T : Object => new T[0];
-		public static Object[] LoadAll(string path) => new Object[0];
-		public static Object[] LoadAll(string path, Type systemTypeInstance) => new Object[0];
-		public static void UnloadAsset(Object assetToUnload) { }
 		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
 	}
 }

@@ -194,9 +194,28 @@ namespace Game.Tests
 			foreach (var text in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>())
 				if (text.text == label)
 					foreach (var button in text.transform.parent.GetComponentsInChildren<UnityEngine.UI.Button>())
-						if (button.IsInteractable()) return button.gameObject;
+						if (button.interactable) return button.gameObject;
 			return null;
 		}
+
+		/// <summary>Taps the child of a part once the game takes input.</summary>
+		public void Tap(Component part, string child)
+		{
+			Assert.True(RunUntil(() => StandIn.Engine.InputOn, 10f), "input stays locked\n" + Log);
+			StandIn.Engine.Tap(part.transform.Find(child).gameObject);
+			Player.Boot.Frames(1);
+		}
+
+		/// <summary>Taps the dialog's button once the dialog is there.</summary>
+		public void Answer(string dialog, string button)
+		{
+			Assert.True(RunUntil(() => GameObject.Find(dialog) != null), "no dialog " + dialog + "\n" + Log + StandIn.Engine.Tree());
+			Tap(dialog + "/Content/Buttons/" + button);
+		}
+
+		public static string Text(Component part, string child) => part.transform.Find(child).GetComponent<UnityEngine.UI.Text>().text;
+
+		public static bool Active(Component part, string child) => part.transform.Find(child).gameObject.activeSelf;
 
 		public bool DialogOpen => briteren.framework.Managers.overlayManager.dialogManager.isDialogExist();
 

@@ -35,7 +35,7 @@ namespace StandIn
 		/// <summary>URLs given to Application.OpenURL, in order.</summary>
 		public static IReadOnlyList<string> OpenedUrls => s_OpenedUrls;
 
-		/// <summary>Data folder: persistentDataPath = DataPath/files, temporaryCachePath = DataPath/cache, PlayerPrefs DataPath/playerprefs.json,
+		/// <summary>Data folder: persistentDataPath = DataPath/files, PlayerPrefs DataPath/playerprefs.json,
 		/// pictures DataPath/Pictures. Default: env GEOHASHQUEST_DATA, else ./data.</summary>
 		public static string DataPath
 		{
@@ -78,7 +78,7 @@ namespace StandIn
 		/// <summary>Debug.Log target, default Console.Out.</summary>
 		public static TextWriter Log { get; set; } = Console.Out;
 
-		/// <summary>KeyCode.Escape down and up during the next frame.</summary>
+		/// <summary>KeyCode.Escape down and up during the next frame (Input.GetKeyUp(Escape) is true then).</summary>
 		public static void PressBack() => Input.QueueKey(KeyCode.Escape);
 		/// <summary>False while the game has locked the input (its EventSystem is off): taps reach nothing.</summary>
 		public static bool InputOn => EventSystem.InputOn;
@@ -86,7 +86,7 @@ namespace StandIn
 		/// <summary>Sets Input.location.lastData (and the native GetLocationData answer); status is Running once Start() was called.</summary>
 		public static void SetLocation(double lat, double lon, float accuracy = 10f) => Input.location.Set(lat, lon, accuracy);
 
-		/// <summary>The active object with an interactable Button/Toggle or an enabled pointer handler whose name or hierarchy path
+		/// <summary>The active object with an interactable Button or an enabled pointer handler whose name or hierarchy path
 		/// ends with suffix; the last in hierarchy order, or with "suffix#N" the N-th from 0. Else the tappable child of the first object whose
 		/// path ends with suffix. Null if none, and while the game has locked the input (its EventSystem is off).</summary>
 		public static GameObject FindTappable(string suffix)
@@ -122,7 +122,7 @@ namespace StandIn
 			foreach (var c in g.m_Components)
 			{
 				if (c.m_Destroyed) continue;
-				if (c is UnityEngine.UI.Selectable s) { if (s.isActiveAndEnabled && s.IsInteractable()) return true; continue; }
+				if (c is UnityEngine.UI.Selectable s) { if (s.isActiveAndEnabled && s.interactable) return true; continue; }
 				if ((c is IPointerClickHandler || c is IPointerDownHandler || c is IPointerUpHandler) && (!(c is Behaviour b) || b.isActiveAndEnabled)) return true;
 			}
 			return false;
@@ -134,8 +134,7 @@ namespace StandIn
 			if (target == null || !target.activeInHierarchy || !EventSystem.InputOn) return false;
 			var pos = new Vector2(Screen.width / 2f, Screen.height / 2f);
 			Input.QueueTouch(pos);
-			var ped = new PointerEventData(EventSystem.current) { position = pos, pressPosition = pos, clickCount = 1, eligibleForClick = true, pointerPress = target, rawPointerPress = target, pointerEnter = target };
-			ExecuteEvents.Execute(target, ped, ExecuteEvents.pointerEnterHandler);
+			var ped = new PointerEventData { position = pos };
 			ExecuteEvents.Execute(target, ped, ExecuteEvents.pointerDownHandler);
 			ExecuteEvents.Execute(target, ped, ExecuteEvents.pointerUpHandler);
 			ExecuteEvents.Execute(target, ped, ExecuteEvents.pointerClickHandler);
@@ -169,21 +168,12 @@ namespace StandIn
 	{
 		public static bool LocationEnabled = true;
 		public static bool GrantAll = true;
-		public static ISet<string> GrantedPermissions = new HashSet<string>();
 		public static bool MockLocation = false;
 		public static bool BluetoothEnabled = true;
 		public static string UrlScheme = "";
 		public static List<string> RunningApps = new List<string>();
-		public static List<string> InstalledApps = new List<string>();
-		public static int StatusBarHeight = 0;
-		public static bool SilentMode = false;
 		/// <summary>DataPath/Pictures (created on demand).</summary>
 		public static string PicturesDir { get { var p = Path.Combine(Engine.DataPath, "Pictures"); Directory.CreateDirectory(p); return p; } }
-		/// <summary>DataPath/Download (created on demand).</summary>
-		public static string DownloadDir { get { var p = Path.Combine(Engine.DataPath, "Download"); Directory.CreateDirectory(p); return p; } }
-		/// <summary>Every Java call made, as "Class.method(args)", for tests.</summary>
-		public static readonly List<string> Calls = new List<string>();
-		public static bool IsGranted(string permission) => GrantAll || GrantedPermissions.Contains(permission);
 	}
 
 	/// <summary>The picture the device camera sees (QR scan); null = no image.</summary>
