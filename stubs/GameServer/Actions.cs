@@ -65,8 +65,9 @@ namespace GameServer
 					new { name = "メール", link = "--メール--", tag = "", param = "" },
 					new { name = "オプション", link = "--オプション--", tag = "", param = "" },
 					new { name = "ヘルプ", link = "http://" + WebHost + "/www/help", tag = "", param = "" },   // the others menu opens http:// and ihttp:// links
-					new { name = "利用規約", link = WebUrl + "terms", tag = "利用規約", param = "" },
-					new { name = "プライバシーポリシー", link = WebUrl + "privacy", tag = "プライバシーポリシー", param = "" },
+					new { name = "利用規約", link = "http://" + WebHost + "/www/terms", tag = "利用規約", param = "" },
+					new { name = "プライバシーポリシー", link = "http://" + WebHost + "/www/privacy", tag = "プライバシーポリシー", param = "" },
+					new { name = "キャンペーン", link = "--dialog--", tag = "", param = "title:=キャンペーン開催中&message:=期間中はドロップが出やすくなります。" },
 					new { name = "サポート", link = "--サポート--", tag = "", param = WebUrl + "support" },
 					new { name = "パズドラ連動", link = "--パズドラ連動--", tag = "", param = "" },
 					new
@@ -413,7 +414,8 @@ namespace GameServer
 		// サーチ: drops and monsters computed from the tiles sent, the player and the count of searches
 		object Search(Player player, Dictionary<string, string> p)
 		{
-			if (Now < player.NextSearch) throw new Refused(702, "next search at " + Time(player.NextSearch));
+			// the energy is full at NextSearch (ts_time); each search spends a quarter of an hour, and four are charged
+			if (player.NextSearch > Now.AddMinutes(SearchMinutes * 3)) throw new Refused(702, "energy full at " + Time(player.NextSearch));
 			var geos = Geos(p);
 			p.TryGetValue("ntdrops", out var ntdrops);
 			var carried = DropList(ntdrops).Sum();
@@ -438,23 +440,35 @@ namespace GameServer
 			player.LastGeo = center;
 			player.LastSearchSpot = spot;
 			player.LastSearch = Now;
-			player.NextSearch = Now.AddSeconds(SearchIntervalSeconds);
+			player.NextSearch = Max(player.NextSearch, Now).AddMinutes(SearchMinutes);
 			Progress(player, "search");
 			return new { res = 0, drop = drops, ap, apmon = monsters, ts_time = Time(player.NextSearch) };
 		}
 
-		// ドロップ取得: the order string of the drops taken ('0'..'5' a drop of that type, ',' ends a combo)
+		// ドロップ取得: the order string of the drops taken ('0'..'5' a drop of that type, ',' ends a combo);
+		// from the fifth drop of a combo on, each type taken gets one bonus drop when the combo ends
 		object GetDrop(Player player, Dictionary<string, string> p)
 		{
 			p.TryGetValue("drops", out var order);
+			int combo = 0;
+			var bonus = new HashSet<int>();
 			foreach (var c in order ?? "")
 			{
-				if (c == ',') continue;
+				if (c == ',')
+				{
+					foreach (var type in bonus) AddDrop(player, type);
+					combo = 0;
+					bonus.Clear();
+					continue;
+				}
 				if (c < '0' || c > '5') throw new Refused(1, "bad drops " + order);
-				player.Drops[c - '0'] = Math.Min(99, player.Drops[c - '0'] + 1);
+				AddDrop(player, c - '0');
+				if (++combo >= ComboBonusCount) bonus.Add(c - '0');
 			}
 			return new { res = 0, drop = player.Drops };
 		}
+
+		static void AddDrop(Player player, int type) { player.Drops[type] = Math.Min(99, player.Drops[type] + 1); }
 
 		sealed class Treasure { public string MapId; public char Kind; public int Stype; public string Geo; public string Option = ""; public DateTime Begin, Finish; }
 

@@ -15,18 +15,18 @@ namespace GameServer
 		public sealed class Monster { public int Id; public string Name; public int Attribute; public int Stars; public string Rarity; }
 		public static readonly Monster[] Monsters =
 		{
-			new Monster { Id = 1, Name = "ティラ", Attribute = 1, Stars = 2, Rarity = "N" },
-			new Monster { Id = 2, Name = "プレシィ", Attribute = 2, Stars = 2, Rarity = "N" },
-			new Monster { Id = 3, Name = "ブラキィ", Attribute = 3, Stars = 2, Rarity = "N" },
-			new Monster { Id = 4, Name = "ホノピィ", Attribute = 1, Stars = 3, Rarity = "R" },
-			new Monster { Id = 5, Name = "ミズピィ", Attribute = 2, Stars = 3, Rarity = "R" },
-			new Monster { Id = 6, Name = "クサピィ", Attribute = 3, Stars = 3, Rarity = "R" },
-			new Monster { Id = 7, Name = "ヒカピィ", Attribute = 4, Stars = 4, Rarity = "R" },
-			new Monster { Id = 8, Name = "ヤミピィ", Attribute = 5, Stars = 4, Rarity = "R" },
-			new Monster { Id = 9, Name = "たまドラ", Attribute = 4, Stars = 4, Rarity = "SR" },
-			new Monster { Id = 10, Name = "ゴルドラ", Attribute = 4, Stars = 5, Rarity = "SR" },
-			new Monster { Id = 11, Name = "メタドラ", Attribute = 5, Stars = 5, Rarity = "SR" },
-			new Monster { Id = 12, Name = "ヘラ", Attribute = 5, Stars = 6, Rarity = "SSR" },
+			new Monster { Id = 1, Name = "ティラ", Attribute = 0, Stars = 2, Rarity = "N" },
+			new Monster { Id = 2, Name = "プレシィ", Attribute = 1, Stars = 2, Rarity = "N" },
+			new Monster { Id = 3, Name = "ブラキィ", Attribute = 2, Stars = 2, Rarity = "N" },
+			new Monster { Id = 4, Name = "ホノピィ", Attribute = 0, Stars = 3, Rarity = "R" },
+			new Monster { Id = 5, Name = "ミズピィ", Attribute = 1, Stars = 3, Rarity = "R" },
+			new Monster { Id = 6, Name = "クサピィ", Attribute = 2, Stars = 3, Rarity = "R" },
+			new Monster { Id = 7, Name = "ヒカピィ", Attribute = 3, Stars = 4, Rarity = "R" },
+			new Monster { Id = 8, Name = "ヤミピィ", Attribute = 4, Stars = 4, Rarity = "R" },
+			new Monster { Id = 9, Name = "たまドラ", Attribute = 3, Stars = 4, Rarity = "SR" },
+			new Monster { Id = 10, Name = "ゴルドラ", Attribute = 3, Stars = 5, Rarity = "SR" },
+			new Monster { Id = 11, Name = "メタドラ", Attribute = 4, Stars = 5, Rarity = "SR" },
+			new Monster { Id = 12, Name = "ヘラ", Attribute = 4, Stars = 6, Rarity = "SSR" },
 		};
 
 		// card index = monster id: [levelMax, arousalMax, 0, 0, 0, id]

@@ -33,7 +33,8 @@ namespace GameServer
 		public string MinimumAppVersion;                // login refuses older clients with 31 (アカバン及びクライアントバージョンエラー)
 		public string StoreUrl = "https://play.google.com/store/apps/details?id=example.radar";
 		public int RetrySeconds = 3;                    // prbase.rs
-		const int SearchIntervalSeconds = 30;           // time until the next search (ts_time)
+		const int SearchMinutes = 15;                   // the search energy one search spends (ts_time: the energy is full again)
+		const int ComboBonusCount = 5;                  // a combo's bonus drops start at this drop (the game's Define.COMBO_BONUS_COUNT)
 		const int NeighborSearchIntervalSeconds = 60;   // time until the next neighbour search (nus_time)
 		const int SameSpotMinutes = 10;                 // a search at the same spot within this time gets ap = 0
 		const int MonsterMax = 9;                       // mmax

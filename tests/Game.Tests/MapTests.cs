@@ -173,7 +173,29 @@ namespace Game.Tests
 				var monsters = Views<MonsterView>(app.scene.maingame.radar.target.monster.ViewManager.instance);
 				Assert.Equal(player.AppearedMonsters.OrderBy(m => m), monsters.Select(v => v.data.mid).OrderBy(m => m));
 				Assert.Contains("DropPointDrawer", StandIn.Engine.Tree());
+				// the phone's clock runs from the login's whole second, so a charge may show a second late
+				Assert.True(game.RunUntil(() => Charge() == 0.75f), "charge " + Charge());
+
+				// a swipe over five drops: from the fifth on, each type taken gives one bonus drop at the combo's end
+				var shown = HeaderDrops();
+				var swipe = new GameObject("SwipeSequense").AddComponent<SwipeSequense>();
+				foreach (var drop in drops.Take(Define.COMBO_BONUS_COUNT)) swipe.add(drop);
+				Assert.True(game.RunUntil(() => swipe == null), "the swipe does not end\n" + game.Log);
+				Assert.Equal(shown.Sum() + Define.COMBO_BONUS_COUNT + 1, HeaderDrops().Sum());
+
+				// a second search seconds later spends the next quarter of the energy; the drops the server sends are the header's
+				shown = HeaderDrops();
+				Assert.True(game.RunUntil(() => StandIn.Engine.FindTappable("SearchButton") != null, 60f), "the search button stays off\n" + game.Log);
+				Search(game);
+				Assert.True(game.RunUntil(() => Charge() == 0.5f), "charge " + Charge());
+				Assert.Equal(shown, Enumerable.Range(1, 6).Select(t => DataInterface.drops.Value[(Drop.Type)t]));
+				Assert.Equal(shown, HeaderDrops());
 			}
 		}
+
+		static float Charge() => UnityEngine.Object.FindObjectOfType<app.scene.maingame.menu.map.SearchButton>().transform.Find("_energyImageRed").GetComponent<UnityEngine.UI.Image>().fillAmount;
+
+		static int[] HeaderDrops() => new[] { "Red", "Blue", "Green", "Yellow", "Purple", "Rainbow" }
+			.Select(c => app.scene.maingame.Scene.instance.header.GetComponentsInChildren<app.scene.maingame.header.DropCountDrawer>().Single(d => d.name == "m_" + c + "DropCount").dropCount).ToArray();
 	}
 }

@@ -17,12 +17,15 @@ namespace Game.Tests
 				game.StartToMainMenu();
 				var menu = game.Footer<others.Menu>(5);
 				var labels = UnityEngine.Object.FindObjectsOfType<others.ListViewItem>().Select(r => r.transform.Find("_text").GetComponent<UnityEngine.UI.Text>().text);
-				Assert.Equal(new[] { "おしらせ", "メール", "オプション", "ヘルプ", "利用規約", "プライバシーポリシー", "サポート", "パズドラ連動", "その他" }, labels);
+				Assert.Equal(new[] { "おしらせ", "メール", "オプション", "ヘルプ", "利用規約", "プライバシーポリシー", "キャンペーン", "サポート", "パズドラ連動", "その他" }, labels);
 
 				game.TapRow("ヘルプ");                                               // a link
 				Assert.Contains(StandIn.Engine.OpenedUrls, u => u.StartsWith("http://www.radar.example/www/help?t="));
 				game.TapRow("おしらせ");                                             // an action: its dialog
 				Assert.True(game.RunUntil(() => game.Shows("\"レーダーのおしらせです。\"")));
+				game.Tap("OK");
+				game.TapRow("キャンペーン");                                         // the generic dialog: its title and message from the row's param
+				Assert.True(game.RunUntil(() => game.Shows("\"キャンペーン開催中\"") && game.Shows("\"期間中はドロップが出やすくなります。\"")), StandIn.Engine.Tree());
 				game.Tap("OK");
 
 				game.TapRow("その他");                                               // children: a sub-menu

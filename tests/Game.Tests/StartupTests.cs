@@ -122,7 +122,7 @@ namespace Game.Tests
 				game.Tap("同意する");
 				Assert.True(game.RunUntil(() => StandIn.Engine.FindTappable("PrivacyPolicyButton") != null));
 				game.Tap("PrivacyPolicyButton");
-				Assert.Equal(new[] { game.Server.WebUrl + "terms", game.Server.WebUrl + "privacy" }, StandIn.Engine.OpenedUrls.Select(url => url.Split('?')[0]));
+				Assert.Equal(new[] { "http://www.radar.example/www/terms", "http://www.radar.example/www/privacy" }, StandIn.Engine.OpenedUrls.Select(url => url.Split('?')[0]));
 
 				game.Tap("同意する");
 				game.Tap("No");
