@@ -1,7 +1,7 @@
 // Stand-in for the game's server: the API actions the game's ApiCatalog calls, the base and settings JSON, the content files.
 // Protocol (as the game's app.web.api layer speaks it):
 //   GET {api}{action}?aid={apiId}&pid=...&...   answer: JSON with "res" (0 = no error, else ApiError.ResponseCode) and the fields of pr_xxx.Response
-//   pr_login (aid 1, unsigned): uuid (32 hex), ver  ->  id, ak, time (yyMMddHHmmss), sk = base64 AES-256-CBC(sk, key = uuid, iv = ak[0..16]), mver
+//   pr_login (aid 1, unsigned): uuid (32 hex), ver [, psid, ppid: link to that PAD player]  ->  id, ak, time (yyMMddHHmmss), sk = base64 AES-256-CBC(sk, key = uuid, iv = ak[0..16]), mver
 //   every other action is signed: headers X-Radar-Ak = ak, X-Radar-Ts = unix time,
 //   X-Radar-Sig = Signature.calculate(action + "?" + query + "\n" + ts, sk) = base64(lowercase hex(HMAC-SHA256));
 //   a bad or stale signature answers 701 (API認証エラー), a pid that is not the key's answers 3, a bad parameter 1.
@@ -194,6 +194,15 @@ namespace GameServer
 			if (MinimumAppVersion != null && string.CompareOrdinal(ver ?? "", MinimumAppVersion) < 0)
 				throw new Refused(31, "最新のアプリに更新してください。");
 			if (!_byUuid.TryGetValue(uuid, out var player)) player = NewPlayer(uuid);
+			// パズドラ連動: the uuid's account becomes the PAD player's, whose pid is the ppid
+			if (p.ContainsKey("ppid"))
+			{
+				Need(p, "psid");
+				var pad = NeedInt(p, "ppid");
+				if (_players.TryGetValue(pad, out var linked)) player = _byUuid[uuid] = linked;
+				else { _players.Remove(player.Pid); player.Pid = pad; _players[pad] = player; }
+				Log("GameServer: " + uuid + " linked to PAD player " + pad);
+			}
 			if (player.Ak != null) _byAk.Remove(player.Ak);
 			player.Ak = RandomNumberGenerator.GetHexString(32, true);
 			player.Sk = RandomNumberGenerator.GetHexString(32, true);

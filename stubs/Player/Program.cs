@@ -1,6 +1,6 @@
 // The host example: starts the server stand-in (unless given a server address), boots the game and runs frames,
 // reading commands from standard input or a file:
-//   wait SECONDS | frames N | tap NAME | back | gps LAT LON [ACCURACY] | camera IMAGE | tree | quit
+//   wait SECONDS | frames N | tap NAME | back | gps LAT LON [ACCURACY] | camera IMAGE | url URL | tree | quit
 using System;
 using System.Globalization;
 using System.IO;
@@ -12,6 +12,7 @@ namespace Player
 		public static int Main(string[] args)
 		{
 			string server = null, script = null;
+			bool guests = false;
 			for (int i = 0; i < args.Length; i++)
 			{
 				switch (args[i])
@@ -19,13 +20,14 @@ namespace Player
 					case "--data": StandIn.Engine.DataPath = args[++i]; break;
 					case "--server": server = args[++i]; break;
 					case "--speed": Boot.Speed = float.Parse(args[++i], CultureInfo.InvariantCulture); break;
+					case "--guests": guests = true; break;
 					default: script = args[i]; break;
 				}
 			}
 			GameServer.Server local = null;
 			if (server == null)
 			{
-				local = new GameServer.Server().Start();
+				local = new GameServer.Server { Guests = guests }.Start();
 				server = local.Address;
 				foreach (var host in GameServer.Server.Hosts) StandIn.Engine.HostMap[host] = server;
 			}
@@ -68,6 +70,12 @@ namespace Player
 					Boot.Frames(1);
 					break;
 				case "camera": StandIn.DeviceCamera.ImagePath = words.Length > 1 ? words[1] : null; break;
+				case "url":                                              // the phone opens a link to the game: it resumes the app
+					StandIn.Android.UrlScheme = words[1];
+					StandIn.Engine.Pause(true);
+					StandIn.Engine.Pause(false);
+					Boot.Frames(1);
+					break;
 				case "tree": Console.Write(StandIn.Engine.Tree()); break;
 				case "quit": return false;
 				default: Console.WriteLine("unknown command: " + words[0]); break;

@@ -190,23 +190,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ALinkRequestInTheUrlSchemeIsTakenBySyncAndSendsTheMainGameBackToTheTitle()
+		public void ALinkOpenedInTheMainGameGoesToTheTitleAndTheNextStartLinksTheGuestToPad()
 		{
-			using (var game = new Game())
+			using (var game = new Game(server => server.Guests = true))
 			{
-				StandIn.Android.UrlScheme = "padradar://?psid=abc&ppid=123456789";
-				try
-				{
-					game.StartToMainGame();
-					Assert.Contains("ppid: 123456789", game.Log.ToString());
-					Assert.True(game.RunUntil(() => game.Scene<app.scene.title.Scene>() != null), game.Log.ToString());
-					Assert.Equal(123456789, App.link.lastRequest()._ppid);
-				}
-				finally
-				{
-					StandIn.Android.UrlScheme = "";
-					App.link.lastRequest();
-				}
+				game.MainGame();
+				Assert.True(DataInterface.account.isGuestAccount());
+
+				StandIn.Android.UrlScheme = "padradar://?psid=abc&ppid=123456789";   // the phone opens the link: the app resumes
+				StandIn.Engine.Pause(true);
+				StandIn.Engine.Pause(false);
+				Assert.True(game.RunUntil(() => game.Scene<app.scene.title.Scene>() != null), game.Log.ToString());
+
+				game.PressStart();
+				Assert.True(game.RunUntil(() => Shown("パズドラ連動完了")), game.Log.ToString());
+				Assert.Equal(123456789, DataInterface.pid);
+				Assert.True(DataInterface.account.isPadAcount());
+				Assert.Equal(123456789, Assert.Single(game.Server.Players).Pid);
+				game.CloseStartupDialogs();
+				game.Run(5f);
+				Assert.NotNull(game.Scene<app.scene.maingame.Scene>());
+				Assert.False(App.link.isRequested);
 			}
 		}
 	}

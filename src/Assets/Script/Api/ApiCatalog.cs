@@ -8,7 +8,7 @@ namespace app.web.api
 		/// </summary>
 		public class ApiCatalog : briteren.framework.util.CoroutineBehaviour
 		{
-				public static pr_login ログイン() { return pr_login.create(DataInterface.uuid, global::Define.version); }
+				public static pr_login ログイン(Link.Request link = null) { return pr_login.create(DataInterface.uuid, global::Define.version, link); }
 				public static pr_get_player_data プレイヤー情報を取得() { return pr_get_player_data.create(); }
 
 				public static pr_treasure_search サーチ(GeoHashList geos, Drops ntdrops) { return pr_treasure_search.create(ApiUtility.pid, geos.ToString(), ntdrops.ToString()); }

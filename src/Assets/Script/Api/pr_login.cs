@@ -5,12 +5,14 @@ namespace app.web.api
 		/// </summary>
 		public class pr_login : SignaturedApi<pr_login.Response>
 		{
-				public static pr_login create( string uuid, string ver ){
+				public static pr_login create( string uuid, string ver, Link.Request link ){
 						var instance = Api.create<pr_login>();
 						instance.setup<Response>(new Request
 						{
 								uuid = uuid,
 								ver = ver,
+								psid = link != null ? link._psid : null,
+								ppid = link != null ? link._ppid : 0,
 						});
 						return instance;
 				}
@@ -19,6 +21,8 @@ namespace app.web.api
 				{
 						public string uuid;
 						public string ver;
+						public string psid;			// パズドラ連動リクエストのpsid (無ければnull)
+						public int ppid;			// パズドラ連動リクエストのppid
 
 						public override int apiId { get{ return 1; } }
 						public override string actionName { get{ return "pr_login"; } }
@@ -28,6 +32,10 @@ namespace app.web.api
 								string p = string.Empty;
 								p += "&";p += "uuid=" + uuid;
 								p += "&";p += "ver=" + ver;
+								if(psid != null){
+										p += "&";p += "psid=" + psid;
+										p += "&";p += "ppid=" + ppid;
+								}
 								return p;
 						}
 				}

@@ -64,6 +64,15 @@ public class App : Framework {
 	}
 
 	/**
+	 * @brief 復帰時: URLスキームで起こされていれば連動リクエストを受け付ける.
+	 */
+	void OnApplicationPause(bool pauseStatus) {
+		if(!pauseStatus) {
+			checkURLScheme();
+		}
+	}
+
+	/**
 	 * @brief タイトルに戻る.
 	 */
 	static public void RequestJumpToTitle() {

@@ -21,9 +21,11 @@ namespace app {
 				app.data.DataInterface.uuid = System.Guid.NewGuid().ToString("N");
 			}
 
-			var api = app.web.api.ApiCatalog.ログイン();
+			// パズドラ連動リクエストがあればログインで連動する (成功するまで残しておく)
+			var api = app.web.api.ApiCatalog.ログイン(App.link.lastRequest(false));
 			api.Subscribe(response => {
 				UnityEngine.Debug.Log("ログイン: 成功 pid=" + response.id);
+				App.link.lastRequest();
 				app.data.DataInterface.pid = response.id;
 				app.web.api.ApiCrypto.setup(response.ak, response.time, response.sk);
 				app.LocalSaveManager.save(false);
