@@ -105,6 +105,33 @@ namespace Game.Tests
 			}
 		}
 
+		[Fact]
+		public void TheLocationOptionShowsTheCurrentCoordinatesOnTheMapWhileOn()
+		{
+			using (var game = new Game())
+			{
+				OnMap(game);
+				SetLocationOption(game);
+				game.Footer<app.scene.maingame.menu.map.Menu>(0);
+				Assert.True(game.Shows("_gpsLocationText [Text] \"35.6812, 139.7671\""), StandIn.Engine.Tree());
+				game.Gps(35.69, 139.7);
+				Assert.True(game.RunUntil(() => game.Shows("_gpsLocationText [Text] \"35.69, 139.7\""), 5f), StandIn.Engine.Tree());
+
+				SetLocationOption(game);
+				game.Footer<app.scene.maingame.menu.map.Menu>(0);
+				Assert.False(game.Shows("_gpsLocationText"));
+			}
+		}
+
+		// turns 位置座標表示 over in the option dialog
+		static void SetLocationOption(Game game)
+		{
+			game.Footer<app.scene.maingame.menu.others.Menu>(5);
+			game.TapRow("オプション");
+			game.Tap("OptionItem/_slideToggle/_thumb#3");
+			game.CloseStartupDialogs();                                             // OK on the option dialog, and on the notice that comes with turning on
+		}
+
 		static int Walked => DataInterface.todaysActivityInfo.Value.movingDistance;
 
 		// steps of `metres` to the north, one every two seconds

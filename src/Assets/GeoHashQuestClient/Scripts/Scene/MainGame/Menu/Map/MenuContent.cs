@@ -1,6 +1,7 @@
 namespace app.scene.maingame.menu.map
 {
 	using UnityEngine;
+	using UniRx;
 	using briteren.framework.util;
 
 	/*
@@ -12,6 +13,9 @@ namespace app.scene.maingame.menu.map
 		private Satellite _satellite;
 		private TreasureUpdating _treasureUpdating;
 		private RadarScaleController _radarScaleController;
+
+		[SerializeField]
+		private UnityEngine.UI.Text _gpsLocationText;
 
 		/*
 		 * プレハブパス
@@ -52,6 +56,18 @@ namespace app.scene.maingame.menu.map
 			_satellite = Satellite.create(gameObject);
 			_treasureUpdating = TreasureUpdating.create(gameObject);
 			_radarScaleController = RadarScaleController.create(gameObject);
+
+			// 位置座標表示 (オプション): ONの間、現在地の緯度経度を表示する
+			app.data.DataInterface.optionSettings
+				.CombineLatest(app.data.DataInterface.locationInfo, (optionSettings, location) => optionSettings.enableDisplayGpsLocation ? location : null)
+				.Subscribe(location =>
+				{
+					_gpsLocationText.gameObject.SetActive(location != null);
+					if (location != null)
+					{
+						_gpsLocationText.text = location.latitude + ", " + location.longitude;
+					}
+				}).AddTo(gameObject);
 
 			return this;
 		}
