@@ -32,6 +32,7 @@ namespace Player
 				"app.scene.maingame.menu.treasure.ListViewItem._special", "app.scene.maingame.menu.treasure.qr.MenuContent._emptyMessage",
 				"app.scene.maingame.menu.treasure.qr.ListViewItem._expiratedText", "app.scene.maingame.menu.drop.wallpaper.ListViewItem._receivedImage",
 				"app.scene.maingame.menu.treasure.ListViewItem._shade", "app.scene.maingame.menu.treasure.qr.ListViewItem._shade",
+				"app.scene.maingame.menu.MenuLayout._buttonAnchor", "app.scene.title.Scene._dataRestoreButton",
 			});
 			var root = new GameObject("App");
 			var input = Prefab<InputManager>(root, "InputManager");

@@ -74,8 +74,7 @@ namespace UnityEngine
 						case "requestPermissions": return null;
 						case "isPermissionWindowEnable": return false;
 						case "IsMockLocationAllowed": return StandIn.Android.MockLocation;
-						case "ChkActivityApp": return AnyIn(Arg(a, 0), StandIn.Android.RunningApps);
-						case "ChkInstallApp": return false;
+						case "ChkActivityApp": case "ChkInstallApp": return AnyIn(Arg(a, 0), StandIn.Android.RunningApps);   // the phone's apps: each runs
 						case "GetStatusBarHeight": return 0;
 						case "updateMediaMounted": return null;
 						case "LocationStart": case "LocationStop": return null;

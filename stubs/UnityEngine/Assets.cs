@@ -1,5 +1,5 @@
 // Stands in for Unity's asset types as state: Texture, Texture2D (size and bytes; LoadImage reads PNG/JPEG sizes,
-// EncodeToPNG writes a real PNG), Sprite, Material, Mesh, WebCamTexture.devices/WebCamDevice.
+// EncodeToPNG writes a real PNG), Sprite, Material, Mesh, AudioClip (blank: only its length), WebCamTexture.devices/WebCamDevice.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -130,6 +130,12 @@ namespace UnityEngine
 			Chunk(ms, "IEND", new byte[0]);
 			return ms.ToArray();
 		}
+	}
+
+	public sealed class AudioClip : Object
+	{
+		internal float m_Length = 1f;   // a placeholder clip lasts a second
+		internal AudioClip() { }
 	}
 
 	public sealed class Sprite : Object

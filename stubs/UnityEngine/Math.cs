@@ -1,4 +1,4 @@
-// Stands in for Unity's math value types: Vector2, Vector3, Quaternion, Mathf, Color, Color32, Rect, Bounds, Ray,
+// Stands in for Unity's math value types: Vector2, Vector3, Quaternion, Mathf, Color, Color32, Rect, RectOffset, Bounds, Ray,
 // RaycastHit, Random. They compute as Unity does (left-handed, degrees in the public API, ZXY Euler order).
 using System;
 
@@ -220,6 +220,11 @@ namespace UnityEngine
 		public override bool Equals(object o) => o is Rect r && this == r;
 		public override int GetHashCode() => m_X.GetHashCode() ^ (m_W.GetHashCode() << 2) ^ (m_Y.GetHashCode() >> 2) ^ (m_H.GetHashCode() >> 1);
 		public override string ToString() => string.Format(System.Globalization.CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", m_X, m_Y, m_W, m_H);
+	}
+
+	public class RectOffset
+	{
+		public int left, right, top, bottom;
 	}
 
 	public struct Bounds

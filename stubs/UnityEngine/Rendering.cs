@@ -1,7 +1,7 @@
 // Stands in for Unity's rendering and physics components as state (nothing is drawn): Renderer, MeshRenderer, MeshFilter,
 // Camera (simple perspective projection for WorldToScreenPoint/ScreenToWorldPoint/ScreenPointToRay), Light,
-// ParticleSystem, Collider/BoxCollider with Physics.Raycast against their world bounds, Canvas; and UnityEngine.Rendering's
-// ShadowCastingMode / ReflectionProbeUsage.
+// ParticleSystem, Collider/BoxCollider with Physics.Raycast against their world bounds, Canvas, AudioSource (plays its clip for
+// the clip's length at its pitch; nothing is heard); and UnityEngine.Rendering's ShadowCastingMode / ReflectionProbeUsage.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -168,5 +168,20 @@ namespace UnityEngine
 		public RenderMode renderMode { get; set; } = RenderMode.ScreenSpaceOverlay;
 		/// <summary>Serialized as in Unity, so a placeholder canvas gets a camera child.</summary>
 		public Camera worldCamera { get => m_Camera; set => m_Camera = value; }
+	}
+
+	public class AudioSource : Behaviour
+	{
+		[SerializeField] internal AudioClip m_Clip;         // the prefab's clip (a placeholder's: blank, of a set length)
+		float m_Played = float.NaN;                         // seconds of the clip played before m_From (NaN: stopped)
+		float m_From;                                       // the game time the playing (re)started at
+		bool m_Paused;
+		public float volume { get; set; } = 1f;
+		public float pitch { get; set; } = 1f;
+		public int priority { get; set; } = 128;
+		public void Play() { m_Played = 0f; m_From = Time.time; m_Paused = false; }
+		public void Pause() { if (isPlaying) { m_Played += (Time.time - m_From) * Mathf.Abs(pitch); m_Paused = true; } }
+		public void UnPause() { if (m_Paused) { m_From = Time.time; m_Paused = false; } }
+		public bool isPlaying => !float.IsNaN(m_Played) && !m_Paused && m_Clip != null && m_Played + (Time.time - m_From) * Mathf.Abs(pitch) < m_Clip.m_Length;
 	}
 }

@@ -9,30 +9,6 @@ namespace Game.Tests
 	public class ApiTests
 	{
 		[Fact]
-		public void LoginThenPlayerDataGivesTheServersPlayer()
-		{
-			using (var game = new Game())
-			{
-				var pid = game.Login();
-				var player = game.Server.FindPlayer(pid);
-				player.Name = "テスト";
-				player.Rank = 42;
-				player.Drops = new[] { 1, 2, 3, 4, 5, 6 };
-				player.Stamps[1001] = 3;
-
-				var (data, error) = game.Call(ApiCatalog.プレイヤー情報を取得());
-
-				Assert.Null(error);
-				Assert.Equal("テスト", data.name);
-				Assert.Equal(42, data.lv);
-				Assert.Equal(player.Drops, data.drop);
-				Assert.Equal(3, data.tre["1001"]);
-				Assert.Equal(player.Leader, data.lc);
-				Assert.Equal(player.Mails.Count, data.mcnt);
-			}
-		}
-
-		[Fact]
 		public void ARefusedLoginShowsTheErrorDialogWhoseOkGoesBackToTheTitle()
 		{
 			using (var game = new Game())

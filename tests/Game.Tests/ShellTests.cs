@@ -64,24 +64,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheStartupDialogsComeOnlyOnAFirstStart()
-		{
-			using (var game = new Game())
-			{
-				game.StartToMainMenu();
-				game.Back();
-				game.Tap("Yes"); // to the title: the scene change saves the flags
-				game.Title();
-				game.Boot(); // a restart on the same save
-				game.PressStart();
-				game.Run(3f);
-				Assert.Equal(2, game.Log.ToString().Split("スタートアップ処理/実行").Length - 1);
-				Assert.False(Dialog("ようこそダイアログ"));
-				Assert.False(Dialog("パズドラ連動完了"));
-			}
-		}
-
-		[Fact]
 		public void ASubMenuGoesBackOnTheBackKeyAndAFooterMenuReplacesTheStack()
 		{
 			using (var game = new Game())

@@ -19,6 +19,8 @@ namespace Game.Tests
 			}
 		}
 
+		static int Startups(Game game) => game.Log.ToString().Split("スタートアップ処理/実行").Length - 1;
+
 		static bool Shown(string name) => StandIn.Engine.Tree().Contains(" " + name + " [");
 
 		[Fact]
@@ -42,18 +44,28 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void SecondStartSkipsTheAgreementAndKeepsTheAccount()
+		public void AfterTheJumpToTitleStartWorksAndARestartSkipsTheAgreementAndTheStartupDialogsAndKeepsTheAccount()
 		{
 			using (var game = new Game())
 			{
-				game.StartToMainGame();
+				game.StartToMainMenu();
 				var pid = DataInterface.pid;
+				App.RequestJumpToTitle();                                           // the scene change saves the flags
+				game.Title();
+				Assert.True(app.scene.maingame.Scene.instance == null);
+				Assert.False(game.DialogOpen);
+				game.PressStart();
+				Assert.True(game.RunUntil(() => Startups(game) == 2), game.Log.ToString());
 
-				game.Boot();
+				game.Boot();                                                         // a restart on the same save
 				game.Title();
 				Assert.False(Shown("同意する"));
 				Assert.Contains("ID:" + DataInterface.account.displayForUser, StandIn.Engine.Tree());
 				game.PressStart();
+				game.Run(3f);
+				Assert.Equal(3, Startups(game));
+				Assert.False(Shown("ようこそダイアログ"));
+				Assert.False(Shown("パズドラ連動完了"));
 				Assert.Equal(pid, DataInterface.pid);
 				Assert.Single(game.Server.Players);
 			}
@@ -171,21 +183,6 @@ namespace Game.Tests
 				game.Tap("Yes");
 				Assert.False(DownloadCache.isExist());
 				game.Title();
-			}
-		}
-
-		[Fact]
-		public void RequestJumpToTitleLeavesTheMainGameAndTheNextStartWorks()
-		{
-			using (var game = new Game())
-			{
-				game.StartToMainGame();
-				App.RequestJumpToTitle();
-				game.Title();
-				Assert.True(app.scene.maingame.Scene.instance == null);
-				Assert.False(briteren.framework.Managers.overlayManager.dialogManager.isDialogExist());
-				game.PressStart();
-				Assert.Single(game.Server.Players);
 			}
 		}
 

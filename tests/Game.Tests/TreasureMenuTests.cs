@@ -57,14 +57,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void CodeListShowsTheServersCodesAndThePreviewShowsTheCodeAsAQrImage()
+		public void CodeListShowsTheServersCodesOrTheEmptyMessageAndThePreviewShowsTheCodeAsAQrImage()
 		{
-			using (var game = new Game(server => server.ExtraPxStampTypes.Add(31)))
+			using (var game = new Game())
 			{
 				var menu = OpenCodeList(game);
-				var code = game.Server.Players.Single().PxCodes.Single();
+				Assert.Empty(menu.GetComponentsInChildren<CodeRow>());
+				Assert.True(Active(menu.GetComponentInChildren<app.scene.maingame.menu.treasure.qr.MenuContent>(), "_emptyMessage"));
+
+				var code = new GameServer.Player.PxCode { StampType = 31, Code = "PX0000CAFE", Got = DateTime.Now, Expires = DateTime.Now.AddDays(7) };
+				game.Server.Players.Single().PxCodes.Add(code);
+				game.Back();
+				game.Tap("_showQrCodeTreasureButton");
+				menu = game.Menu<CodeMenu>();
 				var row = menu.GetComponentsInChildren<CodeRow>().Single();
 				Assert.Equal("パズドラクロス連動コード", Text(row, "_itemName"));
+				Assert.False(Active(row, "_shade"));
 				Assert.EndsWith(code.Got.Year + "/" + code.Got.Month + "/" + code.Got.Day + " " + code.Got.Hour + ":" + code.Got.Minute.ToString("D2") + "頃", Text(row, "_getAt"));
 				Assert.False(Active(menu.GetComponentInChildren<app.scene.maingame.menu.treasure.qr.MenuContent>(), "_emptyMessage"));
 
@@ -77,17 +85,6 @@ namespace Game.Tests
 				var read = new ZXing.BarcodeReaderGeneric().Decode(new ZXing.RGBLuminanceSource(rgba, texture.width, texture.height, ZXing.RGBLuminanceSource.BitmapFormat.RGBA32));
 				Assert.Equal(code.Code, read?.Text);
 				Assert.Contains(code.Expires.Month + "/" + code.Expires.Day, Text(preview, "_expirationText"));
-			}
-		}
-
-		[Fact]
-		public void CodeListWithNoCodesShowsTheEmptyMessage()
-		{
-			using (var game = new Game())
-			{
-				var menu = OpenCodeList(game);
-				Assert.Empty(menu.GetComponentsInChildren<CodeRow>());
-				Assert.True(Active(menu.GetComponentInChildren<app.scene.maingame.menu.treasure.qr.MenuContent>(), "_emptyMessage"));
 			}
 		}
 	}

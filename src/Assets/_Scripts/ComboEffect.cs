@@ -79,7 +79,7 @@ public class ComboEffect : CoroutineBehaviour
                 }).AddTo(gameObject);
 
         // ドロップ取得ロックをかける
-        DropDrawerManager.instance.dropGettingLocks.get(gameObject);
+        app.scene.maingame.radar.target.drop.ViewManager.instance.dropGettingLocks.get(gameObject);
 
         // 取得中のドロップの座標を取得
         Vector3 drawPos = Scene.instance.sceneSetting.mainCamera.WorldToScreenPoint(drop.transform.position);

@@ -33,6 +33,22 @@ namespace briteren.framework.request{
 		}
 	}
 
+	public class RequestBehavior<TOwner> : RequestBehavior where TOwner : Component {
+		public TOwner owner {
+			get {
+				var owner = GetComponent<TOwner> ();
+				return owner != null ? owner : getComponentForParentDirection<TOwner> ();
+			}
+		}
+	}
+
+	public static class RequestExtentions {
+		//自身にリクエストを追加する
+		public static T executeRequest<T>( this Component self ) where T : RequestBehavior {
+			return RequestBehavior.AddToSelf<T> (self.gameObject);
+		}
+	}
+
 	//コンポーネントが破棄されると完了
 	public class RequestComponent : CoroutineBehaviour {
 	}

@@ -5,10 +5,8 @@ using briteren.framework.request;
 
 namespace briteren.framework.sound{
 
-	//サウンドリソース: 再生が終わると破棄され、チャンネルが空く
+	//サウンドリソース: プレハブのAudioSourceで再生し、再生が終わると破棄され、チャンネルが空く
 	public class Resource : RequestBehavior {
-		public static float CLIP_LENGTH = 1.0f;
-
 		Channel _channel;
 		string _resourceName;
 		bool _play;
@@ -31,11 +29,18 @@ namespace briteren.framework.sound{
 
 		IEnumerator play( PlayOption playOption ){
 			yield return new WaitForSeconds (playOption.delay);
+			var source = GetComponent<AudioSource> ();
+			source.volume = _channel.actualVolume * playOption.volume;
+			source.pitch = playOption.pitch;
+			source.priority = playOption.pri;
 			_play = true;
-			Debug.Log ("サウンド再生: " + _resourceName + " 音量 " + (_channel.actualVolume * playOption.volume));
+			Debug.Log ("サウンド再生: " + _resourceName + " 音量 " + source.volume + " ピッチ " + source.pitch);
 			for (int loop = 0; playOption.loopCount <= 0 || loop < playOption.loopCount; loop++) {
-				for (float time = 0f; time < CLIP_LENGTH; time += _pause ? 0f : Time.deltaTime) {
+				source.Play ();
+				while (source.isPlaying || _pause) {
 					yield return null;
+					//チャンネルの音量(オプション)の変更を反映する
+					source.volume = _channel.actualVolume * playOption.volume;
 				}
 			}
 			_play = false;
@@ -48,10 +53,12 @@ namespace briteren.framework.sound{
 
 		public void pause(){
 			_pause = true;
+			GetComponent<AudioSource> ().Pause ();
 		}
 
 		public void unPause(){
 			_pause = false;
+			GetComponent<AudioSource> ().UnPause ();
 		}
 	}
 

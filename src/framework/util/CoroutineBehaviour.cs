@@ -26,6 +26,10 @@ namespace briteren.framework.util{
 			return StartCoroutine (WaitFor (target));
 		}
 
+		public Coroutine WaitComplete( object target ){
+			return wait (target);
+		}
+
 		public IEnumerator WaitFor( object target ){
 			if (target is IEnumerator) {
 				yield return StartCoroutine ((IEnumerator)target);

@@ -157,6 +157,7 @@ namespace UnityEngine.UI
 
 	public abstract class LayoutGroup : UIBehaviour, ILayoutElement
 	{
+		public RectOffset padding { get; set; } = new RectOffset();
 		public TextAnchor childAlignment { get; set; } = TextAnchor.UpperLeft;
 		protected IEnumerable<RectTransform> rectChildren => transform.m_Children.Where(c => c.m_GameObject.activeSelf).OfType<RectTransform>();
 		public abstract float preferredWidth { get; }

@@ -1,4 +1,4 @@
-// Namespaces that files import (using) while nothing of them is used in this tree.
+// using で読み込まれているが、このツリーでは中身が使われていない名前空間
 namespace app.ast {}
 namespace app.battle {}
 namespace app.Beacon {}

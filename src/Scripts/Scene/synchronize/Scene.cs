@@ -1,6 +1,6 @@
 using System.Collections;
 using UnityEngine;
-using briteren.framework.Managers;
+using briteren.framework;
 using briteren.framework.request;
 
 namespace app.scene.synchronize
@@ -40,7 +40,7 @@ namespace app.scene.synchronize
             {
                 //ログイン
                 yield return this.WaitComplete(
-                    app.flow.Longin.create().start()
+                    app.Longin.create().start()
                 );
 
                 //ドロップ

@@ -13,7 +13,6 @@ namespace app.web.api.error
 						{ApiError.ResponseCode.メンテナンス中,new メンテナンス中()},
 						{ApiError.ResponseCode.JSONパースエラー,new JSONパースエラー()},
 						{ApiError.ResponseCode.システムネットワークエラー,new システムネットワークエラー()},
-						{ApiError.ResponseCode.リクエストエラー,new リクエストエラー()},
 						{ApiError.ResponseCode.レスポンスバッファーオーバーフロー,new レスポンスバッファーオーバーフロー()},
 						{ApiError.ResponseCode.タイムアウト,new タイムアウト()},
 						{ApiError.ResponseCode.API認証エラー,new API認証エラー()},
@@ -34,9 +33,7 @@ namespace app.web.api.error
 
 				public static ApiError create(int responseCode)
 				{
-						ApiError error;
-						if(!errors.TryGetValue((ApiError.ResponseCode)responseCode, out error)) return new ApiError(responseCode);
-						return (ApiError)System.Activator.CreateInstance(error.GetType());
+						return errors[(ApiError.ResponseCode)responseCode];
 				}
 		}
 }

@@ -10,9 +10,9 @@ namespace app.flow.menu
 {
 	public class Chnage : briteren.framework.flow.Flow
 	{
-		System.Func<GameObject, app.ui.Menu>				_createFunc;
+		System.Func<GameObject, app.scene.maingame.menu.Menu>				_createFunc;
 		
-		public static app.flow.menu.Chnage create (System.Func<GameObject, app.ui.Menu> createFunc)
+		public static app.flow.menu.Chnage create (System.Func<GameObject, app.scene.maingame.menu.Menu> createFunc)
 		{
 			var flow = briteren.framework.flow.Flow.InstanciateFlow<app.flow.menu.Chnage> ();
 			flow._createFunc = createFunc;

@@ -115,8 +115,6 @@ public class Scene : briteren.framework.scene.Scene {
       _startButton.interactable = false;
       Framework.backKeyLocks.get(this);
     }).AddTo(this);
-
-    _dataRestoreButton.gameObject.SetActive(false);
   }
   void バックキー処理設定() { 
     Framework.backKeyEvent.AsObservable().Subscribe(_ => {

@@ -63,7 +63,6 @@ namespace app.scene.maingame.menu
             var layout = parent.loadPrefabFromResources<MenuLayout>(prefabPath);
 
             layout.setupName("レイアウト");
-            layout._buttonAnchor.SetActive(false); // as the prefab holds it: shown by setupBackButton
 
             return layout;
         }

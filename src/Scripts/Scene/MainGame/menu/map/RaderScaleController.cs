@@ -2,7 +2,7 @@ using UnityEngine;
 using briteren.framework.resource;
 using UniRx;
 using UnityEngine.UI;
-using briteren.framework.Managers;
+using briteren.framework;
 using briteren.framework.util;
 
 
@@ -28,7 +28,7 @@ namespace app.scene.maingame.menu.map
         {
             get
             {
-                return Rader.instance.raderScale.type;
+                return app.scene.maingame.radar.Radar.instance.radarScale.type;
             }
         }
 
@@ -49,7 +49,7 @@ namespace app.scene.maingame.menu.map
             _toggleButtonA
                 .OnClickAsObservable()
                 .Where(_=>Input.touchCount == 1)
-                .Where(_ => !DropDrawerManager.instance.isDropCollecting)
+                .Where(_ => !app.scene.maingame.radar.target.drop.ViewManager.instance.isDropCollecting)
                 .Where(_ => !TreasureDrawerManager.instance.isGetting)
                 .Subscribe(_ => this.changeRaderScaleType(0))
                 .AddTo(this.gameObject);
@@ -57,7 +57,7 @@ namespace app.scene.maingame.menu.map
             _toggleButtonB
                 .OnClickAsObservable()
                 .Where(_ => Input.touchCount == 1)
-                .Where(_=>!DropDrawerManager.instance.isDropCollecting)
+                .Where(_=>!app.scene.maingame.radar.target.drop.ViewManager.instance.isDropCollecting)
                 .Where(_ => !TreasureDrawerManager.instance.isGetting)
                 .Subscribe(_ => this.changeRaderScaleType(1))
                 .AddTo(this.gameObject);
@@ -65,7 +65,7 @@ namespace app.scene.maingame.menu.map
             _toggleButtonC
                 .OnClickAsObservable()
                 .Where(_ => Input.touchCount == 1)
-                .Where(_ => !DropDrawerManager.instance.isDropCollecting)
+                .Where(_ => !app.scene.maingame.radar.target.drop.ViewManager.instance.isDropCollecting)
                 .Where(_ => !TreasureDrawerManager.instance.isGetting)
                 .Subscribe(_ => this.changeRaderScaleType(2))
                 .AddTo(this.gameObject);
@@ -99,9 +99,9 @@ namespace app.scene.maingame.menu.map
             {
                 if (se)
                 {
-                    Managers.soundManager.requestPlay(app.SoundResourcesList.Type.縮尺切り替え);
+                    Managers.soundManager.requestPlay(app.sound.SoundResourcesList.Type.縮尺切り替え);
                 }
-                Rader.instance.changeScaleType(scaleType);
+                app.scene.maingame.radar.Radar.instance.changeScaleType(scaleType);
             }
         }
     }

@@ -7,6 +7,7 @@ using briteren.framework.request;
 using UnityEngine.UI;
 using app.ui.parts.button;
 using briteren.framework.resource;
+using app.sound;
 using Button = app.ui.parts.button.Button;
 
 namespace app.ui.parts.dialog

@@ -7,6 +7,7 @@ using briteren.framework;
 using briteren.framework.util;
 using briteren.framework.resource;
 using app.web;
+using app.sound;
 using app.ui.parts.button;
 using uTools;
 using Button = app.ui.parts.button.Button;

@@ -68,20 +68,20 @@ public class PageScrollRect : ScrollRect
         StopMovement();
 
         // ページ計算
-        var pageIndex = Mathf.RoundToInt(-(content.anchoredPosition.x + pageWidth / 2) / pageWidth);
-        if (pageIndex == currentPageIndex)
+        var pageIndex = Mathf.RoundToInt((content.anchoredPosition.x + pageWidth / 2) / pageWidth);
+        if (pageIndex == -pageIndexProperty.Value)
         {
             // 前と同じ場合、移動を見て次へ行くか行くか
             if (Mathf.Abs(eventData.delta.x) >= 5)
             {
-                pageIndex = pageIndex - (int) Mathf.Sign(eventData.delta.x);
+                pageIndex = pageIndex + (int) Mathf.Sign(eventData.delta.x);
             }
         }
         // 指を離した瞬間に、一番近いページまでをセット。（pageWidthの値が半分移動してたら、次ページみたいな）
-        var move = -(pageIndex * pageWidth) - (pageWidth / 2);
+        var move = (pageIndex * pageWidth) - (pageWidth / 2);
         m_Move.x = move;
 
-        pageIndexProperty.SetValueAndForceNotify(Mathf.Clamp(pageIndex, 0, maxPageIndex));
+        pageIndexProperty.SetValueAndForceNotify(Mathf.Clamp(-pageIndex, 0, maxPageIndex));
         isDrag = false;
     }
 
