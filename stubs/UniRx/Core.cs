@@ -1,5 +1,5 @@
 // Stands in for UniRx's core types: Unit (a class, as in the old UniRx the game was written against: it passes null),
-// Subject, ReactiveProperty (replays its value on Subscribe), IConnectableObservable, CompositeDisposable, Disposable, and Subscribe(...) /
+// Tuple of six (MapCalculator.GetWordmapInfo), Subject, ReactiveProperty (replays its value on Subscribe), IConnectableObservable, CompositeDisposable, Disposable, and Subscribe(...) /
 // AddTo(...) extensions.
 using System;
 using System.Collections;
@@ -16,6 +16,20 @@ namespace UniRx
 		public override bool Equals(object obj) => obj is Unit;
 		public override int GetHashCode() => 0;
 		public override string ToString() => "()";
+	}
+
+	public static class Tuple
+	{
+		public static Tuple<T1, T2, T3, T4, T5, T6> Create<T1, T2, T3, T4, T5, T6>(T1 item1, T2 item2, T3 item3, T4 item4, T5 item5, T6 item6)
+			=> new Tuple<T1, T2, T3, T4, T5, T6>(item1, item2, item3, item4, item5, item6);
+	}
+
+	public class Tuple<T1, T2, T3, T4, T5, T6>
+	{
+		public readonly T1 Item1; public readonly T2 Item2; public readonly T3 Item3;
+		public readonly T4 Item4; public readonly T5 Item5; public readonly T6 Item6;
+		public Tuple(T1 item1, T2 item2, T3 item3, T4 item4, T5 item5, T6 item6)
+		{ Item1 = item1; Item2 = item2; Item3 = item3; Item4 = item4; Item5 = item5; Item6 = item6; }
 	}
 
 	public interface IConnectableObservable<T> : IObservable<T> { IDisposable Connect(); }

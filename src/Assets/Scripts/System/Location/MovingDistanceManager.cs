@@ -234,7 +234,7 @@ namespace app.system.location
             length = length / START_COUNT;
             horizontalAccuracy = horizontalAccuracy / START_COUNT;
 
-            return Tuple.Create(time, speed, length, horizontalAccuracy);
+            return System.Tuple.Create(time, speed, length, horizontalAccuracy);
         }
 
         public class LocationInfo

@@ -95,7 +95,7 @@ using UniRx;
 			return 360 / Math.Pow( 2, zoom );
 		}
 
-		public static System.Tuple<int,int,int,int,int,int> GetWordmapInfo( double _longitude, double _latitude, int _zoomLv ){
+		public static UniRx.Tuple<int,int,int,int,int,int> GetWordmapInfo( double _longitude, double _latitude, int _zoomLv ){
 			// タイル座標系変換
 			int x = MapCalculator.LongitudeToX( _longitude, _zoomLv );
 			int y = MapCalculator.LatitudeToY( _latitude, _zoomLv );
@@ -105,7 +105,7 @@ using UniRx;
 			int pixelX = Convert.ToInt32( x % 256 );
 			int pixelY = Convert.ToInt32( y % 256 );
 
-			return System.Tuple.Create(x , y , tileX , tileY , pixelX , pixelY);
+			return UniRx.Tuple.Create(x , y , tileX , tileY , pixelX , pixelY);
 		}
 
 		//緯度経度2点間の距離計算

@@ -477,8 +477,8 @@ namespace app.scene.maingame.radar {
 		public Vector3 画面中心からの座標(double _longitude, double _latitude, int _zoomLv)
 		{
 			Vector3 result = Vector3.zero;
-			System.Tuple<int,int,int,int,int,int> my = MapCalculator.GetWordmapInfo(longitude, latitude, _zoomLv);
-			System.Tuple<int,int,int,int,int,int> point = MapCalculator.GetWordmapInfo(_longitude, _latitude, _zoomLv);
+			UniRx.Tuple<int,int,int,int,int,int> my = MapCalculator.GetWordmapInfo(longitude, latitude, _zoomLv);
+			UniRx.Tuple<int,int,int,int,int,int> point = MapCalculator.GetWordmapInfo(_longitude, _latitude, _zoomLv);
 			result.x = point.Item1 - my.Item1;
 			result.z = -(point.Item2 - my.Item2);
 
@@ -491,8 +491,8 @@ namespace app.scene.maingame.radar {
 		{
 			Vector3 result = Vector3.zero;
 
-			System.Tuple<int,int,int,int,int,int>	my = MapCalculator.GetWordmapInfo(0, 0, _zoomLv);
-			System.Tuple<int,int,int,int,int,int>	point = MapCalculator.GetWordmapInfo(_longitude, _latitude, _zoomLv);
+			UniRx.Tuple<int,int,int,int,int,int>	my = MapCalculator.GetWordmapInfo(0, 0, _zoomLv);
+			UniRx.Tuple<int,int,int,int,int,int>	point = MapCalculator.GetWordmapInfo(_longitude, _latitude, _zoomLv);
 			result.x = point.Item1 - my.Item1;
 			result.z = -(point.Item2 - my.Item2);
 
