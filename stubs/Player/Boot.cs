@@ -1,6 +1,8 @@
 // The Unity player's part: builds the boot scene as Unity's scene held it (App with the manager children that
 // Managers.setupManagers looks up, and the ApiManager), then runs frames at a fixed delta.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using UnityEngine;
 using briteren.framework.flow;
@@ -34,6 +36,17 @@ namespace Player
 				"app.scene.maingame.menu.treasure.ListViewItem._shade", "app.scene.maingame.menu.treasure.qr.ListViewItem._shade",
 				"app.scene.maingame.menu.MenuLayout._buttonAnchor", "app.scene.title.Scene._dataRestoreButton",
 			});
+			// the sprite atlases that the game loads, with the sprites its code asks of them (uGUIHelper.GetSprite, GetSprite2)
+			var digits = Enumerable.Range(0, 10);
+			Atlas("Atlas_menu", digits.SelectMany(d => new[] { $"num_status_{d}_", $"num_status_{d}_red_", $"num_bonus_{d}", $"num_combo_{d}_" }).Concat(new[]
+			{
+				"num_status_x_", "num_status_x_red_", "combo_", "combo_8", "col_ach_titleback_blue_", "col_ach_titleback_purple_", "col_ach_frame01_", "col_bar_green_", "col_bar_max_",
+				"drop_red_s_", "drop_blue_s_", "drop_green_s_", "drop_yellow_s_", "drop_purple_s_",
+				"crown_bronze_", "crown_silver_", "crown_gold_", "crown_drop_red_", "crown_drop_blue_", "crown_drop_green_",
+			}).Concat(new[] { "map", "treasure", "qr", "drop", "neighbor", "col", "achievement", "mail", "other" }.Select(m => $"icon_{m}_title_")));
+			Atlas("Atlas_menu2", new[] { "plate_treasure_event_" });
+			Atlas("Texture/temp/atlas_effect_armordrop", new[] { "r", "sr", "ssr" }.SelectMany(r => Enumerable.Range(1, 5).Select(n => $"rarity_{r}{n:00}")));
+			Atlas("Texture/temp/atlas_menu2_ver15", new[] { "map", "treasure", "drop", "neighbor", "collection", "others" }.SelectMany(m => new[] { $"bt_menu_{m}_on_jp_", $"bt_menu_{m}_off_jp_" }));
 			var root = new GameObject("App");
 			var input = Prefab<InputManager>(root, "InputManager");
 			input.transform.Find("_eventSystem").gameObject.AddComponent<UnityEngine.EventSystems.EventSystem>();   // switched off while input is locked
@@ -48,6 +61,8 @@ namespace Player
 			Child<app.service.LocationService>(root, "LocationService");
 			return root.AddComponent<App>();
 		}
+
+		static void Atlas(string path, IEnumerable<string> sprites) => StandIn.Engine.Atlases[path] = new HashSet<string>(sprites);
 
 		static T Child<T>(GameObject parent, string name) where T : Component
 		{

@@ -279,7 +279,11 @@ namespace UnityEngine
 			}
 			return a;
 		}
-		public static T[] LoadAll<T>(string path) where T : Object => new T[0];
+		public static T[] LoadAll<T>(string path) where T : Object
+		{
+			if (typeof(T) != typeof(Sprite) || !StandIn.Engine.Atlases.TryGetValue(path, out var names)) return new T[0];
+			return names.Select(n => Load<T>(path + "/" + n)).ToArray();
+		}
 		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
 	}
 }

@@ -27,10 +27,14 @@ namespace Game.Tests
 				Assert.Equal(new[] { "×2", "×9" }, UnityEngine.Object.FindObjectsOfType<app.scene.maingame.common.CountView>().Select(c => c.GetComponentsInChildren<UnityEngine.UI.Text>().Single().text).OrderBy(t => t));
 				foreach (var count in UnityEngine.Object.FindObjectsOfType<app.scene.maingame.common.CountView>())  // 9 = mmax: only that count shows its limit
 					Assert.Equal(count.GetComponentsInChildren<UnityEngine.UI.Text>().Single().text == "×9", count.transform.Find("_maxImage").gameObject.activeSelf);
+				var rarity = UnityEngine.Object.FindObjectsOfType<collection.RarityAnimation>().Single();   // ヘラ (id 12), the one rare monster owned
+				game.Run(0.1f);
+				Assert.StartsWith("rarity_ssr0", rarity.transform.Find("_image").GetComponent<UnityEngine.UI.Image>().sprite.name);
 
 				game.Tap("MonsterView/_button#0");                                 // ブラキィ (id 3), the first owned
 				Assert.True(game.RunUntil(() => game.Shows("モンスター詳細ダイアログ [")), game.Log.ToString());
 				Assert.True(game.Shows("\"ブラキィ\""));
+				Assert.Equal("drop_green_s_", UnityEngine.Object.FindObjectOfType<collection.MonsterDetailView>().transform.Find("_mainAttributeImage").GetComponent<UnityEngine.UI.Image>().sprite.name);
 			}
 		}
 

@@ -75,6 +75,9 @@ namespace StandIn
 		/// <summary>Serialized fields ("Namespace.Type._field") whose object the prefab held inactive: their blank child starts inactive.</summary>
 		public static ISet<string> InactiveFields { get; } = new HashSet<string>();
 
+		/// <summary>Sprite atlases by Resources path, with the names of the sprites each holds: Resources.LoadAll gives a blank Sprite of each name.</summary>
+		public static IDictionary<string, ISet<string>> Atlases { get; } = new Dictionary<string, ISet<string>>();
+
 		/// <summary>Debug.Log target, default Console.Out.</summary>
 		public static TextWriter Log { get; set; } = Console.Out;
 
@@ -142,7 +145,7 @@ namespace StandIn
 			return true;
 		}
 
-		/// <summary>The active hierarchy, 2 spaces a level: name [Component, ...] and each Text's text in quotes.</summary>
+		/// <summary>The active hierarchy, 2 spaces a level: name [Component, ...], each Text's text in quotes and each Image's sprite in <>.</summary>
 		public static string Tree()
 		{
 			var sb = new StringBuilder();
@@ -157,6 +160,7 @@ namespace StandIn
 			if (comps.Count > 0) sb.Append(" [").Append(string.Join(", ", comps)).Append(']');
 			foreach (var c in g.m_Components)
 				if (!c.m_Destroyed && c is UnityEngine.UI.Text t) sb.Append(" \"").Append((t.text ?? "").Replace("\n", "\\n")).Append('"');
+				else if (!c.m_Destroyed && c is UnityEngine.UI.Image i && i.sprite != null) sb.Append(" <").Append(i.sprite.name).Append('>');
 			sb.Append('\n');
 			foreach (var ch in g.transform.m_Children.ToArray()) Print(ch.m_GameObject, depth + 1, sb);
 		}
