@@ -512,6 +512,7 @@ namespace GameServer
 			var period = PeriodStart(Now);
 			var now = geos.SelectMany(g => TreasuresOf(g, period)).Where(t => !player.GotMapIds.Contains(t.MapId)).ToList();
 			var next = geos.SelectMany(g => TreasuresOf(g, period.AddDays(1))).Where(t => t.Kind == 'n').ToList();
+			foreach (var t in now.Where(t => t.Kind == 'b')) Log("GameServer: beacon treasure " + t.MapId + " at " + t.Geo + ", beacon " + t.Option);
 			Func<Treasure, object> normal = t => new object[] { t.MapId, t.Stype, t.Geo };
 			Func<Treasure, object> timed = t => new object[] { t.MapId, t.Stype, t.Geo, Time(t.Begin), Time(t.Finish) };
 			return new

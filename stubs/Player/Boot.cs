@@ -36,6 +36,8 @@ namespace Player
 				"app.scene.maingame.menu.treasure.ListViewItem._shade", "app.scene.maingame.menu.treasure.qr.ListViewItem._shade",
 				"app.scene.maingame.menu.MenuLayout._buttonAnchor", "app.scene.title.Scene._dataRestoreButton",
 			});
+			// the radar's treasure tiles sit under its treasure ViewManager (which counts the beacon treasures among its children)
+			StandIn.Engine.FieldParents["app.scene.maingame.radar.Radar._geoHashTileManager"] = "_treasureViewManager";
 			// the sprite atlases that the game loads, with the sprites its code asks of them (uGUIHelper.GetSprite, GetSprite2)
 			var digits = Enumerable.Range(0, 10);
 			Atlas("Atlas_menu", digits.SelectMany(d => new[] { $"num_status_{d}_", $"num_status_{d}_red_", $"num_bonus_{d}", $"num_combo_{d}_" }).Concat(new[]

@@ -69,6 +69,10 @@ namespace Player
 					StandIn.Engine.SetLocation(double.Parse(words[1], inv), double.Parse(words[2], inv), words.Length > 3 ? float.Parse(words[3], inv) : 10f);
 					Boot.Frames(1);
 					break;
+				case "beacon":                                           // the phone is now near this beacon
+					StandIn.Android.SetBeacon(words[1], int.Parse(words[2], inv), int.Parse(words[3], inv));
+					Boot.Frames(1);
+					break;
 				case "camera": StandIn.DeviceCamera.ImagePath = words.Length > 1 ? words[1] : null; break;
 				case "url":                                              // the phone opens a link to the game: it resumes the app
 					StandIn.Android.UrlScheme = words[1];

@@ -1,7 +1,7 @@
 // Stands in for UnityEngine.AndroidJavaObject / AndroidJavaClass: instead of JNI, every Java call the game makes is
 // answered from StandIn.Android, as a phone where location is on, every permission is granted, no mock location is set
 // and Bluetooth is on (UnityPlayer.currentActivity, the game's activity methods, BeaconManager, GooglePlayServicesManager,
-// android.os.Environment). An unknown call is logged and returns the default value.
+// android.os.Environment). BeaconManager reports StandIn.Android.NearBeacon to its callback while its scan runs. An unknown call is logged and returns the default value.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -35,6 +35,20 @@ namespace UnityEngine
 	{
 		const string Activity = "com.unity3d.player.UnityPlayerActivity";
 		static bool s_BeaconRunning;
+		static string[] s_BeaconCallback;                   // the object and method that SetFireEventsCallback names
+		static readonly HashSet<string> s_BeaconUuids = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+		static string s_BeaconFired;                        // the near beacon already sent during this scan
+
+		// the plug-in's fire event: while the scan runs, the beacon near the phone (of a uuid added) goes to the callback
+		// as a JSON list of {uuid, major, minor, timestamp}, once a scan
+		internal static void FireBeacon()
+		{
+			var b = StandIn.Android.NearBeacon;
+			if (!s_BeaconRunning || b == null || s_BeaconCallback == null || !s_BeaconUuids.Contains(b.Item1) || s_BeaconFired == b.ToString()) return;
+			s_BeaconFired = b.ToString();
+			var json = string.Format(CultureInfo.InvariantCulture, "[{{\"uuid\":\"{0}\",\"major\":{1},\"minor\":{2},\"timestamp\":{3}}}]", b.Item1, b.Item2, b.Item3, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds());
+			Runtime.SendNativeMessage(s_BeaconCallback[0], s_BeaconCallback[1], json);
+		}
 
 		internal static T Convert<T>(object v)
 		{
@@ -103,12 +117,14 @@ namespace UnityEngine
 				case "jp.zenvitia.tokioni.BeaconManager$Instance":
 					switch (m)
 					{
-						case "Init": case "Setup": case "Intent": case "SetFireEventsCallback": case "AddBeacon": case "AddBeacons": case "SetDebugMode": return null;
+						case "Init": case "Setup": case "Intent": case "SetDebugMode": return null;
+						case "SetFireEventsCallback": s_BeaconCallback = new[] { Arg(a, 0), Arg(a, 1) }; return null;
+						case "AddBeacon": case "AddBeacons": s_BeaconUuids.UnionWith(Arg(a, 0).Split(',')); return null;
 						case "IsLoading": return false;
 						case "IsBluetoothEnable": return StandIn.Android.BluetoothEnabled;
 						case "IsRunning": return s_BeaconRunning;
-						case "Start": s_BeaconRunning = StandIn.Android.BluetoothEnabled; return null;
-						case "Stop": s_BeaconRunning = false; return null;
+						case "Start": s_BeaconRunning = StandIn.Android.BluetoothEnabled; FireBeacon(); return null;
+						case "Stop": s_BeaconRunning = false; s_BeaconFired = null; return null;
 					}
 					break;
 				case "jp.zenvitia.tokioni.GooglePlayServicesManager":

@@ -2,7 +2,7 @@
 // prefabs. On a placeholder object, GetComponent/GetComponentInChildren of a missing concrete component adds it (unless it
 // is a game type an ancestor holds), and Transform.Find of a missing child makes a blank placeholder child. An added
 // component's null serialized Unity-object fields (also inside its plain [Serializable] class fields, and the null slots of
-// sized arrays and lists) are filled by blank children named after the fields (those StandIn.Engine.InactiveFields names start inactive). Instantiate clones GameObject trees (serialized
+// sized arrays and lists) are filled by blank children named after the fields (those StandIn.Engine.InactiveFields names start inactive, those of StandIn.Engine.FieldParents sit under another field's child). Instantiate clones GameObject trees (serialized
 // fields copied, references into the clone remapped, UnityEvents fresh). Also UnityEngine.Resources.
 using System;
 using System.Collections;
@@ -85,6 +85,10 @@ namespace UnityEngine
 						for (int i = 0; i < slots.Count; i++) // the slots a sized array or list declares, as the prefab filled them
 							if (!(slots[i] is Object e && e.IsAlive)) slots[i] = Blank(go, f.Name + "[" + i + "]", et);
 				}
+				foreach (var f in SerializedFields(c.GetType()))   // the parts the prefab held under another part
+					if (StandIn.Engine.FieldParents.TryGetValue(f.DeclaringType.FullName + "." + f.Name, out var holder) && f.GetValue(c) is Component part
+						&& SerializedFields(c.GetType()).FirstOrDefault(h => h.Name == holder)?.GetValue(c) is Component parent)
+						part.transform.SetParent(parent.transform, false);
 			}
 			finally { s_Chain.RemoveAt(s_Chain.Count - 1); s_Owners.RemoveAt(s_Owners.Count - 1); }
 		}

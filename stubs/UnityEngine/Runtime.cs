@@ -79,6 +79,22 @@ namespace UnityEngine
 		{
 			if (Call(mb, m, args) is IEnumerator e && mb.IsAlive) StartCoroutine(mb, e);
 		}
+		// UnitySendMessage of a native plug-in: at the next frame's start, the named active object's method with the message
+		static readonly List<KeyValuePair<string, string[]>> s_NativeMessages = new List<KeyValuePair<string, string[]>>();
+		internal static void SendNativeMessage(string objectName, string methodName, string message) => s_NativeMessages.Add(new KeyValuePair<string, string[]>(objectName, new[] { methodName, message }));
+		static void DeliverNativeMessages()
+		{
+			var list = s_NativeMessages.ToArray();
+			s_NativeMessages.Clear();
+			foreach (var msg in list)
+			{
+				var go = GameObject.Find(msg.Key);
+				var receivers = go == null ? new MonoBehaviour[0] : go.m_Components.OfType<MonoBehaviour>().Where(c => !c.m_Destroyed).ToArray();
+				var methods = receivers.Select(c => c.GetType().GetMethod(msg.Value[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof(string) }, null)).ToArray();
+				if (!methods.Any(m => m != null)) Debug.LogError("SendMessage " + msg.Value[0] + " has no receiver on " + msg.Key);
+				for (int i = 0; i < receivers.Length; i++) Call(receivers[i], methods[i], new object[] { msg.Value[1] });
+			}
+		}
 		internal static void SendScriptableObjectMessages(ScriptableObject o)
 		{
 			var m = Messages.For(o.GetType());
@@ -265,6 +281,7 @@ namespace UnityEngine
 			if (!s_InitMethodsRun) { s_InitMethodsRun = true; RunInitializeOnLoadMethods(); }
 			Time.Advance(dt);
 			Input.BeginFrame();
+			DeliverNativeMessages();
 			RunPendingStarts();
 			foreach (var mb in s_Behaviours.ToArray())
 			{
@@ -342,7 +359,7 @@ namespace UnityEngine
 			foreach (var g in s_Objects.ToArray()) if (!g.m_Destroyed && g.m_Transform.m_Parent == null) DestroyNow(g);
 			foreach (var g in s_Objects.ToArray()) DestroyNow(g);
 			s_Objects.Clear(); s_Behaviours.Clear(); s_PendingStart.Clear(); s_PendingDestroy.Clear(); s_DelayedDestroy.Clear();
-			s_Coroutines.Clear();
+			s_Coroutines.Clear(); s_NativeMessages.Clear();
 			s_InitMethodsRun = false;
 			Placeholders.Reset();
 			Time.Reset();

@@ -4,6 +4,7 @@ using Xunit;
 using app.data;
 using app.scene.maingame.radar;
 using TreasureView = app.scene.maingame.radar.target.treasure.View;
+using EventBeaconTreasurePointDrawer = app.scene.maingame.radar.target.treasure.EventBeaconTreasurePointDrawer;
 using MonsterView = app.scene.maingame.radar.target.monster.View;
 
 namespace Game.Tests
@@ -79,6 +80,40 @@ namespace Game.Tests
 				Assert.Equal(1, player.Stamps[treasure.data.stampType]);
 				Assert.Equal(1, DataInterface.treasures.Value[treasure.data.stampType]);
 				Assert.True(game.RunUntil(() => !game.DialogOpen && !app.scene.maingame.radar.target.treasure.ViewManager.instance.isGetting), "the stamp dialog stays\n" + StandIn.Engine.Tree());
+			}
+		}
+
+		[Fact]
+		public void ABeaconTreasureIsGotOnlyOnceThePhoneSeesItsOwnBeacon()
+		{
+			using (var game = new Game())
+			{
+				OnMap(game);
+				EventBeaconTreasurePointDrawer found = null;
+				for (int i = 1; found == null; i++)                                 // the day's map: north tile by tile to a beacon treasure
+				{
+					Assert.True(i < 60, "no beacon treasure\n" + game.Log);
+					game.Gps(Lat + 0.05 * i, Lon);
+					game.Run(2f);
+					found = Views<EventBeaconTreasurePointDrawer>(Radar.instance.geoHashTileManager).FirstOrDefault();
+				}
+				var point = (EventBeaconTreasurePoint)found.data;
+				game.Gps(point.latitude, point.longitude);
+				Assert.True(game.RunUntil(() => Radar.instance.latitude == point.latitude));
+				Search(game);
+				var treasure = Views<EventBeaconTreasurePointDrawer>(Radar.instance.geoHashTileManager).Single(v => v.data.map_id == point.map_id);
+				var id = point.beaconIds[0];
+
+				StandIn.Android.SetBeacon(id.buuid, int.Parse(id.major), int.Parse(id.minor) + 1);   // another beacon of the same uuid
+				game.Run(3f);
+				TapView(game, treasure);
+				CloseDialog(game, "取得範囲外のトレジャー");
+
+				StandIn.Android.SetBeacon(id.buuid, int.Parse(id.major), int.Parse(id.minor));
+				game.Run(3f);
+				TapView(game, treasure);
+				Assert.True(game.RunUntil(() => DialogNamed("トレジャーダイアログ")), "no stamp dialog\n" + game.Log);
+				Assert.Contains(point.map_id, game.Server.Players.Single().GotMapIds);
 			}
 		}
 

@@ -75,6 +75,9 @@ namespace StandIn
 		/// <summary>Serialized fields ("Namespace.Type._field") whose object the prefab held inactive: their blank child starts inactive.</summary>
 		public static ISet<string> InactiveFields { get; } = new HashSet<string>();
 
+		/// <summary>Serialized fields ("Namespace.Type._field") whose object the prefab held under the object of another field of the same owner (its name).</summary>
+		public static IDictionary<string, string> FieldParents { get; } = new Dictionary<string, string>();
+
 		/// <summary>Sprite atlases by Resources path, with the names of the sprites each holds: Resources.LoadAll gives a blank Sprite of each name.</summary>
 		public static IDictionary<string, ISet<string>> Atlases { get; } = new Dictionary<string, ISet<string>>();
 
@@ -176,6 +179,9 @@ namespace StandIn
 		public static bool BluetoothEnabled = true;
 		public static string UrlScheme = "";
 		public static List<string> RunningApps = new List<string>();
+		/// <summary>The beacon near the phone (uuid, major, minor), null = none: the beacon plug-in reports it while its scan runs.</summary>
+		public static Tuple<string, int, int> NearBeacon { get; private set; }
+		public static void SetBeacon(string uuid, int major, int minor) { NearBeacon = Tuple.Create(uuid, major, minor); AndroidDispatch.FireBeacon(); }
 		/// <summary>DataPath/Pictures (created on demand).</summary>
 		public static string PicturesDir { get { var p = Path.Combine(Engine.DataPath, "Pictures"); Directory.CreateDirectory(p); return p; } }
 	}
