@@ -37,15 +37,15 @@ namespace UnityEngine
 		static bool s_BeaconRunning;
 		static string[] s_BeaconCallback;                   // the object and method that SetFireEventsCallback names
 		static readonly HashSet<string> s_BeaconUuids = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
-		static string s_BeaconFired;                        // the near beacon already sent during this scan
+		static Tuple<string, int, int> s_BeaconFired;       // the near beacon already sent during this scan
 
 		// the plug-in's fire event: while the scan runs, the beacon near the phone (of a uuid added) goes to the callback
 		// as a JSON list of {uuid, major, minor, timestamp}, once a scan
 		internal static void FireBeacon()
 		{
 			var b = StandIn.Android.NearBeacon;
-			if (!s_BeaconRunning || b == null || s_BeaconCallback == null || !s_BeaconUuids.Contains(b.Item1) || s_BeaconFired == b.ToString()) return;
-			s_BeaconFired = b.ToString();
+			if (!s_BeaconRunning || b == null || s_BeaconCallback == null || !s_BeaconUuids.Contains(b.Item1) || Equals(s_BeaconFired, b)) return;
+			s_BeaconFired = b;
 			var json = string.Format(CultureInfo.InvariantCulture, "[{{\"uuid\":\"{0}\",\"major\":{1},\"minor\":{2},\"timestamp\":{3}}}]", b.Item1, b.Item2, b.Item3, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds());
 			Runtime.SendNativeMessage(s_BeaconCallback[0], s_BeaconCallback[1], json);
 		}

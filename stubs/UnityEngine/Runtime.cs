@@ -80,19 +80,19 @@ namespace UnityEngine
 			if (Call(mb, m, args) is IEnumerator e && mb.IsAlive) StartCoroutine(mb, e);
 		}
 		// UnitySendMessage of a native plug-in: at the next frame's start, the named active object's method with the message
-		static readonly List<KeyValuePair<string, string[]>> s_NativeMessages = new List<KeyValuePair<string, string[]>>();
-		internal static void SendNativeMessage(string objectName, string methodName, string message) => s_NativeMessages.Add(new KeyValuePair<string, string[]>(objectName, new[] { methodName, message }));
+		static readonly List<(string objectName, string methodName, string message)> s_NativeMessages = new List<(string, string, string)>();
+		internal static void SendNativeMessage(string objectName, string methodName, string message) => s_NativeMessages.Add((objectName, methodName, message));
 		static void DeliverNativeMessages()
 		{
 			var list = s_NativeMessages.ToArray();
 			s_NativeMessages.Clear();
 			foreach (var msg in list)
 			{
-				var go = GameObject.Find(msg.Key);
+				var go = GameObject.Find(msg.objectName);
 				var receivers = go == null ? new MonoBehaviour[0] : go.m_Components.OfType<MonoBehaviour>().Where(c => !c.m_Destroyed).ToArray();
-				var methods = receivers.Select(c => c.GetType().GetMethod(msg.Value[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof(string) }, null)).ToArray();
-				if (!methods.Any(m => m != null)) Debug.LogError("SendMessage " + msg.Value[0] + " has no receiver on " + msg.Key);
-				for (int i = 0; i < receivers.Length; i++) Call(receivers[i], methods[i], new object[] { msg.Value[1] });
+				var methods = receivers.Select(c => c.GetType().GetMethod(msg.methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof(string) }, null)).ToArray();
+				if (!methods.Any(m => m != null)) Debug.LogError("SendMessage " + msg.methodName + " has no receiver on " + msg.objectName);
+				for (int i = 0; i < receivers.Length; i++) Call(receivers[i], methods[i], new object[] { msg.message });
 			}
 		}
 		internal static void SendScriptableObjectMessages(ScriptableObject o)
