@@ -25,7 +25,7 @@ namespace app.flow {
         }
         
         public static ドロップ報酬一覧取得フロー create (GameObject parent) {
-            var flow = InstanciateFlow <ドロップ報酬一覧取得フロー>();
+            var flow = InstanciateFlow <ドロップ報酬一覧取得フロー>(parent);
             return flow;
         }
 

@@ -35,6 +35,13 @@ namespace Game.Tests
 				Assert.True(game.RunUntil(() => game.Shows("モンスター詳細ダイアログ [")), game.Log.ToString());
 				Assert.True(game.Shows("\"ブラキィ\""));
 				Assert.Equal("drop_green_s_", UnityEngine.Object.FindObjectOfType<collection.MonsterDetailView>().transform.Find("_mainAttributeImage").GetComponent<UnityEngine.UI.Image>().sprite.name);
+
+				var atlas = views[0].transform.Find("_image").GetComponent<UnityEngine.UI.Image>().sprite.texture;
+				game.Tap("OK");
+				game.Footer<app.scene.maingame.menu.others.Menu>(5);
+				game.TapRow("その他");
+				game.TapRow("タイトルへ戻る");
+				Assert.True(game.RunUntil(() => game.Scene<app.scene.title.Scene>() != null && atlas == null), "the title keeps the monster atlas\n" + game.Log);
 			}
 		}
 

@@ -85,6 +85,7 @@ namespace Game.Tests
 				game.Server.Players.Single().Drops = new[] { 5, 5, 5, 5, 4, 1 };    // spent elsewhere since the menu took them
 				game.Tap(Row(menu, "レーダーダンジョン"), "_button");
 				game.Answer("確認ダイアログ", "Yes");
+				Assert.True(game.RunUntil(() => Dialog("通信エラーダイアログ") && Object.FindObjectOfType<app.scene.maingame.menu.drop.request.Exchange>() == null), "the exchange stays\n" + game.Log);
 				game.Answer("通信エラーダイアログ", "OK");
 				Assert.True(game.RunUntil(() => game.Scene<app.scene.title.Scene>() != null), "no title\n" + game.Log);
 				Assert.Empty(game.Server.Players.Single().Exchanged);
@@ -132,6 +133,11 @@ namespace Game.Tests
 				game.Answer("壁紙保存完了", "OK");
 				Assert.True(File.Exists(file));
 				Assert.Single(game.Server.Players.Single().Exchanged);
+
+				game.Server.Stop();                                                 // a download that fails ends with the error dialog
+				game.Tap(row, "_button");
+				game.Answer("壁紙保存", "Yes");
+				Assert.True(game.RunUntil(() => Dialog("通信エラーダイアログ") && Object.FindObjectOfType<app.scene.maingame.menu.drop.wallpaper.request.Download>() == null), "the download stays\n" + game.Log);
 			}
 		}
 	}

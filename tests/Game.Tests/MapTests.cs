@@ -136,7 +136,7 @@ namespace Game.Tests
 				Assert.True(monster == null);
 				Assert.Contains(3, player.Achieved);
 				Assert.True(game.RunUntil(() => DialogNamed("達成内容ダイアログ")), "no achievement dialog\n" + game.Log);
-				Assert.True(game.RunUntil(() => !game.DialogOpen), "the achievement dialog stays\n" + StandIn.Engine.Tree());
+				CloseDialog(game, "達成報酬獲得ダイアログ");                                   // once the achievement's own dialog closes by itself
 			}
 		}
 

@@ -78,7 +78,7 @@ namespace app.data
 
             public Boolean 達成済み
             {
-                get { return 達成率 == 1; }
+                get { return 達成数 >= ノルマ; }
             }
 
             public String タイトル { get { return アチーブメント.タイトル; } }
@@ -123,7 +123,7 @@ namespace app.data
 
         public List<Status> toList(Boolean 開放済み, Boolean 期限内)
         {
-            return _.Select(kvp => kvp.Value).Where(value => value != null).Where(value => value.アチーブメント != null).Where(value => 開放済み && 開放済み確認(value)).Where(value => 期限内 && 期限内確認(value)).ToList();
+            return _.Select(kvp => kvp.Value).Where(value => value != null).Where(value => value.アチーブメント != null).Where(value => !開放済み || 開放済み確認(value)).Where(value => !期限内 || 期限内確認(value)).ToList();
         }
 
         private Boolean 期限内確認(Status status)

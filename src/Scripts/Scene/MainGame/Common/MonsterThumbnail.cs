@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Linq;
 using briteren.framework.resource;
 using briteren.framework.tween.core;
 using briteren.framework.util;
@@ -270,7 +271,7 @@ namespace app.scene.maingame.common
 
 				result.monsterId = playerLeaderInfo.id;
 
-				var card = app.data.DataInterface.masterData.cards[result.monsterId];
+				var card = app.data.DataInterface.masterData.cards.ElementAtOrDefault(result.monsterId);
 
 				var level = playerLeaderInfo.level;
 				result.level = level.ToString();
@@ -288,7 +289,7 @@ namespace app.scene.maingame.common
 
 				if (playerLeaderInfo.覚醒スキル値 > 0)
 				{
-					if (playerLeaderInfo.覚醒スキル値 >= card.最大覚醒スキル値)
+					if (card != null && playerLeaderInfo.覚醒スキル値 >= card.最大覚醒スキル値)
 					{
 						result.覚醒スキル値 = "最大";
 					}
@@ -298,7 +299,7 @@ namespace app.scene.maingame.common
 
 				result.潜在覚醒スキル値 = value.ToString();
 
-				if (value >= card.最大潜在覚醒値)
+				if (card != null && value >= card.最大潜在覚醒値)
 				{
 					result.潜在覚醒スキル値 = "最大";
 				}

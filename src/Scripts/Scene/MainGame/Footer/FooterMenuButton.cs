@@ -67,7 +67,7 @@ namespace app.scene.maingame.footer
 
 		public float width {
 			get {
-				return _image.sprite.texture.width;
+				return _image.sprite.rect.width;
 			}
 		}
 

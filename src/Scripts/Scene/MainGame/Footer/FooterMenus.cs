@@ -85,7 +85,7 @@ namespace app.scene.maingame.footer
 				.Where (_ => !scene.uiLock.isLocked)
 				.Subscribe (_ =>
 				{
-					if (scene.currentMenu.GetType () != settings.menuType)
+					if (scene.currentMenu == null || scene.currentMenu.GetType () != settings.menuType)
 					{
 						briteren.framework.Managers.soundManager.requestPlay(SoundResourcesList.Type.決定);
 	                    

@@ -87,7 +87,7 @@ namespace app.flow.mail
 			if (error is app.web.api.error.指定されたメールが見つからなかった) {
 				var mails = app.data.DataInterface.mails.Value;
 				mails.remove(mail);
-				app.data.DataInterface.mails.Value = mails;
+				app.data.DataInterface.mails.SetValueAndForceNotify(mails);
 			}
 			
 			yield return WaitComplete(デフォルトエラー処理 (error));

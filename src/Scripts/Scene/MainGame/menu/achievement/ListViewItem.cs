@@ -128,7 +128,7 @@ namespace app.scene.maingame.menu.achievement
 			yield return wait(0.75f);
 			var progressBarNormalScale = _progressBar.gameObject.transform.localScale;
 			var progressBarMaxScale = new Vector3(1.0f, 1.0f, 1.0f);
-			_progressBar.gameObject.tweenController().TweenScale(progressBarMaxScale, progressBarMaxScale, 0.25f, EaseType.easeInQuad);
+			_progressBar.gameObject.tweenController().TweenScale(progressBarNormalScale, progressBarMaxScale, 0.25f, EaseType.easeInQuad);
 			_progressBar.sprite = uGUIHelper.GetSprite("Atlas_menu", "col_bar_max_");
 			_progressBar.gameObject.setlocalScale(new Vector3(1.0f, 1.0f, 1.0f));
 			_progressBar.gameObject.SetActive(true);

@@ -22,6 +22,8 @@ namespace app.scene.maingame.menu.treasure
         [SerializeField]
         private Text _expirationText;
 
+        private Sprite _qrSprite;
+
         public static string prefabPath
         {
             get { return "Prefabs/Scene/MainGame/Menu/Treasure/QRPreview"; }
@@ -64,12 +66,19 @@ namespace app.scene.maingame.menu.treasure
             var texture = new Texture2D(matrix.Width, matrix.Height);
             texture.SetPixels32(pixels);
             texture.Apply();
-            _previewImage.sprite = Sprite.Create(texture, new Rect(0, 0, matrix.Width, matrix.Height), new Vector2(0.5f, 0.5f));
+            _previewImage.sprite = _qrSprite = Sprite.Create(texture, new Rect(0, 0, matrix.Width, matrix.Height), new Vector2(0.5f, 0.5f));
 
             _codeText.text = code;
             _expirationText.text = expiration.Year + "/" + expiration.Month + "/" + expiration.Day
                 + " " + expiration.Hour + ":" + string.Format("{0:D2}", expiration.Minute) + "まで";
             return this;
+        }
+
+        void OnDestroy()
+        {
+            if (_qrSprite == null) return;
+            Destroy(_qrSprite.texture);
+            Destroy(_qrSprite);
         }
 
         public void setup(int taid)

@@ -69,6 +69,7 @@ namespace app.scene.maingame.common {
 
 				//最大値付きのとき
 				if (this._max != null) {
+					this.StopAllCoroutines();
 					this.StartCoroutine(this.updateLearpParameter());
 					this.StartCoroutine(this.maxEffect());
 				}

@@ -85,7 +85,8 @@ namespace app.flow.drop
 			if (_award is Wallpaper)
 			{
 				//通信に入る
-				GetWallpaper.create(_award as Wallpaper).start();
+				yield return WaitComplete(GetWallpaper.create(_award as Wallpaper).start());
+				Close();
 			}
 
 			if (_award is Dungeon)

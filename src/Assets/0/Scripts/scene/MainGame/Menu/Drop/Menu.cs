@@ -19,10 +19,7 @@ namespace app.scene.maingame.menu.drop
 			.setupTitle( Messages.GetMessage( "ドロップ" ) , "icon_drop_title_" )
 			.setupContent<MenuContent>(
 				( anchor ) => {
-					var content = MenuContent.create( anchor ).setup();
-					if( tabPageType != null ) {
-						content.tabPages.currentTabPageType = tabPageType;
-					}
+					var content = MenuContent.create( anchor ).setup( tabPageType );
 					return	content;
 				}
 			);

@@ -53,6 +53,7 @@ namespace app.scene.maingame.menu.collection
 					Rect rect = new Rect(x, y, spriteSize, spriteSize);
 					Vector2 pivot = new Vector2(0f, 0f);
 					Sprite sprite = Sprite.Create(texture2D, rect, pivot);
+					_textures[atlasIndex] = texture2D;
 					_sprites[monsterId] = sprite;
 					onSuccess(sprite);
 				}

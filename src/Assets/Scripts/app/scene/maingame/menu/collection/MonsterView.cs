@@ -72,6 +72,7 @@ namespace app.scene.maingame.menu.collection
 		{
 			MonsterAtlasManager.get(monsterId, delegate(Sprite sprite)
 			{
+				if (this == null) return;
 				_image.sprite = sprite;
 				if (detailOnTap)
 				{

@@ -63,6 +63,7 @@ namespace app.scene.maingame.menu.drop.wallpaper.request
                 {
                     Debug.Log("壁紙ダウンロード: 失敗");
                     App.apiManager.onError(error);
+                    Destroy(this);
                 }).AddTo(this);
 
             yield return null;

@@ -92,6 +92,7 @@ namespace app.scene.maingame.menu.drop.request
 			Debug.LogError( "交換: 失敗" );
 
 			App.apiManager.onError( error );
+			Destroy( this );
 
 			yield return null;
 		}

@@ -79,7 +79,7 @@ namespace app.scene.maingame.menu.battle.partyEdit
                 _image.OnDragAsObservable().Subscribe(obj =>
                  {
 
-                     if (obj.delta.y > 5)
+                     if (obj.delta.y > 5 && !ghostRoot.activeSelf)
                      {
                          Debug.Log(this.gameObject.name + " DragForY");
                          ghostRoot.gameObject.SetActive(true);

@@ -94,7 +94,7 @@ public class PageScrollRect : ScrollRect
         }
 
         // スクロールの範囲を抑える
-        if (content.anchoredPosition.x >= -(pageWidth / 2))
+        if (content.anchoredPosition.x > -(pageWidth / 2))
         {
             return;
         }

@@ -39,6 +39,7 @@ namespace app.scene.maingame.menu.map.request
                 var getAchievementRewardDialog = this.達成報酬獲得ダイアログ作成();
                 yield return this.wait(getAchievementRewardDialog);
             }
+            GameObject.Destroy(this);
         }
 
         private void 同期()
@@ -61,7 +62,6 @@ namespace app.scene.maingame.menu.map.request
             {
                 DataInterface.comboBonus = response.combob;
             }
-            GameObject.Destroy(this);
         }
 
         private void エラー(System.Exception error)
