@@ -31,7 +31,7 @@ namespace app.flow {
         protected virtual void キャッシュ化 (string json, string path) {
             if (!string.IsNullOrEmpty (json)) {
                 Debug.Log(masterName + "キャッシュ化");
-                var bytes = System.Text.Encoding.ASCII.GetBytes (json);
+                var bytes = System.Text.Encoding.UTF8.GetBytes (json);
                 DownloadCache.cache (path, bytes);
             }
         }

@@ -191,7 +191,7 @@ namespace GameServer
 			var uuid = Need(p, "uuid");
 			if (uuid.Length != 32 || !uuid.All(Uri.IsHexDigit)) throw new Refused(1, "bad uuid");
 			p.TryGetValue("ver", out var ver);
-			if (MinimumAppVersion != null && string.CompareOrdinal(ver ?? "", MinimumAppVersion) < 0)
+			if (MinimumAppVersion != null && (!Version.TryParse(ver, out var version) || version < new Version(MinimumAppVersion)))
 				throw new Refused(31, "最新のアプリに更新してください。");
 			if (!_byUuid.TryGetValue(uuid, out var player)) player = NewPlayer(uuid);
 			// パズドラ連動: the uuid's account becomes the PAD player's, whose pid is the ppid

@@ -40,6 +40,7 @@ namespace Game.Tests
 				Assert.Equal(GameServer.Master.Version, DataInterface.masterData.version.achievementsVersion);
 				Assert.NotNull(DataInterface.masterData.cards);
 				Assert.True(DownloadCache.isExist("image/map/TresureAtlas.png"));
+				Assert.Contains("\"ヘラ\"", System.IO.File.ReadAllText(DownloadCache.root + "monsters_" + GameServer.Master.Version + ".json"));   // the cached master keeps its Japanese
 			}
 		}
 
@@ -111,7 +112,7 @@ namespace Game.Tests
 		[Fact]
 		public void ANewerAppVersionStopsTheTitleAtTheUpdateDialogThatOpensTheStore()
 		{
-			using (var game = new Game(server => server.AppVersion = "9.9.9"))
+			using (var game = new Game(server => server.AppVersion = "3.10.0"))   // newer than the game's 3.8.1
 			{
 				game.Boot();
 				game.Agree();

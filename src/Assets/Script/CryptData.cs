@@ -74,6 +74,7 @@ public static class CryptData
 		catch( Exception ex )
 		{
 			Debug.Log( ex.Message );
+			throw;
 		}
 		return dest;
 	}

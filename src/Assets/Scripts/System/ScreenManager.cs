@@ -93,7 +93,7 @@ namespace app.system
 				statusBarCoroutine = null;
 			}
 
-			StartCoroutine(_StatusBarCtrlUnder4_4());
+			statusBarCoroutine = StartCoroutine(_StatusBarCtrlUnder4_4());
 		}
 
 		/// <summary>

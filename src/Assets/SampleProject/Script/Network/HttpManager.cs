@@ -100,6 +100,11 @@ namespace briteren.framework.network
                     Destroy( go );
                 }
             }
+
+            foreach( var request in GetComponents< HttpRequest >() )
+            {
+                Destroy( request );
+            }
         }
     }
 }

@@ -113,7 +113,7 @@ namespace briteren.framework.network
                                             {
                                                 observer.OnError( error );
                                                 Destroy( this );
-                                            } );
+                                            }, observer.OnCompleted );
 
             return disposable.AddTo( this );
         }

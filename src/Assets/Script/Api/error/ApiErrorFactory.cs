@@ -13,6 +13,7 @@ namespace app.web.api.error
 						{ApiError.ResponseCode.メンテナンス中,new メンテナンス中()},
 						{ApiError.ResponseCode.JSONパースエラー,new JSONパースエラー()},
 						{ApiError.ResponseCode.システムネットワークエラー,new システムネットワークエラー()},
+						{ApiError.ResponseCode.リクエストエラー,new リクエストエラー()},
 						{ApiError.ResponseCode.レスポンスバッファーオーバーフロー,new レスポンスバッファーオーバーフロー()},
 						{ApiError.ResponseCode.タイムアウト,new タイムアウト()},
 						{ApiError.ResponseCode.API認証エラー,new API認証エラー()},

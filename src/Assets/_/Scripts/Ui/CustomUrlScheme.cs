@@ -23,20 +23,20 @@ namespace app
 				var connecter = "://";
 				var parameters = scheme
 					.Replace(Define.urlScheme+connecter, string.Empty)
-					.Replace("?", string.Empty)
+					.TrimStart('?')
 					.Split(new string[]{"&"}, System.StringSplitOptions.None)
 					;
 					
 					foreach(var parameter in parameters)
 					{
 					   var kvp = parameter
-						   .Split(new string[]{"="}, System.StringSplitOptions.None)
+						   .Split(new string[]{"="}, 2, System.StringSplitOptions.None)
 						   ;
 						   
 						if (kvp.Length == 2)
 						{
 							var key = kvp[0];
-							var val = kvp[1];
+							var val = System.Uri.UnescapeDataString(kvp[1]);
 							
 							list[key] = val;
 						}

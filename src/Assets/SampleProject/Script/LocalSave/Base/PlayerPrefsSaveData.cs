@@ -118,6 +118,7 @@ namespace briteren.framework.localsave
 			try
 			{
 				var value = toString();
+				if( value == null ) return false;
 				PlayerPrefs.SetString( this.Key, value );
 
 				var now = Framework.clientTime;

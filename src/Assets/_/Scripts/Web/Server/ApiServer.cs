@@ -69,7 +69,7 @@ namespace app.web.server
         {
             get
             {
-                return App.imageServer;
+                return App.cardThumnailImageServer;
             }
         }
     }

@@ -18,7 +18,7 @@ namespace app.scene.title.request
         public IEnumerator バージョン確認()
         {
             string version = app.data.DataInterface.setting.pabase.ver;
-            bool updated = string.Compare(Define.version, version) < 0;
+            bool updated = new System.Version(Define.version) < new System.Version(version);
             if (updated)
             {
                 Debug.Log("アプリ更新有り");

@@ -29,7 +29,7 @@ namespace app.web.contents
 		{
 			get
 			{
-				return App.cardThumnailImageServer;
+				return App.imageServer;
 			}
 		}
 	}
