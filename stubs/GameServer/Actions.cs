@@ -64,7 +64,7 @@ namespace GameServer
 					new { name = "おしらせ", link = "--おしらせ--", tag = "", param = "" },
 					new { name = "メール", link = "--メール--", tag = "", param = "" },
 					new { name = "オプション", link = "--オプション--", tag = "", param = "" },
-					new { name = "ヘルプ", link = WebUrl + "help", tag = "", param = "" },   // the others menu opens http://, https:// and ihttp:// links
+					new { name = "ヘルプ", link = WebUrl + "help?lang=ja", tag = "", param = "" },   // the others menu opens http://, https:// and ihttp:// links
 					new { name = "利用規約", link = "http://" + WebHost + "/www/terms", tag = "利用規約", param = "" },
 					new { name = "プライバシーポリシー", link = "http://" + WebHost + "/www/privacy", tag = "プライバシーポリシー", param = "" },
 					new { name = "キャンペーン", link = "--dialog--", tag = "", param = "title:=キャンペーン開催中&message:=期間中はドロップが出やすくなります。" },

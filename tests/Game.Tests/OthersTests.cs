@@ -20,7 +20,7 @@ namespace Game.Tests
 				Assert.Equal(new[] { "おしらせ", "メール", "オプション", "ヘルプ", "利用規約", "プライバシーポリシー", "キャンペーン", "サポート", "パズドラ連動", "その他" }, labels);
 
 				game.TapRow("ヘルプ");                                               // a link
-				Assert.Contains(StandIn.Engine.OpenedUrls, u => u.StartsWith("https://www.radar.example/www/help?t="));
+				Assert.Contains(StandIn.Engine.OpenedUrls, u => u.StartsWith("https://www.radar.example/www/help?lang=ja&t="));
 				game.TapRow("おしらせ");                                             // an action: its dialog
 				Assert.True(game.RunUntil(() => game.Shows("\"レーダーのおしらせです。\"")));
 				game.Tap("OK");

@@ -122,6 +122,7 @@ namespace app.ui.dialog {
 	
 		System.Collections.IEnumerator open(float delay)
 		{
+			if (delay > 0) yield return wait(delay);
 			onStartOpen();
 			yield return wait(tweenController.TweenScale(0f, 1f, 0.15f, EaseType.easeInQuad, LoopStyle.Once));
 			onEndOpen();

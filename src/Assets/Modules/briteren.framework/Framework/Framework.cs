@@ -105,7 +105,7 @@ public class Framework :briteren.framework.Managers {
         }
         Debug.Log("OpenURL:" + url);
         if(appendTimestamp == true) {
-            url = url + "?t=" + DateTime.Now.ToUnixTime();
+            url = url + (url.Contains("?") ? "&" : "?") + "t=" + DateTime.Now.ToUnixTime();
         }
         if(isIcon == false) {
             Application.OpenURL(url);
@@ -182,8 +182,9 @@ public class Framework :briteren.framework.Managers {
     }
 
     private void setupDevelopment() {
-        using(var environment = new AndroidJavaObject("android.os.Environment")) {
-            var path = environment.CallStatic<AndroidJavaObject>("getExternalStoragePublicDirectory", "Pictures");
+        if(Application.platform != RuntimePlatform.Android) return;
+        using(var environment = new AndroidJavaObject("android.os.Environment"))
+        using(var path = environment.CallStatic<AndroidJavaObject>("getExternalStoragePublicDirectory", "Pictures")) {
             Define.ScreenShot.PICTURES_PATH = path.Call<string>("getPath");
 
             // Pictureはめんどくさいので単純にsdcardの直下に保存します(screenShot.jpg)

@@ -21,7 +21,7 @@ public static class MonoBehaviourExtentions
 
     public static Coroutine BeginCoroutine(this MonoBehaviour monoBehaviour, IEnumerator routine)
     {
-        MonoBehaviour self = routine.Current as MonoBehaviour;
+        MonoBehaviour self = monoBehaviour;
 
         if (self == null)
         {

@@ -128,10 +128,11 @@ namespace briteren.framework.util {
 		/// <param name="evt">Evt.</param>
 		public IEnumerator WaitFor(UnityEvent evt){
 			bool end = false;
-			evt.AsObservable ().Subscribe ((_) => end = true).AddTo (this.gameObject);
+			var subscription = evt.AsObservable ().Subscribe ((_) => end = true).AddTo (this.gameObject);
 			while (!end) {
 				yield return null;
 			}
+			subscription.Dispose ();
 		}
 		
 		public IEnumerator WaitFor<T> (IObservable<T> observable){

@@ -167,8 +167,8 @@ namespace app.ui.parts
 
 			float right = m_Right * sprite.scale.x;
 			float left = m_Left * sprite.scale.x;
-			float top = m_Top * sprite.scale.x;
-			float buttom = m_Buttom * sprite.scale.x;
+			float top = m_Top * sprite.scale.y;
+			float buttom = m_Buttom * sprite.scale.y;
 
 			float l = left / (sprite.size.x / totalWidth);
 			float r = right / (sprite.size.x / totalWidth);
@@ -203,8 +203,8 @@ namespace app.ui.parts
 			
 			float right = m_Right * sprite.scale.x;
 			float left = m_Left * sprite.scale.x;
-			float top = m_Top * sprite.scale.x;
-			float buttom = m_Buttom * sprite.scale.x;
+			float top = m_Top * sprite.scale.y;
+			float buttom = m_Buttom * sprite.scale.y;
 			
 			for (int i=0; i<POINT_COUNT; i++) {
 				vertexs[i].z = size.z;

@@ -115,7 +115,7 @@ namespace app.ui.parts
 				return sprite.atlas;
 			}
 			set{
-				if(atlas == null) { return; }
+				if(value == null) { return; }
 
 				string textureName = m_Sprite.GetTextureName();
 				sprite.SetAtlas(value);

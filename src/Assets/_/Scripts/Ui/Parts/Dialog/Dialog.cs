@@ -119,7 +119,7 @@ namespace app.ui.parts.dialog
                 var layout = GetComponent<VerticalLayoutGroup>();
                 preferdHeight += layout.padding.top;
                 preferdHeight += layout.padding.bottom;
-                preferdHeight += layout.spacing * layouts.Count;
+                preferdHeight += layout.spacing * Mathf.Max(layouts.Count - 1, 0);
             }
 
             return preferdHeight;

@@ -71,7 +71,10 @@ namespace app.ui.parts.menu
         {
             _title.transform.SetLocalPosX(MENU_TITLE_SLIDE_SATART_POSITION_X);
             _button.gameObject.transform.SetLocalPosX(CONTENT_SATART_POSITION_X);
-            _content.gameObject.transform.SetLocalPosX(CONTENT_SATART_POSITION_X);
+            if (_content != null)
+            {
+                _content.gameObject.transform.SetLocalPosX(CONTENT_SATART_POSITION_X);
+            }
             return this;
 
         }
