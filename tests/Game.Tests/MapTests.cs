@@ -202,6 +202,10 @@ namespace Game.Tests
 			using (var game = new Game())
 			{
 				OnMap(game);
+				var culture = System.Globalization.CultureInfo.CurrentCulture;
+				System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");   // a phone that writes decimal commas
+				try { Assert.Equal(Lat, app.native.NativeBridge.GetGpsLastData().latitude); }
+				finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
 				Walk(game, 6, 50);
 				var walked = Walked;
 				Assert.True(walked > 0);

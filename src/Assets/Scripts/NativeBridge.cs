@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 namespace app.native {
 public class NativeBridge {
@@ -303,19 +304,19 @@ public class NativeBridge {
 		
 		string[] retList = retStr.Split(',');
 		
-		if( double.Parse(retList[1])==0.0  && double.Parse(retList[2]) == 0.0) {
+		if( double.Parse(retList[1], CultureInfo.InvariantCulture)==0.0  && double.Parse(retList[2], CultureInfo.InvariantCulture) == 0.0) {
 			return null;
 		}
 		
 		app.system.Gps.Data result = new app.system.Gps.Data();
 		result.mode = retList[0];
-		result.latitude = double.Parse(retList[1]);
-		result.longitude = double.Parse(retList[2]);
-		result.altitude = float.Parse(retList[3]);
-		result.horizontalAccuracy = float.Parse(retList[6]);
+		result.latitude = double.Parse(retList[1], CultureInfo.InvariantCulture);
+		result.longitude = double.Parse(retList[2], CultureInfo.InvariantCulture);
+		result.altitude = float.Parse(retList[3], CultureInfo.InvariantCulture);
+		result.horizontalAccuracy = float.Parse(retList[6], CultureInfo.InvariantCulture);
 		result.verticalAccuracy = 0;
 		
-		double milliSec = double.Parse(retList[9]) / 1000.0;
+		double milliSec = double.Parse(retList[9], CultureInfo.InvariantCulture) / 1000.0;
 		result.timestamp = (long)milliSec;
 		
 		return result;

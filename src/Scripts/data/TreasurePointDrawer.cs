@@ -143,6 +143,7 @@ public class TreasurePointDrawer : CoroutineBehaviour
             Messages.GetMessage("トレジャーの更新に失敗しました。"),
             () =>
             {
+                m_TextureList.Remove(m_TextureId);
                 _locks.release(this.gameObject);
             },
             null,

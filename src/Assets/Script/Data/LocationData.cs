@@ -30,7 +30,7 @@ namespace app.data
 			verticalAccuracy = _data.verticalAccuracy;
 			date = new System.DateTime( 1970, 1, 1, 0, 0, 0, DateTimeKind.Utc ).AddSeconds( _data.timestamp ).ToLocalTime();
 			mode = _data.mode;
-			status = LocationServiceStatus.Running;
+			status = _status;
 		}
 		
 		public GpsLocation (double _longitude, double _latitude)

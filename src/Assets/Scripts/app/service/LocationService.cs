@@ -79,6 +79,7 @@ namespace app.service
         public void suspend()
         {
             StopAllCoroutines();
+            search = false;
             _gps.stop();
         }
 
@@ -147,7 +148,7 @@ namespace app.service
                     continue;
                 }
 
-                if (last.timestamp >= current.timestamp)
+                if (last.timestamp >= current.timestamp && time < maxTime)
                 {
                     yield return null;
                     continue;

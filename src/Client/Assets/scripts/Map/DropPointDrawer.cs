@@ -115,6 +115,7 @@ public class DropPointDrawer : CoroutineBehaviour {
 
 	/// <summary>ドロップポイント取得可能モード</summary>
 	private void chnageToTapableMode() {
+		m_Collider.enabled = true;
 
 		for (int cnt = 0; cnt < m_EffectObj.Length; cnt++) {
 			if (m_EffectObj[cnt] == null) {

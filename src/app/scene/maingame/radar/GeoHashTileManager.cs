@@ -44,7 +44,7 @@ namespace app.scene.maingame.radar
 		public void reset()
 		{
 			foreach (var child in getChildren()) {
-				GameObject.Destroy(this.gameObject);
+				GameObject.Destroy(child);
 			}
 		}
 		

@@ -40,6 +40,10 @@ namespace app.flow.system
 
 				yield return new WaitForSeconds (1.5f); //1.5秒間
 			}
+			else
+			{
+				this.Close ();
+			}
 
 		}
 

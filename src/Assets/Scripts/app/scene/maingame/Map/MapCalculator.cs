@@ -142,7 +142,7 @@ using UniRx;
 				
 				//扁平率による補正量
 				double g = f / 8 * (((Math.Sin(x) - x) * (Math.Pow(Math.Sin(p1) + Math.Sin(p2), 2)) / (Math.Pow(Math.Cos(x / 2), 2)))
-				                     - ((Math.Sin(x) - x) * (Math.Pow((Math.Sin(p1) - Math.Sin(p2)), 2)) / (Math.Pow(Math.Sin(x), 2))));
+				                     - ((Math.Sin(x) + x) * (Math.Pow((Math.Sin(p1) - Math.Sin(p2)), 2)) / (Math.Pow(Math.Sin(x / 2), 2))));
 				
 				dist = a * (x + g);
 				
