@@ -36,7 +36,7 @@ namespace app
 						if (kvp.Length == 2)
 						{
 							var key = kvp[0];
-							var val = System.Uri.UnescapeDataString(kvp[1]);
+							var val = kvp[1];
 							
 							list[key] = val;
 						}
