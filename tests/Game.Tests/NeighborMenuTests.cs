@@ -34,7 +34,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheMenuListsTheSyncedNeighboursAndTheUpdateShowsTheServersNewListThenWaits()
 		{
-			using (var game = new Game(server => server.ExtraNeighbors.AddRange(new[] { Seed(1), new GameServer.NeighborSeed { Pid = 300000002, Name = "助っ人2", Rank = 20, LeaderId = 99 } })))    // 助っ人2's leader is no card of the master's
+			using (var game = new Game(server => { server.ExtraNeighbors.AddRange(new[] { Seed(1), Seed(2) }); server.ExtraNeighbors[1].LeaderId = 99; }))    // 助っ人2's leader is no card of the master's
 			{
 				game.MainGame();
 				var menu = game.Footer<NeighborMenu>(3);
