@@ -320,7 +320,11 @@ public class FreeSprite : MonoBehaviour {
       return;
     }
 
-    GameObject.Destroy(m_Mesh);
+    if (Application.isPlaying) {
+      GameObject.Destroy(m_Mesh);
+    } else {
+      GameObject.DestroyImmediate(m_Mesh);
+    }
     m_Mesh = null;
   }
 }

@@ -12,6 +12,7 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static RuntimePlatform platform => RuntimePlatform.Android;
+		public static bool isPlaying => true;
 		public static string persistentDataPath
 		{
 			get

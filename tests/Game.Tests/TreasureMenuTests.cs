@@ -85,6 +85,11 @@ namespace Game.Tests
 				var read = new ZXing.BarcodeReaderGeneric().Decode(new ZXing.RGBLuminanceSource(rgba, texture.width, texture.height, ZXing.RGBLuminanceSource.BitmapFormat.RGBA32));
 				Assert.Equal(code.Code, read?.Text);
 				Assert.Contains(code.Expires.Month + "/" + code.Expires.Day, Text(preview, "_expirationText"));
+
+				// the code's award ends while the list is open: its row hides
+				app.data.DataInterface.masterData.treasureAwardMaster.Single(a => a.taid == 31).finish = Framework.clientTime;
+				game.Run(0.1f);
+				Assert.False(row.gameObject.activeSelf);
 			}
 		}
 	}

@@ -175,8 +175,10 @@ public class Framework :briteren.framework.Managers {
             try {
                 target.InvokeMember("Register", BindingFlags.InvokeMethod, null, null, new object[] {
                 });
-            } catch(Exception e) {
+            } catch(MissingMethodException) {
                 // 登録されていない場所は無視
+            } catch(Exception e) {
+                Debug.LogException(e);
             }
         }
     }

@@ -17,7 +17,6 @@ namespace app.scene.maingame.header
 		Image[] m_Commma =new Image[2];
 
 
-		[SerializeField]
 		public int movingDistance
 		{
 			set

@@ -93,6 +93,7 @@ namespace  app.scene.maingame.map {
 			if (m_Flag) {
 				yield break;
 			}
+			m_Flag = true;
 			
 			this.alpha = 0;
 			this.ParamUpdate();

@@ -208,7 +208,14 @@ public class Circle : MonoBehaviour
 			return;
 		}
 		
-		Destroy(m_Mesh);
+		if (Application.isPlaying)
+		{
+			Destroy(m_Mesh);
+		}
+		else
+		{
+			DestroyImmediate(m_Mesh);
+		}
 		m_Mesh = null;
 	}
 }

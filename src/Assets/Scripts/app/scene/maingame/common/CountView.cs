@@ -120,6 +120,10 @@ namespace app.scene.maingame.common {
 
 			//「カウント表示文字」を更新
 			this._countText.text = value.ToString();
+
+			//ゼロ時は表示フラグに従う
+			this._panel.enabled = this._dispOnZero || this.count != 0;
+			this._countText.enabled = this._dispOnZero || this.count != 0;
 		}
 
 		//更新

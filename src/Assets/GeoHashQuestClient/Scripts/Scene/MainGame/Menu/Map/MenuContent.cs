@@ -33,7 +33,7 @@ namespace app.scene.maingame.menu.map
 		 */
 		public static MenuContent create(GameObject parent)
 		{
-			return loadPrefabFromResources<MenuContent>(parent, prefabPath);
+			return loadPrefabFromResources<MenuContent>(prefabPath, parent);
 		}
 
 		/*

@@ -67,10 +67,12 @@ namespace app.scene.maingame.menu.treasure.qr
                                 使用期限日時 = px_code.使用期限日時,
                                 報酬名 = award.name,
                                 報酬画像パス = award.iconImagePath,
+                                報酬 = award,
                             };
 
                             var listviewitem = ListViewItem.create(_listView.itemRoot)
                                 .setup(data);
+                            _listViewItems.Add(listviewitem);
                         } catch {
                             Debug.Log("QR Award not found in master");
                         }

@@ -47,7 +47,7 @@ namespace app.scene.maingame.menu.treasure
          */
         public static MenuContent create(GameObject parent)
 		{
-			return loadPrefabFromResources<MenuContent>(parent, prefabPath);
+			return loadPrefabFromResources<MenuContent>(prefabPath, parent);
 		}
 
 		/*

@@ -99,7 +99,7 @@ namespace app.scene.maingame.menu.treasure.qr
          */
         public static ListViewItem create(GameObject parent)
         {
-            var instance = loadPrefabFromResources<ListViewItem>(parent, prefabPath);
+            var instance = loadPrefabFromResources<ListViewItem>(prefabPath, parent);
             
             return instance;
         }
@@ -138,6 +138,7 @@ namespace app.scene.maingame.menu.treasure.qr
         public ListViewItem setup(Data data)
         {
             _data = data;
+            _award = data.報酬;
 
             _frame.sprite = uGUIHelper.GetSprite("Atlas_menu2", "plate_treasure_event_");
             _special.SetActive(true);
@@ -285,6 +286,11 @@ namespace app.scene.maingame.menu.treasure.qr
              * 報酬画像
              */
             public string 報酬画像パス;
+
+            /*
+             * 報酬情報
+             */
+            public Award 報酬;
         }
 
         /*
