@@ -122,8 +122,9 @@ namespace app.scene.maingame.common {
 			this._countText.text = value.ToString();
 
 			//ゼロ時は表示フラグに従う
-			this._panel.enabled = this._dispOnZero || this.count != 0;
-			this._countText.enabled = this._dispOnZero || this.count != 0;
+			bool visible = this._dispOnZero || this.count != 0;
+			this._panel.enabled = visible;
+			this._countText.enabled = visible;
 		}
 
 		//更新
