@@ -1,4 +1,4 @@
-// Stands in for UniRx's core types: Unit (a class, as in the old UniRx the game was written against: it passes null),
+// Stands in for UniRx's core types: Unit (a class, written from its callers: the game passes null for it),
 // Tuple of six (MapCalculator.GetWordmapInfo), Subject, ReactiveProperty (replays its value on Subscribe), IConnectableObservable, CompositeDisposable, Disposable, and Subscribe(...) /
 // AddTo(...) extensions.
 using System;
