@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-public static class ObjectExtentions
+public static partial class ObjectExtentions
 {
     public static bool isNull(this object obj)
     {

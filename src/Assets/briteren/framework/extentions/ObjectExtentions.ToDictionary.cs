@@ -1,7 +1,7 @@
 using System.Reflection;
 using System.Collections.Generic;
 
-public static class ObjectExtentions2
+public static partial class ObjectExtentions
 {
     public static Dictionary<string, object> ToDictionary(
         this object self, 
