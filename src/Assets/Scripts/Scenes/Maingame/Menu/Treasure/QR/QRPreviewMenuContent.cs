@@ -42,10 +42,10 @@ namespace app.scene.maingame.menu.treasure.qr
             }
 
 			var menu = getComponentForParentDirection<Menu>();
-            var amount = menu.gameObject
+            var request = menu.gameObject
                 .AddComponent<WaitForComplete>()
                 .setup(prepare());
-			menu.inputBlocking.locks.get(amount);
+			menu.inputBlocking.locks.get(request);
             return this;
         }
 

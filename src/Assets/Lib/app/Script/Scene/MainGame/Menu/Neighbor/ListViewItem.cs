@@ -25,7 +25,7 @@ namespace app.scene.maingame.menu.neighbor
         [SerializeField] private GameObject _officialRecognition;
         [SerializeField] private GameObject _playerAttributeAnchor;
         private PlayerAttribute _playerAttribute;
-        private MonsterThumbnail _leaderThumbnail0;
+        private MonsterThumbnail _leaderThumbnail;
         [SerializeField] private Text _playerRankText;
         [SerializeField] private Button _protectButton;
         [SerializeField] private Button _unProtectButton;
@@ -95,8 +95,8 @@ namespace app.scene.maingame.menu.neighbor
             _playerAttribute.setup(neighbor.attribute, neighbor.crowns);
 
             var monsterThumbnailData = MonsterThumbnail.Data.create(neighbor.leader);
-            _leaderThumbnail0 = MonsterThumbnail.createAndSetup(_leaderThumbnailAnchor, monsterThumbnailData,true);
-            _leaderThumbnail0.SetActive(true);
+            _leaderThumbnail = MonsterThumbnail.createAndSetup(_leaderThumbnailAnchor, monsterThumbnailData,true);
+            _leaderThumbnail.SetActive(true);
         }
 
         private string usedExpirationFormat(DateTime from, DateTime to)

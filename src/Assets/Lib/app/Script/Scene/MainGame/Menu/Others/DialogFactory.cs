@@ -71,18 +71,18 @@ namespace app.scene.maingame.menu.others
 
 		public static app.ui.dialog.Dialog サポートダイアログの作成(string param)
 		{
-			string _;
-			_  = string.Empty;
-			_ += Messages.GetMessage("＜あなたのID＞");
-			_ += "\n";
-			_ += app.data.DataInterface.account.displayForUser;
-			_ += "\n\n\n";
+			string contents;
+			contents  = string.Empty;
+			contents += Messages.GetMessage("＜あなたのID＞");
+			contents += "\n";
+			contents += app.data.DataInterface.account.displayForUser;
+			contents += "\n\n\n";
 
 			return app.ui.dialog.OKボタン付きダイアログ.create()
 				.setup(
 					title: "サポートダイアログ",
 					message: Messages.GetMessage("サポート"),
-					contents: _,
+					contents: contents,
 					onOK: () => {},
 					onSetupContent: textView => {
 						app.ui.parts.button.Button button = ResourceManager.Instanciate<app.ui.parts.button.Button>("Prefabs/Ui/Parts/Button/Button", textView.gameObject);
