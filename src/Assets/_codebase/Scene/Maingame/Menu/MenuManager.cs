@@ -89,10 +89,7 @@ namespace app.scene.maingame.menu
             }
 
             // Menu Chnage Request作成
-            var request = gameObject.AddComponent<ChangeMenu>().setup(changeMenu(func));
-
-
-            return request;
+            return gameObject.AddComponent<ChangeMenu>().setup(changeMenu(func));
         }
 
 
@@ -104,9 +101,7 @@ namespace app.scene.maingame.menu
                 return null;
             }
 
-            var request = gameObject.AddComponent<BackMenu>().setup(backMenu());
-
-            return request;
+            return gameObject.AddComponent<BackMenu>().setup(backMenu());
         }
 
 

@@ -35,8 +35,7 @@ namespace app.scene.maingame.menu
 
         public new static MenuTitle create(GameObject parent)
         {
-            var obj = briteren.framework.resource.ResourceManager.Instanciate<MenuTitle>(prefabPath, parent);
-            return obj;
+            return briteren.framework.resource.ResourceManager.Instanciate<MenuTitle>(prefabPath, parent);
         }
     }
 }

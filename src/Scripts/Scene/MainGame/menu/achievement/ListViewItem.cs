@@ -181,8 +181,7 @@ namespace app.scene.maingame.menu.achievement
 				{
 					layout.setupContent<DetailView>(anchor => 
 					{
-						var view = DetailView.create(anchor).setup(achievementStatus);
-						return view;
+						return DetailView.create(anchor).setup(achievementStatus);
 					});
 				},
 				onOKButtonSelected : () => 

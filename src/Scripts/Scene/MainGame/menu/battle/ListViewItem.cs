@@ -58,8 +58,7 @@ namespace app.scene.maingame.menu.battle
 
 		public static ListViewItem create(GameObject parent)
 		{
-			var listViewItem = ListViewItem.loadPrefabFromResources<ListViewItem>(prefabPath, parent);
-			return listViewItem;
+			return ListViewItem.loadPrefabFromResources<ListViewItem>(prefabPath, parent);
 		}
 
 		public ListViewItem setup(Data data)

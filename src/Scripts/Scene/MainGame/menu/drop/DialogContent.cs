@@ -36,8 +36,7 @@ namespace app.scene.maingame.menu.drop
 		}
 		public static DialogContent create( GameObject parent )
 		{
-			var script = parent.loadPrefabFromResources<DialogContent>( prefabPath );
-			return	script;
+			return	parent.loadPrefabFromResources<DialogContent>( prefabPath );
 		}
 
 		public string body

@@ -57,8 +57,7 @@ namespace app.scene.maingame.menu.drop
 
 		public static DropExchangeRate create( GameObject parent )
 		{
-			var script = parent.loadPrefabFromResources<DropExchangeRate>( prefabPath );
-			return	script;
+			return	parent.loadPrefabFromResources<DropExchangeRate>( prefabPath );
 		}
 
 		// ========================================================================================

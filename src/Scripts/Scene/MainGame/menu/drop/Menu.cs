@@ -19,8 +19,7 @@ namespace app.scene.maingame.menu.drop
 			.setupTitle( Messages.GetMessage( "ドロップ" ) , "icon_drop_title_" )
 			.setupContent<MenuContent>(
 				( anchor ) => {
-					var content = MenuContent.create( anchor ).setup( tabPageType );
-					return	content;
+					return	MenuContent.create( anchor ).setup( tabPageType );
 				}
 			);
 

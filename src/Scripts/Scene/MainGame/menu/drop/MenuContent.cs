@@ -18,8 +18,7 @@ namespace app.scene.maingame.menu.drop
 
 		public static MenuContent create( GameObject parent )
 		{
-			var script = parent.loadPrefabFromResources<MenuContent>( prefabPath );
-			return	script;
+			return	parent.loadPrefabFromResources<MenuContent>( prefabPath );
 		}
 
 		public TabPages tabPages {

@@ -65,11 +65,9 @@ namespace app.scene.maingame.menu.mail
 
         private Dialog メール最大件数超えダイアログ作成()
         {
-            Dialog dialog = null;
-            dialog = OKボタン付きダイアログ.create().setup("メール受け取り上限", Messages.GetMessage("メール受け取り上限"), Messages.GetMessage("メール受け取り上限/文言"), () =>
+            return OKボタン付きダイアログ.create().setup("メール受け取り上限", Messages.GetMessage("メール受け取り上限"), Messages.GetMessage("メール受け取り上限/文言"), () =>
             {
             });
-            return dialog;
         }
     }
 }

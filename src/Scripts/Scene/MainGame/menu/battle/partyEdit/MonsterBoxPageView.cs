@@ -15,8 +15,7 @@ namespace app.scene.maingame.menu.battle.partyEdit
 
 		public static MonsterBoxPageView create(GameObject parent)
 		{
-			var listViewItem = MonsterBoxPageView.loadPrefabFromResources<MonsterBoxPageView>(prefabPath, parent);
-			return listViewItem;
+			return MonsterBoxPageView.loadPrefabFromResources<MonsterBoxPageView>(prefabPath, parent);
 		}
 
 		public MonsterBoxPageView setup(GameObject scrollRect, GameObject scrollContent, GameObject ghostRoot)

@@ -41,8 +41,7 @@ namespace app.scene.maingame.menu.battle.partyEdit
 
 		public static MonsterBoxView create(GameObject parent)
 		{
-			var listViewItem = MonsterBoxView.loadPrefabFromResources<MonsterBoxView>(prefabPath, parent);
-			return listViewItem;
+			return MonsterBoxView.loadPrefabFromResources<MonsterBoxView>(prefabPath, parent);
 		}
 
 		public MonsterBoxView setup()

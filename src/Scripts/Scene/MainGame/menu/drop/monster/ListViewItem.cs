@@ -19,8 +19,7 @@ namespace app.scene.maingame.menu.drop.monster
 
 		public static ListViewItem create( GameObject parent )
 		{
-			var script = parent.loadPrefabFromResources<ListViewItem>( prefabPath );
-			return	script;
+			return	parent.loadPrefabFromResources<ListViewItem>( prefabPath );
 		}
 	}
 }

@@ -103,8 +103,7 @@ namespace app.scene.maingame.menu.drop.request
 				"確認ダイアログ",
 				_award.name,
 				( anchor ) => {
-					var content = DialogContent.create( anchor ).setup( _award );
-					return	content;
+					return	DialogContent.create( anchor ).setup( _award );
 				},
 				
 				() => {

@@ -74,8 +74,7 @@ namespace app.scene.maingame.menu.drop.wallpaper
                 {
                     dialog.setupContent<Preview>((anchor) =>
                     {
-                        var preview = Preview.create(anchor).setup(award);
-                        return preview;
+                        return Preview.create(anchor).setup(award);
                     });
                 },
                 () =>

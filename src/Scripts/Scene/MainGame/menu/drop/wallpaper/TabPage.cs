@@ -33,8 +33,7 @@ namespace app.scene.maingame.menu.drop.wallpaper
 
             StartCoroutine(observe(() =>
             {
-                var dialog = (wallpapers.Count() != DataInterface.dropAwardManager.wallpapers().Count());
-                return dialog;
+                return wallpapers.Count() != DataInterface.dropAwardManager.wallpapers().Count();
             }));
         }
     }

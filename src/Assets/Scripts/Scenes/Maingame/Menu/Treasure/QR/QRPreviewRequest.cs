@@ -49,17 +49,15 @@ namespace app.scene.maingame.menu.treasure.qr
 		}
 
 		private Dialog QRダイアログ作成(string title, DateTime expiration, string code, int version) {
-			var dialog = app.ui.dialog.OKボタン付きダイアログ.create()
+			return app.ui.dialog.OKボタン付きダイアログ.create()
 				.setup("QRダイアログ", Messages.GetMessage("QR付きトレジャーGET"), frame => {
 					frame.setupContent<QRPreview>(anchor => {
-						var content = QRPreview.create(anchor)
+						return QRPreview.create(anchor)
 							.setup(code, version, expiration);
-						return content;
 					});
 				}, () => {
 					Destroy(this);
 				});
-			return dialog;
 		}
 	}
 }

@@ -23,9 +23,7 @@ namespace app.scene.maingame.menu.battle
 
         public static PartysView create(GameObject parent)
         {
-            var result = BehaviourEx.loadPrefabFromResources<PartysView>(prefabPath, parent);
-
-            return result;
+            return BehaviourEx.loadPrefabFromResources<PartysView>(prefabPath, parent);
         }
 
         #endregion
@@ -34,7 +32,6 @@ namespace app.scene.maingame.menu.battle
 
         public PartysView setup()
         {
-            var monsters = new List<Monster>();
             return this;
         }
 

@@ -96,8 +96,7 @@ namespace app.scene.maingame.menu.codeScan
             string armerDropURL = "https://codes.example/q/";
             if (str.Contains(armerDropURL))
             {
-                var iD = str.Replace(armerDropURL, string.Empty);
-                return iD;
+                return str.Replace(armerDropURL, string.Empty);
             }
             return null;
         }
@@ -295,8 +294,7 @@ namespace app.scene.maingame.menu.codeScan
                 overMonFlag = "\n\n" + Messages.GetMessage("モンスター取得上限超え/文言");
             }
 
-            Dialog dialog = null;
-            dialog = app.ui.dialog.OKボタン付きダイアログ.create().setup(
+            return app.ui.dialog.OKボタン付きダイアログ.create().setup(
                 "コード送信処理成功",
                 Messages.GetMessage("QR読み取り完了"),
                 Messages.GetMessage("QR読み取り完了/文言") + "\n\n" + monsterName + overMonFlag,
@@ -304,13 +302,11 @@ namespace app.scene.maingame.menu.codeScan
                 {
                 }
             );
-            return dialog;
         }
 
         private Dialog パズドラXシリアルコード使用済みエラーダイアログ作成()
         {
-            Dialog dialog = null;
-            dialog = app.ui.dialog.OKボタン付きダイアログ.create().setup(
+            return app.ui.dialog.OKボタン付きダイアログ.create().setup(
                 "パズドラXシリアルコード使用済みエラー",
                 Messages.GetMessage("QR読み取り失敗"),
                 Messages.GetMessage("QR読み取り失敗/文言/使用済"),
@@ -320,13 +316,11 @@ namespace app.scene.maingame.menu.codeScan
                     Destroy(this);
                 }
             );
-            return dialog;
         }
 
         private Dialog パズドラXモンスター有効日時エラーダイアログ作成()
         {
-            Dialog dialog = null;
-            dialog = app.ui.dialog.OKボタン付きダイアログ.create().setup(
+            return app.ui.dialog.OKボタン付きダイアログ.create().setup(
                 "パズドラXモンスター有効日時エラー",
                 Messages.GetMessage("QR読み取り失敗"),
                 Messages.GetMessage("QR読み取り失敗/文言/有効期限"),
@@ -336,7 +330,6 @@ namespace app.scene.maingame.menu.codeScan
                     Destroy(this);
                 }
             );
-            return dialog;
         }
     }
 }

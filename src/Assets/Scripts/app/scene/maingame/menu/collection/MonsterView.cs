@@ -97,17 +97,15 @@ namespace app.scene.maingame.menu.collection
 
 		private Dialog モンスター詳細ダイアログ作成(Monster monster, int monsterCount)
 		{
-			OKボタン付きダイアログ dialog = app.ui.dialog.OKボタン付きダイアログ.create().setup("モンスター詳細ダイアログ", null, delegate(app.ui.dialog.parts.Frame d)
+			return app.ui.dialog.OKボタン付きダイアログ.create().setup("モンスター詳細ダイアログ", null, delegate(app.ui.dialog.parts.Frame d)
 			{
 				d.setupContent(delegate(GameObject anchor)
 				{
-					MonsterDetailView monsterDetailView = MonsterDetailView.create(anchor).setup(monster, monsterCount);
-					return monsterDetailView;
+					return MonsterDetailView.create(anchor).setup(monster, monsterCount);
 				});
 			}, delegate
 			{
 			});
-			return dialog;
 		}
 	}
 }

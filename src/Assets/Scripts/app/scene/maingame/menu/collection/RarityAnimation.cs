@@ -35,8 +35,7 @@ namespace app.scene.maingame.menu.collection
 
 		public static RarityAnimation create( GameObject parent )
 		{
-			var script = parent.loadPrefabFromResources<RarityAnimation>( prefabPath );
-			return	script;
+			return	parent.loadPrefabFromResources<RarityAnimation>( prefabPath );
 		}
 
 		public RarityAnimation setup( string rarity, bool grayOut )

@@ -125,9 +125,7 @@ namespace app.scene.maingame.menu.treasure
          */
         public static ListViewItem create(GameObject parent)
         {
-            var instance = loadPrefabFromResources<ListViewItem>(prefabPath, parent);
-            
-            return instance;
+            return loadPrefabFromResources<ListViewItem>(prefabPath, parent);
         }
 
         /*

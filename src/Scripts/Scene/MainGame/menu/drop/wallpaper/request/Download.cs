@@ -97,7 +97,7 @@ namespace app.scene.maingame.menu.drop.wallpaper.request
 
         private Dialog ダウンロードおよび保存ダイアログ作成()
         {
-            var dialog = YesNoボタン付きダイアログ.create()
+            return YesNoボタン付きダイアログ.create()
             .setup(
                 "壁紙保存",
                 Messages.GetMessage("壁紙保存"),
@@ -110,7 +110,6 @@ namespace app.scene.maingame.menu.drop.wallpaper.request
                 {
                     Destroy(this);
                 });
-            return dialog;
         }
 
         private Dialog 保存完了ダイアログ作成()

@@ -87,13 +87,12 @@ namespace app.scene.maingame.menu.neighbor
 		{
 			if(_listView != null)Destroy(_listView);
 
-			app.ui.parts.listView.ListView list = app.ui.parts.listView.ListView.create(listViewAnchor);
-			_listView = list;
+			_listView = app.ui.parts.listView.ListView.create(listViewAnchor);
 			_listView.gameObject.SetActive(true);
 
 			foreach(app.data.Neighbor neighbor in neighbors.enables())
 			{
-				ListViewItem item = ListViewItem.create(_listView.itemRoot)
+				ListViewItem.create(_listView.itemRoot)
 					.setup(neighbor);
 			}
 

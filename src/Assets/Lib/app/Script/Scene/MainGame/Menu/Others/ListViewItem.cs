@@ -37,8 +37,7 @@ namespace app.scene.maingame.menu.others
 
 		public static ListViewItem create(GameObject parent)
 		{
-			ListViewItem instance = briteren.framework.util.CoroutineBehaviour.loadPrefabFromResources<ListViewItem>(parent, prefabPath);
-			return instance;
+			return briteren.framework.util.CoroutineBehaviour.loadPrefabFromResources<ListViewItem>(parent, prefabPath);
 		}
 
 		public ListViewItem setup(string title, System.Action action)

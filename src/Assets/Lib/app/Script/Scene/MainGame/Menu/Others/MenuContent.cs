@@ -32,7 +32,7 @@ namespace app.scene.maingame.menu.others
 					continue;
 				}
 
-				ListViewItem item = ListViewItem.create(listView.itemRoot)
+				ListViewItem.create(listView.itemRoot)
 					.setup(menuItem.name, menuItem.action);
 			}
 

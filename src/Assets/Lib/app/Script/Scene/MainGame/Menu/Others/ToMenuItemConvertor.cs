@@ -48,7 +48,7 @@ namespace app.scene.maingame.menu.others
 		static Action<string> selectAction(string action)
 		{
 			if(string.IsNullOrEmpty(action))return param => {};
-			if(action.Contains("ihttp://") || action.Contains("http://") || action.Contains("https://"))return param => {string url = action;Framework.OpenURL(url, true);};
+			if(action.Contains("ihttp://") || action.Contains("http://") || action.Contains("https://"))return param => {Framework.OpenURL(action, true);};
 			return MenuActions.find(action);
 		}
 	}

@@ -39,9 +39,7 @@ namespace app.scene.maingame.menu.battle.partyEdit
 
         public static MonsterView create(GameObject parent)
         {
-            MonsterView commandView = BehaviourEx.loadPrefabFromResources<MonsterView>(prefabPath, parent);
-
-            return commandView;
+            return BehaviourEx.loadPrefabFromResources<MonsterView>(prefabPath, parent);
         }
 
         #endregion

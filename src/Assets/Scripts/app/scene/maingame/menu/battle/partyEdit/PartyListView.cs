@@ -34,9 +34,7 @@ namespace app.scene.maingame.menu.battle.partyEdit
 
         public static PartyListView create(GameObject parent)
         {
-            var result = BehaviourEx.loadPrefabFromResources<app.scene.maingame.menu.battle.partyEdit.PartyListView>(prefabPath, parent);
-
-            return result;
+            return BehaviourEx.loadPrefabFromResources<app.scene.maingame.menu.battle.partyEdit.PartyListView>(prefabPath, parent);
         }
 
         #endregion

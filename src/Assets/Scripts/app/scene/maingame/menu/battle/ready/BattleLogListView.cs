@@ -49,9 +49,7 @@ namespace app.scene.maingame.menu.battle.ready
 
         public static BattleLogListView create(GameObject parent)
         {
-            var result = BehaviourEx.loadPrefabFromResources<BattleLogListView>(prefabPath, parent);
-
-            return result;
+            return BehaviourEx.loadPrefabFromResources<BattleLogListView>(prefabPath, parent);
         }
 
         #endregion
@@ -66,7 +64,7 @@ namespace app.scene.maingame.menu.battle.ready
 
             foreach (var battleLog in battleLogList)
             {
-            var battleView = BattleLogView.create(itemRoot).setup(battleLog);
+            BattleLogView.create(itemRoot).setup(battleLog);
             }
             }, false);
             listView.gameObject.SetActive(true);

@@ -44,9 +44,7 @@ namespace app.scene.maingame.menu.battle.ready
 
         public static BattleLogView create(GameObject parent)
         {
-            var result = BehaviourEx.loadPrefabFromResources<BattleLogView>(prefabPath, parent);
-
-            return result;
+            return BehaviourEx.loadPrefabFromResources<BattleLogView>(prefabPath, parent);
         }
 
         #endregion

@@ -124,13 +124,12 @@ namespace app.scene.maingame.menu.map.request
         /// <returns>The 取得上限ダイアログ作成.</returns>
         private Dialog モンスター取得上限ダイアログ作成()
         {
-            var dialog = OKボタン付きダイアログ.create().setup(
+            return OKボタン付きダイアログ.create().setup(
                 name: "モンスター取得上限超えダイアログ",
 				message: null,
                 caption: Messages.GetMessage("モンスター取得上限超え/文言"),
                 onClickOKButton: () => { }
             );
-            return dialog;
         }
 
         /// <summary>
@@ -139,7 +138,7 @@ namespace app.scene.maingame.menu.map.request
         /// <returns>The モンスター詳細ダイアログ作成.</returns>
         private Dialog モンスター詳細ダイアログ作成(app.data.Monster monster, int monsterCount)
         {
-            var dialog = OKボタン付きダイアログ.create().setup(
+            return OKボタン付きダイアログ.create().setup(
                 name: "モンスター詳細ダイアログ",
 				message: null,
                 setupContentAction: (d) =>
@@ -153,7 +152,6 @@ namespace app.scene.maingame.menu.map.request
                  },
                 onClickOKButton: () => { }
             );
-            return dialog;
         }
     }
 }

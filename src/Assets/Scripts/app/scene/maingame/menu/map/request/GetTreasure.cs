@@ -48,7 +48,6 @@ namespace app.scene.maingame.menu.map.request
             if (this.treasurePoint is app.data.EventBeaconTreasurePoint)
             {
                 Debug.Log("ビーコントレジャー取得: 実行");
-                var beacon = this.treasurePoint as app.data.EventBeaconTreasurePoint;
 
                 string map_id = this.treasurePoint.map_id;
                 string buuid = ((EventBeaconTreasurePointDrawer)this._view).activeBeaconId.buuid;
@@ -167,13 +166,12 @@ namespace app.scene.maingame.menu.map.request
         /// <returns>The ダンジョンGET.</returns>
         private Dialog トレジャー報酬獲得ダイアログ作成()
         {
-            var dialog = OKボタン付きダイアログ.create().setup(
+            return OKボタン付きダイアログ.create().setup(
                 name: "トレジャー報酬獲得ダイアログ作成",
 				message: null,
                 caption: Messages.GetMessage("ダンジョンGET!!"),
                 onClickOKButton: () => { }
             );
-            return dialog;
         }
 
         private Dialog パズドラクロス連動QRトレジャーダイアログ作成(DateTime expiration)
@@ -181,13 +179,12 @@ namespace app.scene.maingame.menu.map.request
             var title = Messages.GetMessage("パズドラクロス連動コードトレジャー");
             var expirationString = string.Format("{0}/{1}/{2}", expiration.Year, expiration.Month, expiration.Day);
             var msg = Messages.GetMessage("パズドラクロス連動コードトレジャー/文言").Replace("%s", expirationString);
-            var dialog = OKボタン付きダイアログ.create().setup(
+            return OKボタン付きダイアログ.create().setup(
                 name: "パズドラクロス連動コードトレジャー",
                 message: title,
                 caption: msg,
                 onClickOKButton: () => { }
             );
-            return dialog;
         }
     }
 }

@@ -83,8 +83,7 @@ namespace app.scene.maingame.menu.map.request
                 var status = src.clone();
                 status.達成数 = status.ノルマ;
 
-                var dialog = 達成内容ダイアログ.create().setup(status);
-                return dialog;
+                return 達成内容ダイアログ.create().setup(status);
             }
             catch
             {
@@ -100,13 +99,12 @@ namespace app.scene.maingame.menu.map.request
         /// <returns>The 達成報酬獲得ダイアログ作成.</returns>
         private Dialog 達成報酬獲得ダイアログ作成()
         {
-            var dialog = OKボタン付きダイアログ.create().setup(
+            return OKボタン付きダイアログ.create().setup(
                 name: "達成報酬獲得ダイアログ",
 				message: null,
                 caption: Messages.GetMessage("達成報酬獲得時"),
                 onClickOKButton: () => { }
             );
-            return dialog;
         }
     }
 }

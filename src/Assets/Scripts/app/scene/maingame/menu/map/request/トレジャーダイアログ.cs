@@ -14,8 +14,7 @@ namespace app.scene.maingame.menu.map.request
     {
         public static トレジャーダイアログ create()
         {
-            var instance = Dialog.create<トレジャーダイアログ>();
-            return instance;
+            return Dialog.create<トレジャーダイアログ>();
         }
 
         public トレジャーダイアログ setup(int stype, int prevStampCount, bool awardGet)

@@ -99,9 +99,7 @@ namespace app.scene.maingame.menu.treasure.qr
          */
         public static ListViewItem create(GameObject parent)
         {
-            var instance = loadPrefabFromResources<ListViewItem>(prefabPath, parent);
-            
-            return instance;
+            return loadPrefabFromResources<ListViewItem>(prefabPath, parent);
         }
 
         /*
