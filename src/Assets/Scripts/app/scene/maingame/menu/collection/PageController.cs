@@ -95,7 +95,7 @@ namespace app.scene.maingame.menu.collection
 			while (true)
 			{
 				angle += deltaAngle;
-				float value = (float)Math.Sin((double)(angle * 0.017453292f));
+				float value = (float)Math.Sin(angle * Mathf.Deg2Rad);
 				_prefab._nextPagePromptButton.GetComponent<Image>().color = new Color(1f, 1f, 1f, value);
 				_prefab._prevPagePromptButton.GetComponent<Image>().color = new Color(1f, 1f, 1f, value);
 				yield return null;
