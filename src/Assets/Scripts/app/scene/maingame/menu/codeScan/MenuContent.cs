@@ -180,7 +180,7 @@ namespace app.scene.maingame.menu.codeScan
 
         Dialog QR未対応フォーマットダイアログ作成()
         {
-            SoundManagerExtentions.requestPlay(Managers.soundManager, SoundResourcesList.Type.QR読み込み失敗, null);
+            Managers.soundManager.requestPlay(SoundResourcesList.Type.QR読み込み失敗, null);
             return app.ui.dialog.OKボタン付きダイアログ.create().setup(
                 "QR未対応フォーマット",
                 Messages.GetMessage("QR読み取り失敗"),
@@ -231,7 +231,7 @@ namespace app.scene.maingame.menu.codeScan
         private System.Collections.IEnumerator 成功(pr_get_px_monster.Response response)
         {
             Debug.Log("コード送信処理/成功");
-            SoundManagerExtentions.requestPlay(Managers.soundManager, SoundResourcesList.Type.QR読み込み成功, null);
+            Managers.soundManager.requestPlay(SoundResourcesList.Type.QR読み込み成功, null);
             if (response.mon != null )
             {
                 DataInterface.monsterCollection.add(response.mon.mid, 1);
@@ -257,7 +257,7 @@ namespace app.scene.maingame.menu.codeScan
         private void 失敗(System.Exception error)
         {
             Debug.LogError("コード送信処理/失敗");
-            SoundManagerExtentions.requestPlay(Managers.soundManager, SoundResourcesList.Type.QR読み込み失敗, null);
+            Managers.soundManager.requestPlay(SoundResourcesList.Type.QR読み込み失敗, null);
 
             if (error is パズドラXシリアルコード使用済みエラー)
             {

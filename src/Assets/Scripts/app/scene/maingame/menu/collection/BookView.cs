@@ -71,7 +71,7 @@ namespace app.scene.maingame.menu.collection
 
 		public void onPageChange()
 		{
-			SoundManagerExtentions.requestPlay(Managers.soundManager, SoundResourcesList.Type.縮尺切り替え);
+			Managers.soundManager.requestPlay(SoundResourcesList.Type.縮尺切り替え);
 			StartCoroutine(onPageChangeAnimation());
 		}
 

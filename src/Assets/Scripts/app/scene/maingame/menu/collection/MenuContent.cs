@@ -47,14 +47,14 @@ namespace app.scene.maingame.menu.collection
 		private void onAchievementButton()
 		{
 			Debug.Log("達成報酬ボタン選択時処理");
-			SoundManagerExtentions.requestPlay(Managers.soundManager, SoundResourcesList.Type.決定);
+			Managers.soundManager.requestPlay(SoundResourcesList.Type.決定);
 			scene.menuManager.requestChangeMenu<app.scene.maingame.menu.achievement.Menu>();
 		}
 
 		private void onSelectCodeScanButton()
 		{
 			Debug.Log("コードスキャンボタン選択時処理");
-			SoundManagerExtentions.requestPlay(Managers.soundManager, SoundResourcesList.Type.決定);
+			Managers.soundManager.requestPlay(SoundResourcesList.Type.決定);
 			WebCamDevice[] devices = WebCamTexture.devices;
 			Debug.Log("カメラ数:" + devices.Length);
 			bool hasCamera = devices.Length > 0;

@@ -91,7 +91,7 @@ namespace app.scene.maingame.menu.collection
 		private void 選択時処理()
 		{
 			Debug.Log("選択時処理");
-			SoundManagerExtentions.requestPlay(Managers.soundManager, SoundResourcesList.Type.決定);
+			Managers.soundManager.requestPlay(SoundResourcesList.Type.決定);
 			モンスター詳細ダイアログ作成(_monster, _monsterCount);
 		}
 

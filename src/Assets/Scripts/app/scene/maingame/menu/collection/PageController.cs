@@ -45,7 +45,7 @@ namespace app.scene.maingame.menu.collection
 			_prefab._prevPageButton.OnClickAsObservable().Subscribe(delegate
 			{
 				Debug.Log("前ページボタン選択時処理");
-				SoundManagerExtentions.requestPlay(Managers.soundManager, SoundResourcesList.Type.決定);
+				Managers.soundManager.requestPlay(SoundResourcesList.Type.決定);
 				int value = Mathf.Clamp(pageIndexProperty.Value - 1, 0, lastPageIndex);
 				pageIndexProperty.SetValueAndForceNotify(value);
 				onPageChange(pageIndexProperty.Value, lastPageIndex);
@@ -53,7 +53,7 @@ namespace app.scene.maingame.menu.collection
 			_prefab._nextPageButton.OnClickAsObservable().Subscribe(delegate
 			{
 				Debug.Log("次ページボタン選択時処理");
-				SoundManagerExtentions.requestPlay(Managers.soundManager, SoundResourcesList.Type.決定);
+				Managers.soundManager.requestPlay(SoundResourcesList.Type.決定);
 				int value = Mathf.Clamp(pageIndexProperty.Value + 1, 0, lastPageIndex);
 				pageIndexProperty.SetValueAndForceNotify(value);
 				onPageChange(pageIndexProperty.Value, lastPageIndex);
