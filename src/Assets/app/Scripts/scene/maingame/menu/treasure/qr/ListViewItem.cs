@@ -209,7 +209,7 @@ namespace app.scene.maingame.menu.treasure.qr
                 .start();
 
             // 押せないように
-            menu.inputBlocking.locks.@get(subTask);
+            menu.inputBlocking.locks.get(subTask);
         }
 
         /*
