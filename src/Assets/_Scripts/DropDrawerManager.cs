@@ -217,8 +217,7 @@ public class ViewManager : CoroutineBehaviour
             if (dropTapCollision != null)
             {
                 // 判定用オブジェクトの親オブジェクトからドロップ描画クラスを取得
-                DropPointDrawer dropDrawer = dropTapCollision.m_ParentObj.GetComponent<DropPointDrawer>();
-                return dropDrawer;
+                return dropTapCollision.m_ParentObj.GetComponent<DropPointDrawer>();
             }
         }
 

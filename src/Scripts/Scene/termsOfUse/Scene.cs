@@ -132,7 +132,7 @@ namespace app.scene.termsOfUse
         {
             var message = Messages.GetMessage("利用規約/同意が必要");
 
-            var dialog = OKボタン付きダイアログファクトリ.メッセージダイアログ作成(
+            return OKボタン付きダイアログファクトリ.メッセージダイアログ作成(
                 "利用規約同意必要ダイアログ",
                 null,
                 message,
@@ -143,7 +143,6 @@ namespace app.scene.termsOfUse
                 null,
                 true
             );
-            return dialog;
         }
 
 
@@ -198,7 +197,7 @@ namespace app.scene.termsOfUse
         {
             var message = Messages.GetMessage("プライバシー・ポリシー/同意が必要");
 
-            var dialog = OKボタン付きダイアログファクトリ.メッセージダイアログ作成(
+            return OKボタン付きダイアログファクトリ.メッセージダイアログ作成(
                 "プライバシー・ポリシー同意必要",
                 null,
                 message,
@@ -209,12 +208,11 @@ namespace app.scene.termsOfUse
                 null,
                 true
             );
-            return dialog;
         }
 
         private Dialog 最終確認ダイアログ作成()
         {
-            var dialog = app.ui.YesNoボタン付きダイアログファクトリ.メッセージダイアログ作成(
+            return app.ui.YesNoボタン付きダイアログファクトリ.メッセージダイアログ作成(
                 "各同意最終確認",
                 null,
                 Messages.GetMessage("各同意最終確認/文言"),
@@ -229,7 +227,6 @@ namespace app.scene.termsOfUse
                 },
                 true
             );
-            return dialog;
         }
     }
 }

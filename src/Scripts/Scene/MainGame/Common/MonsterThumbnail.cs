@@ -118,9 +118,7 @@ namespace app.scene.maingame.common
 			//サムネイル画像
 			var imageName = "m" + string.Format("{0:D4}", data.monsterId) + ".png";
 
-			var imageFilename = imageName;
-
-			カードサムネイル画像のセットアップ(imageFilename);
+			カードサムネイル画像のセットアップ(imageName);
 
 			//詳細表示
 			setupDetail(data, detail);

@@ -163,8 +163,7 @@ namespace app.scene.maingame.common
 		private int calculateCrownNumber(int crownCount)
 		{
 			var crownType = calculateCrownType(crownCount);
-			var result = crownCount - (int)crownType;
-			return result;
+			return crownCount - (int)crownType;
 		}
 	}
 }

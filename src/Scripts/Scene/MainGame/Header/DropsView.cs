@@ -80,7 +80,7 @@ namespace app.scene.maingame.header
 		{
 			DataInterface.drops.Subscribe(drops=>{
 				var localDrops = DataInterface.localDrops;
-				var allDrops = drops + (Drops)localDrops;
+				var allDrops = drops + localDrops;
 				redDropCount = allDrops[Drop.Type.Red];
 				blueDropCount = allDrops[Drop.Type.Blue];
 				greenDropCount = allDrops[Drop.Type.Green];

@@ -16,8 +16,7 @@ namespace app.scene.termsOfUse
 
         public static PrivacyPolicyButton create(GameObject parent)
         {
-            PrivacyPolicyButton py = loadPrefabFromResources<PrivacyPolicyButton>(prefabPath, parent);
-            return py;
+            return loadPrefabFromResources<PrivacyPolicyButton>(prefabPath, parent);
         }
 
     }

@@ -16,8 +16,7 @@ namespace app.scene.termsOfUse
 
         public static TermsOfUseButton create(GameObject parent)
         {
-            TermsOfUseButton ins = loadPrefabFromResources<TermsOfUseButton>(prefabPath, parent);
-            return ins;
+            return loadPrefabFromResources<TermsOfUseButton>(prefabPath, parent);
         }
 
     }

@@ -152,8 +152,7 @@ namespace app.scene.maingame
 
             if (m_CantUseBluetooth)
             {
-                app.ui.dialog.Dialog dialog = Bluetooth状態異常ダイアログ作成();
-                yield return wait(dialog);
+                yield return wait(Bluetooth状態異常ダイアログ作成());
             }
 
             request<request.InterruptionCheck>().start();
@@ -241,9 +240,9 @@ namespace app.scene.maingame
 
         void setupHeaderAndFooterAndBody()
         {
-            _heaer = app.scene.maingame.header.Header.create(sceneSetting.uGuiMiddleLayers).setup() as header.Header;
-            _footer = app.scene.maingame.footer.Footer.create(sceneSetting.uGuiMiddleLayers).setup() as footer.Footer;
-            _body = app.scene.maingame.body.Body.create(sceneSetting.uGuiLowLayers).setup() as body.Body;
+            _heaer = app.scene.maingame.header.Header.create(sceneSetting.uGuiMiddleLayers).setup();
+            _footer = app.scene.maingame.footer.Footer.create(sceneSetting.uGuiMiddleLayers).setup();
+            _body = app.scene.maingame.body.Body.create(sceneSetting.uGuiLowLayers).setup();
         }
     }
 }

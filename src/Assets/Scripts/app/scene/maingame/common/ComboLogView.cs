@@ -11,12 +11,10 @@ namespace app.scene.maingame.common {
 
 		// Viewを作成
 		public static app.scene.maingame.common.ComboLogView create(GameObject parent) {
-			var view = briteren.framework.util.BehaviourEx.loadPrefabFromResources<app.scene.maingame.common.ComboLogView>(
+			return briteren.framework.util.BehaviourEx.loadPrefabFromResources<app.scene.maingame.common.ComboLogView>(
 				prefabPath,
 				parent
 			);
-
-			return view;
 		}
 
 		// セットアップ

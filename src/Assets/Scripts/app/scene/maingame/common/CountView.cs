@@ -21,11 +21,10 @@ namespace app.scene.maingame.common {
 
 		//作成
 		public static app.scene.maingame.common.CountView create(GameObject parent) {
-			var _this = briteren.framework.util.BehaviourEx.loadPrefabFromResources<app.scene.maingame.common.CountView>(
+			return briteren.framework.util.BehaviourEx.loadPrefabFromResources<app.scene.maingame.common.CountView>(
 				prefabPath,
 				parent
 			);
-			return _this;
 		}
 
 		//--[ 変数 ]-----------------------------------------------------
@@ -119,7 +118,7 @@ namespace app.scene.maingame.common {
 			value = this._prefix + value;
 
 			//「カウント表示文字」を更新
-			this._countText.text = value.ToString();
+			this._countText.text = value;
 
 			//ゼロ時は表示フラグに従う
 			bool visible = this._dispOnZero || this.count != 0;

@@ -13,8 +13,7 @@ namespace app.scene.title.request
 
         public static メンテナンスダイアログ create()
         {
-            メンテナンスダイアログ nousedDialog = Dialog.create<メンテナンスダイアログ>();
-            return nousedDialog;
+            return Dialog.create<メンテナンスダイアログ>();
         }
 
         public メンテナンスダイアログ setup()
@@ -47,8 +46,7 @@ namespace app.scene.title.request
                     return textView;
                 }).setupContent(delegate (GameObject anchor)
                 {
-                    var loadingAnimation = LoadingAnimation.create(anchor);
-                    return loadingAnimation;
+                    return LoadingAnimation.create(anchor);
                 });
             });
         }

@@ -9,8 +9,7 @@ namespace app.scene.title.request
     {
         public static メンテナンス無視確認ダイアログ create()
         {
-            メンテナンス無視確認ダイアログ dialog = Dialog.create<メンテナンス無視確認ダイアログ>();
-            return dialog;
+            return Dialog.create<メンテナンス無視確認ダイアログ>();
         }
 
         public メンテナンス無視確認ダイアログ setup(System.Action onOk)

@@ -41,7 +41,7 @@ namespace app.scene.maingame.request
 
         ui.dialog.Dialog ようこそダイアログの作成()
         {
-            var dlg = ui.dialog.OKボタン付きダイアログ.create().setup(
+            return ui.dialog.OKボタン付きダイアログ.create().setup(
                 "ようこそダイアログ"
                 , Messages.GetMessage("ようこそ！")
                 , Messages.GetMessage("ようこそ！/文言")
@@ -50,7 +50,6 @@ namespace app.scene.maingame.request
                 }
 	            , null, true
             );
-            return dlg;
 
         }
 
@@ -65,7 +64,7 @@ namespace app.scene.maingame.request
 
         ui.dialog.Dialog トレジャーを探そうダイアログ作成()
         {
-            var dlg = ui.dialog.OKボタン付きダイアログ.create().setup(
+            return ui.dialog.OKボタン付きダイアログ.create().setup(
                 "パズドラ連動完了"
                 , Messages.GetMessage("パズドラ連動完了")
                 , Messages.GetMessage("パズドラ連動完了/文言")
@@ -74,7 +73,6 @@ namespace app.scene.maingame.request
                 }
 	            , null, true
             );
-            return dlg;
 
         }
     }

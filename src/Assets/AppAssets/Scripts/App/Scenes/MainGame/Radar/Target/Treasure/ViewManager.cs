@@ -101,8 +101,7 @@ namespace app.scene.maingame.radar.target.treasure
 
         public ui.dialog.Dialog トレジャー画像ダウンロード失敗ダイアログ作成()
         {
-            ui.dialog.Dialog dlg = null;
-            dlg = ui.dialog.OKボタン付きダイアログ.create().setup(
+            return ui.dialog.OKボタン付きダイアログ.create().setup(
                 "トレジャー画像再ダウンロード"
                 , null
                 , Messages.GetMessage("トレジャーの更新に失敗しました。")
@@ -112,22 +111,17 @@ namespace app.scene.maingame.radar.target.treasure
                 }
 	            , null, true
             );
-            return dlg;
         }
 
         public int countBeaconTreasure()
         {
             var treasures = this.GetComponentsInChildren<EventBeaconTreasurePointDrawer>(true);
-            var count = (from t in treasures
-                         where t is EventBeaconTreasurePointDrawer
-                         select t as EventBeaconTreasurePointDrawer
-                     into t
+            return (from t in treasures
                          where t != null
                          where t.gameObject != null
                          where t.active
                          where t.ビーコンサーチ範囲内
                          select 1).Count();
-            return count;
         }
 
         public void Start()
