@@ -95,7 +95,7 @@ public class ViewManager : CoroutineBehaviour
 
 		#region ドロップ初期化 - 前と同じ色の材料
 		{
-			if (Radar.instance.radarScale.type == 0)
+			if (Radar.instance.radarScale.type == (int)ScaleType.DROP_TRESURE)
 			{
 				foreach (var drop in dropPoints)
 				{

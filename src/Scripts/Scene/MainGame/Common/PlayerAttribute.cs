@@ -154,9 +154,9 @@ namespace app.scene.maingame.common
 
 		private CrownType calculateCrownType(int crownCount)
 		{
-			if (crownCount >= 30) return CrownType.Gold;
-			if (30 > crownCount && crownCount >= 10) return CrownType.Silver;
-			if (10 > crownCount && crownCount >= 1) return CrownType.Bronze;
+			if (crownCount >= (int)CrownType.Gold) return CrownType.Gold;
+			if ((int)CrownType.Gold > crownCount && crownCount >= (int)CrownType.Silver) return CrownType.Silver;
+			if ((int)CrownType.Silver > crownCount && crownCount >= (int)CrownType.Bronze) return CrownType.Bronze;
 			return CrownType.None;
 		}
 

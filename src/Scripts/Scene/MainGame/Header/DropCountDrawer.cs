@@ -39,9 +39,9 @@ namespace app.scene.maingame.header
 		public void SetCount(Image[] image, int value)
 		{
 			string sufix = string.Empty;
-			if (value >= 99)
+			if (value >= app.data.Drops.DROP_MAX)
 			{
-				value = 99;
+				value = app.data.Drops.DROP_MAX;
 				sufix = "_red";
 			}
 
@@ -56,7 +56,7 @@ namespace app.scene.maingame.header
 			var col1 = new Color(1f, 1f, 1f, 0f);
 
 			m_Max.gameObject.SetActive(true);
-			while (dropCount >= 99)
+			while (dropCount >= app.data.Drops.DROP_MAX)
 			{
 				m_Max.color = Color.Lerp(col1, col0, m_DropsView.wipeParam);
 				for(var cnt = 0; cnt < m_DropCountImage.Length; ++cnt)

@@ -49,19 +49,19 @@ namespace app.scene.maingame.radar {
 			Transform[]	a_objTransform = _bg.transform.GetComponentsInChildren<Transform>(true);
 			float scale = 1.0f;
 			switch( type ){
-			case 0:
+			case RadarScale.Type.大:
 				scale = 1.0f;
 				break;
 
-			case 1:
+			case RadarScale.Type.中:
 				scale = 0.85f;
 				break;
 
-			case 2:
+			case RadarScale.Type.小:
 				scale = 0.75f;
 				break;
 
-			case 3:
+			case RadarScale.Type.最小:
 				scale = 0.7f;
 				break;
 			}
@@ -72,7 +72,7 @@ namespace app.scene.maingame.radar {
 
 				a_objTransform[nCnt].localScale = new Vector3(scale, scale,scale);
 			}
-			var isTileActive = type == 0;
+			var isTileActive = type == RadarScale.Type.大;
 			_tileEffect.SetActive( isTileActive );
 			_tileEffect.transform.localScale = new Vector3( 25.4f * scale, 25.4f * scale, 25.4f * scale );
 		}
