@@ -48,13 +48,11 @@ namespace app.scene.title.request
 
         void 利用規約表示()
         {
-            ListItem listItem;
             foreach (ListItem item in app.data.DataInterface.setting.prpad.other)
             {
-                listItem = item;
-                if (listItem.tag.Contains("利用規約"))
+                if (item.tag.Contains("利用規約"))
                 {
-                    Framework.OpenURL(listItem.action);
+                    Framework.OpenURL(item.action);
                 }
             }
         }

@@ -49,13 +49,11 @@ namespace app.scene.title.request
 
         void プライバシーポリシー表示()
         {
-            ListItem listItem;
             foreach (ListItem item in app.data.DataInterface.setting.prpad.other)
             {
-                listItem = item;
-                if (listItem.tag.Contains("プライバシーポリシー") || listItem.tag.Contains("プライバシー・ポリシー"))
+                if (item.tag.Contains("プライバシーポリシー") || item.tag.Contains("プライバシー・ポリシー"))
                 {
-                    Framework.OpenURL(listItem.action);
+                    Framework.OpenURL(item.action);
                 }
             }
         }
