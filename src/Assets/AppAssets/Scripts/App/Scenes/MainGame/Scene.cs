@@ -168,7 +168,7 @@ namespace app.scene.maingame
 
             使用するサウンドのロード();
 
-            SoundManagerExtentions.requestPlay(Managers.soundManager, app.sound.SoundResourcesList.Type.メイン曲);
+            Managers.soundManager.requestPlay(app.sound.SoundResourcesList.Type.メイン曲);
 
             _radar = app.scene.maingame.radar.Radar.create(sceneSetting.modelRoot);
             _radar.setup();
@@ -208,12 +208,12 @@ namespace app.scene.maingame
 
         void 使用するサウンドのロード()
         {
-            SoundManagerExtentions.prepareResource(Managers.soundManager, app.sound.SoundResourcesList.Type.メイン曲);
-            SoundManagerExtentions.prepareResource(Managers.soundManager, app.sound.SoundResourcesList.Type.メニュー切り替え);
-            SoundManagerExtentions.prepareResource(Managers.soundManager, app.sound.SoundResourcesList.Type.メニュースライドイン);
-            SoundManagerExtentions.prepareResource(Managers.soundManager, app.sound.SoundResourcesList.Type.縮尺切り替え);
-            SoundManagerExtentions.prepareResource(Managers.soundManager, app.sound.SoundResourcesList.Type.サーチボタン);
-            SoundManagerExtentions.prepareResource(Managers.soundManager, app.sound.SoundResourcesList.Type.メールボタン);
+            Managers.soundManager.prepareResource(app.sound.SoundResourcesList.Type.メイン曲);
+            Managers.soundManager.prepareResource(app.sound.SoundResourcesList.Type.メニュー切り替え);
+            Managers.soundManager.prepareResource(app.sound.SoundResourcesList.Type.メニュースライドイン);
+            Managers.soundManager.prepareResource(app.sound.SoundResourcesList.Type.縮尺切り替え);
+            Managers.soundManager.prepareResource(app.sound.SoundResourcesList.Type.サーチボタン);
+            Managers.soundManager.prepareResource(app.sound.SoundResourcesList.Type.メールボタン);
         }
 
         void 初期メニュー設定()

@@ -221,7 +221,7 @@ namespace app.scene.maingame.radar.target.treasure {
 		}
 		
 		public virtual IEnumerator トレジャー取得演出 () {
-            SoundManagerExtentions.requestPlay(Managers.soundManager, app.sound.SoundResourcesList.Type.トレジャー取得);
+            Managers.soundManager.requestPlay(app.sound.SoundResourcesList.Type.トレジャー取得);
 
             _effectRoot.SetActive(false);
 
