@@ -291,10 +291,10 @@ namespace app.data
 			else
 			{
 				treasures = new Treasures();
-				foreach (var poneke in tre)
+				foreach (var kvp in tre)
 				{
-					int i = Int32.Parse(poneke.Key);
-					int pcs = poneke.Value;
+					int i = Int32.Parse(kvp.Key);
+					int pcs = kvp.Value;
 					treasures[i] = pcs;
 				}
 			}

@@ -38,7 +38,7 @@ namespace app.web.api
 				// ApiManagerのキューに積む
 				public static T create<T>() where T : Api
 				{
-						return ApiManager.instance.request2<T>();
+						return ApiManager.instance.enqueueRequest<T>();
 				}
 
 				public void setup(GetRequest request)

@@ -67,7 +67,7 @@ namespace app.web.api
 				}
 
 				// APIリクエスト発行
-				public TServerRequest request2<TServerRequest>() where TServerRequest : ServerRequest {
+				public TServerRequest enqueueRequest<TServerRequest>() where TServerRequest : ServerRequest {
 						TServerRequest request = this.gameObject.AddComponent<TServerRequest>();
 						_queue.Enqueue(request);
 						return request;

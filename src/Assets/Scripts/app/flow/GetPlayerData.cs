@@ -165,8 +165,8 @@ namespace app.flow {
         private void syncMonsterCollection(pr_get_player_data.Response response){
             try{
                 DataInterface.monsterCollection = new MonsterCollection();
-                foreach( var mind in response.mons ) {
-                    DataInterface.monsterCollection.add(mind.mid,1);
+                foreach( var monster in response.mons ) {
+                    DataInterface.monsterCollection.add(monster.mid,1);
                 }
             }
             catch{

@@ -14,7 +14,7 @@ namespace app.resouce {
 			}
 		}
 
-		public string url2 {
+		public string url {
 			get {
 				return App.imageServer + this.fileName;
 			}
@@ -29,7 +29,7 @@ namespace app.resouce {
 		public briteren.framework.resource.Downloader dl {
 			get {
 				var dl = new briteren.framework.resource.Downloader();
-				dl.url = this.url2;
+				dl.url = this.url;
 				dl.header = app.web.api.ApiCrypto.defaltHeaders;
 				return dl;
 			}

@@ -28,8 +28,8 @@ namespace app.data.drop.award
 		/// <summary>
 		/// 更新する
 		/// </summary>
-		/// <param name="gettt">壁紙ID</param>
-		public static void update(HashSet<int> gettt)
+		/// <param name="wallpaperIds">壁紙ID</param>
+		public static void update(HashSet<int> wallpaperIds)
 		{
 		}
 
