@@ -246,7 +246,7 @@ public class NativeBridge {
 	// 画面高さ取得
 	//--------------
 	public static float GetScreenHeight() {
-		return (float)Screen.height;
+		return Screen.height;
 	}
 
 	/// <summary>

@@ -63,7 +63,7 @@ namespace app.web.api
 				{
 						Debug.Log("API: " + _request.actionName);
 						var headers = _request.signed ? ApiCrypto.signedHeaders(_request.actionName + "?" + query) : ApiCrypto.defaltHeaders;
-						var source = briteren.framework.network.Get.create(url, headers, _request.timeOutDuration ?? (float)Define.HttpTimeoutDuration);
+						var source = briteren.framework.network.Get.create(url, headers, _request.timeOutDuration ?? Define.HttpTimeoutDuration);
 						IObservable<WWW> http = source;
 						if(briteren.framework.network.HttpManager.instance != null) http = briteren.framework.network.HttpRequest.create().setup(source);
 						http.Subscribe(new Receiver(this));

@@ -38,7 +38,7 @@ namespace app {
 		System.Collections.IEnumerator 取得<T>(string url, System.Action<T> onSuccess) {
 			bool end = false;
 			System.Exception failure = null;
-			briteren.framework.network.HttpRequest.create().setup(briteren.framework.network.Get.create(url, app.web.api.ApiCrypto.defaltHeaders, (float)Define.HttpTimeoutDuration))
+			briteren.framework.network.HttpRequest.create().setup(briteren.framework.network.Get.create(url, app.web.api.ApiCrypto.defaltHeaders, Define.HttpTimeoutDuration))
 				.Subscribe(www => {
 					try {
 						onSuccess(LitJson.JsonMapper.ToObject<T>(www.text));
