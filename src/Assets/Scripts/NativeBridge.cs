@@ -228,18 +228,16 @@ public class NativeBridge {
 	// ステータスバーの高さ取得
 	//--------------
 	public static float GetStatusBarHeight() {
-		int result = (int)( ( GetStatusBarHeightOrg() / GetScreenHeight() ) * ScreenSize.screenSize.y );
+		return (int)( ( GetStatusBarHeightOrg() / GetScreenHeight() ) * ScreenSize.screenSize.y );
 		
-		return result;
 	}
 	
 	//--------------
 	// ステータスバーの高さ取得
 	//--------------
 	public static float GetStatusBarHeightOrg() {
-		int result = javaObject.Call<int>("GetStatusBarHeight");
+		return javaObject.Call<int>("GetStatusBarHeight");
 		
-		return result;
 	}
 	
 	//--------------

@@ -39,8 +39,7 @@ namespace app.data
 
 		public static int monsterMaxId()
 		{
-			var monsterMaxId = DataInterface.masterData.monsters.Select( kvp => kvp.Value ).Max( monster => monster.モンスターID );
-			return monsterMaxId;
+			return DataInterface.masterData.monsters.Select( kvp => kvp.Value ).Max( monster => monster.モンスターID );
 		}
 
 		public void add(int mid, int count = 1)

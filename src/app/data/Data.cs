@@ -273,12 +273,10 @@ namespace app.data
 	{
 		public static void onChangeTreasures(int stype)
 		{
-			var tmp = DataInterface.treasures.Value;
-			var treasures = tmp;
+			var treasures = DataInterface.treasures.Value;
 
-			int i = stype;
-			treasures[i] = treasures[i] + 1;
-			DataInterface.treasures.SetValueAndForceNotify(tmp);
+			treasures[stype] = treasures[stype] + 1;
+			DataInterface.treasures.SetValueAndForceNotify(treasures);
 		}
 
 		public static void onChangeTreasures(Dictionary<string, int> tre)

@@ -46,9 +46,7 @@ namespace app.data
 		private static double[] GetGeoTile( double longitude, double latitude )
 		{
 			var hash = sharonjl.utils.Geohash.Encode( latitude, longitude, Define.GeoHash.Precision );
-			var decodeResult = sharonjl.utils.Geohash.Decode( hash );
-			
-			return decodeResult;
+			return sharonjl.utils.Geohash.Decode( hash );
 		}
 
 		private static double GetRightGeoTile( double longitude, double latitude, double addLongitude )

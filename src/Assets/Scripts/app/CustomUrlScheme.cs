@@ -7,10 +7,7 @@ namespace app
 	{
 		public static string get()
 		{
-			var scheme = NativeBridge.GetURLScheme()
-				;
-
-			return scheme;
+			return NativeBridge.GetURLScheme();
 		}
 
 		public static Dictionary<string, string> getParameters()

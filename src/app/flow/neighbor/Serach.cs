@@ -9,9 +9,7 @@ namespace app.flow.neighbor
 	{
 		public static app.flow.neighbor.Serach create ()
 		{
-			Serach flow = briteren.framework.flow.Flow.InstanciateFlow<Serach> ();
-			
-			return flow;
+			return briteren.framework.flow.Flow.InstanciateFlow<Serach> ();
 		}
 		
 		public Serach start ()

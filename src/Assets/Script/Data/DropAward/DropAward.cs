@@ -25,8 +25,7 @@ namespace app.data.drop.award
 			get
 			{
 				string daid_4 = string.Format( "{0:D4}", daid ) + ".png";
-				string path = RootPath + daid_4;
-				return	path;
+				return RootPath + daid_4;
 			}
 		}
 
@@ -64,8 +63,7 @@ namespace app.data.drop.award
 	{
 		public static Wallpaper createFrom( app.web.api.pr_download_drop_award.Response.Wallpaper wallpaper )
 		{
-			var instance = Award.createFrom<Wallpaper>( wallpaper );
-			return	instance;
+			return Award.createFrom<Wallpaper>( wallpaper );
 		}
 
 		public string previewImagePath
@@ -73,8 +71,7 @@ namespace app.data.drop.award
 			get
 			{
 				string daid_4 = string.Format( "{0:D4}", daid ) + "_p.png";
-				string path = Award.RootPath + daid_4;
-				return path;
+				return Award.RootPath + daid_4;
 			}
 		}
 	}
@@ -85,8 +82,7 @@ namespace app.data.drop.award
 	{
 		public static Dungeon createFrom( app.web.api.pr_download_drop_award.Response.Dungeon dungeon )
 		{
-			var instance = Award.createFrom<Dungeon>( dungeon );
-			return	instance;
+			return Award.createFrom<Dungeon>( dungeon );
 		}
 	}
 
@@ -96,8 +92,7 @@ namespace app.data.drop.award
 	{
 		public static Monster createFrom( app.web.api.pr_download_drop_award.Response.Monster monster )
 		{
-			var instance = Award.createFrom<Monster>( monster );
-			return	instance;
+			return Award.createFrom<Monster>( monster );
 		}
 	}
 
@@ -138,29 +133,26 @@ namespace app.data.drop.award
 		
 		public IEnumerable<Wallpaper>	wallpapers()
 		{
-			var list = this.master.wallpapers.Values
+			return this.master.wallpapers.Values
 				.Where(award => award.isUnlocked)	// アンロック条件が満たされている.
 				.Where(award => award.isOpen)		// 期間内にある.
 				.OrderBy(award => award.seq);
-			return	list;
 		}
 
 		public IEnumerable<Dungeon>		dungeons()
 		{
-			var list = this.master.dungeons.Values
+			return this.master.dungeons.Values
 				.Where(award => award.isUnlocked)	// アンロック条件が満たされている.
 				.Where(award => award.isOpen)		// 期間内にある.
 				.OrderBy(award => award.seq);
-			return	list;
 		}
 		
 		public IEnumerable<Monster>		monsters()
 		{
-			var list = this.master.monsters.Values
+			return this.master.monsters.Values
 				.Where(award => award.isUnlocked)	// アンロック条件が満たされている.
 				.Where(award => award.isOpen)		// 期間内にある.
 				.OrderBy(award => award.seq);
-			return	list;
 		}
 	}
 }

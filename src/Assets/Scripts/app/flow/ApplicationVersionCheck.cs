@@ -15,9 +15,7 @@ namespace app.flow
 		
 		public static app.flow.ApplicationVersionCheck create ()
 		{
-			var flow = briteren.framework.flow.Flow.InstanciateFlow<app.flow.ApplicationVersionCheck> ();
-
-			return flow;
+			return briteren.framework.flow.Flow.InstanciateFlow<app.flow.ApplicationVersionCheck> ();
 		}
 		
 		public ApplicationVersionCheck start ()

@@ -13,8 +13,7 @@ namespace app.flow {
 		}
 
 		public static app.flow.DateChange create() {
-			var _this = app.flow.DateChange.InstanciateFlow<app.flow.DateChange>();
-			return _this;
+			return app.flow.DateChange.InstanciateFlow<app.flow.DateChange>();
 		}
 
 		// day change flow
@@ -42,7 +41,7 @@ namespace app.flow {
 
 		//日付変更ダイアログの作成
 		private app.ui.dialog.Dialog 日付変更ダイアログの作成() {
-			var dialog = app.ui.dialog.OKボタン付きダイアログ.create()
+			return app.ui.dialog.OKボタン付きダイアログ.create()
 				.setup(
 					"日付変更",
 					null,
@@ -54,7 +53,6 @@ namespace app.flow {
 					null,
 					true
 				);
-			return dialog;
 		}
 
 		//日付変更処理

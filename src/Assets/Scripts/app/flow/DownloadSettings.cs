@@ -5,8 +5,7 @@ namespace app {
 	public class DownloadSettings : briteren.framework.flow.Flow<UniRx.Unit> {
 		// 作成
 		public static app.DownloadSettings create() {
-			var _this = InstanciateFlow<app.DownloadSettings>();
-			return _this;
+			return InstanciateFlow<app.DownloadSettings>();
 		}
 
 		// 開始

@@ -11,9 +11,7 @@ namespace app.flow
 	{
 		public static GetMasterData create ()
 		{
-			GetMasterData flow = briteren.framework.flow.Flow.InstanciateFlow<GetMasterData> ();
-			
-			return flow;
+			return briteren.framework.flow.Flow.InstanciateFlow<GetMasterData> ();
 		}
 		
 		public GetMasterData start (app.data.MasterData.Version version)

@@ -11,8 +11,7 @@ using app.data.drop;
 namespace app.flow {
     public class GetPlayerData : Flow<Unit> {
         public static GetPlayerData create () {
-            var flow = InstanciateFlow <GetPlayerData>();
-            return flow;
+            return InstanciateFlow <GetPlayerData>();
         }
 
         public GetPlayerData start () {

@@ -5,8 +5,7 @@ namespace app {
 	public class Longin : briteren.framework.flow.Flow<UniRx.Unit> {
 		// 作成
 		public static app.Longin create() {
-			var _this = InstanciateFlow<app.Longin>();
-			return _this;
+			return InstanciateFlow<app.Longin>();
 		}
 
 		// 開始

@@ -18,9 +18,7 @@ namespace app.flow
 
 		public static app.flow.Search create ()
 		{
-			Search flow = briteren.framework.flow.Flow.InstanciateFlow<Search> ();
-			
-			return flow;
+			return briteren.framework.flow.Flow.InstanciateFlow<Search> ();
 		}
 		
 		briteren.framework.util.Lock _lock;

@@ -11,8 +11,7 @@ using app.data.drop;
 namespace app.flow {
     public class SyncMasterData : Flow<Unit> {
         public static SyncMasterData create () {
-            var flow = InstanciateFlow <SyncMasterData>();
-            return flow;
+            return InstanciateFlow <SyncMasterData>();
         }
 
         public SyncMasterData start (MasterData.Version version) {

@@ -4,9 +4,7 @@ namespace app.flow {
 	public class SyncToServer : briteren.framework.flow.Flow<UniRx.Unit> {
 		// 作成
 		public static app.flow.SyncToServer create() {
-			var _this = InstanciateFlow<app.flow.SyncToServer>();
-
-			return _this;
+			return InstanciateFlow<app.flow.SyncToServer>();
 		}
 
 		// 開始

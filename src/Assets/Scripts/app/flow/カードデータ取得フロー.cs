@@ -25,8 +25,7 @@ namespace app.flow {
         }
         
         public static カードデータ取得フロー create (GameObject parent) {
-            var flow = InstanciateFlow <カードデータ取得フロー>(parent);
-            return flow;
+            return InstanciateFlow <カードデータ取得フロー>(parent);
         }
 
         public カードデータ取得フロー start (int version) {

@@ -25,8 +25,7 @@ namespace app.flow {
         }
         
         public static トレジャー報酬一覧取得フロー create (GameObject parent) {
-            var flow = InstanciateFlow <トレジャー報酬一覧取得フロー>(parent);
-            return flow;
+            return InstanciateFlow <トレジャー報酬一覧取得フロー>(parent);
         }
 
         public トレジャー報酬一覧取得フロー start (int version) {

@@ -25,8 +25,7 @@ namespace app.flow {
         }
         
         public static ドロップ報酬一覧取得フロー create (GameObject parent) {
-            var flow = InstanciateFlow <ドロップ報酬一覧取得フロー>(parent);
-            return flow;
+            return InstanciateFlow <ドロップ報酬一覧取得フロー>(parent);
         }
 
         public ドロップ報酬一覧取得フロー start (int version) {

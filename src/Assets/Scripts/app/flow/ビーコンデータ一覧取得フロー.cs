@@ -25,8 +25,7 @@ namespace app.flow {
         }
         
         public static ビーコンデータ一覧取得フロー create (GameObject parent) {
-            var flow = InstanciateFlow <ビーコンデータ一覧取得フロー>(parent);
-            return flow;
+            return InstanciateFlow <ビーコンデータ一覧取得フロー>(parent);
         }
 
         public ビーコンデータ一覧取得フロー start (int version) {

@@ -25,8 +25,7 @@ namespace app.flow {
         }
         
         public static モンスター一覧取得フロー create (GameObject parent) {
-            var flow = InstanciateFlow <モンスター一覧取得フロー>(parent);
-            return flow;
+            return InstanciateFlow <モンスター一覧取得フロー>(parent);
         }
 
         public モンスター一覧取得フロー start (int version) {

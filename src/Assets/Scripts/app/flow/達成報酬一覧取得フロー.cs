@@ -26,8 +26,7 @@ namespace app.flow {
         
         public static 達成報酬一覧取得フロー create (GameObject parent) {
             
-            var flow = InstanciateFlow<達成報酬一覧取得フロー>(parent);
-            return flow;
+            return InstanciateFlow<達成報酬一覧取得フロー>(parent);
         }
 
         public 達成報酬一覧取得フロー start (int version) {

@@ -26,8 +26,7 @@ namespace app.service
                 return null;
             }
 
-            var last = new GpsLocation(data, LocationServiceStatus.Running);
-            return last;
+            return new GpsLocation(data, LocationServiceStatus.Running);
         }
 
         static bool search = false;

@@ -38,8 +38,7 @@ namespace app.system
 				horizontalAccuracy = _data.horizontalAccuracy;
 				latitude = _data.latitude;
 				longitude = _data.longitude;
-				double timestamp = _data.timestamp;
-				this.timestamp = (long)timestamp;
+				this.timestamp = (long)_data.timestamp;
 				verticalAccuracy = _data.verticalAccuracy;
 			}
 		}

@@ -5,8 +5,7 @@ namespace app.flow.drop {
 	public class Get : briteren.framework.flow.Flow<UniRx.Unit> {
 		// 作成
 		public static app.flow.drop.Get create() {
-			var _this = InstanciateFlow<app.flow.drop.Get>();
-			return _this;
+			return InstanciateFlow<app.flow.drop.Get>();
 		}
 
 		// 開始

@@ -12,8 +12,7 @@ using app.web.api.error;
 namespace app.flow.mail {
     public class GetList : Flow<Unit> {
         public static GetList create () {
-            var flow = InstanciateFlow <GetList>();
-            return flow;
+            return InstanciateFlow <GetList>();
         }
 
         public GetList start (int mailCount) {

@@ -4,8 +4,7 @@ namespace app.flow.neighbor {
 	public class Get : briteren.framework.flow.Flow<UniRx.Unit> {
 		// 作成
 		public static app.flow.neighbor.Get create() {
-			var _this = InstanciateFlow<app.flow.neighbor.Get>();
-			return _this;
+			return InstanciateFlow<app.flow.neighbor.Get>();
 		}
 
 		// 開始

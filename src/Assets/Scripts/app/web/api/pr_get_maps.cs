@@ -201,16 +201,14 @@ namespace app.web.api
                 public string major
                 {
                     get {
-                        var opt = optionArg(1);
-                        return opt;
+                        return optionArg(1);
                     }
                 }
 
                 public string minor
                 {
                     get {
-                        var opt = optionArg(2);
-                        return opt;
+                        return optionArg(2);
                     }
                 }
 

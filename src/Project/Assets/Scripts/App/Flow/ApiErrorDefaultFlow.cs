@@ -26,8 +26,7 @@ namespace app.flow
 	{
 		public static ApiErrorDefaultFlow create(GameObject parent)
 		{
-			var self = InstanciateFlow<ApiErrorDefaultFlow>(parent);
-			return self;
+			return InstanciateFlow<ApiErrorDefaultFlow>(parent);
 		}
 
 		//---------------------------------------------------------
@@ -93,8 +92,7 @@ namespace app.flow
 	{
 		public static ApiErrorDefaultFlow2 create()
 		{
-			var self = InstanciateFlow<ApiErrorDefaultFlow2>(null);
-			return self;
+			return InstanciateFlow<ApiErrorDefaultFlow2>(null);
 		}
 
 		//---------------------------------------------------------
@@ -135,8 +133,7 @@ namespace app.flow
     {
         public static DownloadBaseJson create()
         {
-            var flow = InstanciateFlow<DownloadBaseJson>();
-            return flow;
+            return InstanciateFlow<DownloadBaseJson>();
         }
 
         /// <summary>
@@ -177,8 +174,7 @@ namespace app.flow
         {
             public static アプリ基本データ取得フロー create(GameObject parent)
             {
-                var flow = InstanciateFlow<アプリ基本データ取得フロー>(parent);
-                return flow;
+                return InstanciateFlow<アプリ基本データ取得フロー>(parent);
             }
 
             /// <summary>
@@ -219,8 +215,7 @@ namespace app.flow
         {
             public static ゲーム設定データ取得フロー create(GameObject parent)
             {
-                var flow = InstanciateFlow<ゲーム設定データ取得フロー>(parent);
-                return flow;
+                return InstanciateFlow<ゲーム設定データ取得フロー>(parent);
             }
 
             /// <summary>

@@ -21,8 +21,7 @@ namespace app.flow.system
 	{
 		public static BeaconTest create()
 		{
-			BeaconTest flow = InstanciateFlow<BeaconTest>();
-			return flow;
+			return InstanciateFlow<BeaconTest>();
 		}
 
 		public BeaconTest start()
@@ -85,7 +84,7 @@ namespace app.flow.system
 		//ビーコンサーチ中ダイアログ
 		Dialog ビーコンサーチ中ダイアログ作成()
 		{
-			Dialog dialog = Dialog.create (
+			return Dialog.create (
 				(Dialog d) =>
 				{
 					d
@@ -102,8 +101,6 @@ namespace app.flow.system
 					;
 
 				});
-
-			return dialog;
 		}
 
 

@@ -11,8 +11,7 @@ namespace app.flow.system {
 		/** Open
 		*/
 		public static app.flow.system.CheckLocationEnable create() {
-			var _this = app.flow.system.CheckLocationEnable.InstanciateFlow<app.flow.system.CheckLocationEnable>();
-			return _this;
+			return app.flow.system.CheckLocationEnable.InstanciateFlow<app.flow.system.CheckLocationEnable>();
 		}
 		/** Method
 		*/

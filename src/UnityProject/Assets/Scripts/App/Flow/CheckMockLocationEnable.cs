@@ -13,8 +13,7 @@ namespace app.flow.system {
 		/** Open
 		*/
 		public static app.flow.system.CheckMockLocationEnable create() {
-			var _this = app.flow.system.CheckMockLocationEnable.InstanciateFlow<app.flow.system.CheckMockLocationEnable>();
-			return _this;
+			return app.flow.system.CheckMockLocationEnable.InstanciateFlow<app.flow.system.CheckMockLocationEnable>();
 		}
 		/** Method
 		*/

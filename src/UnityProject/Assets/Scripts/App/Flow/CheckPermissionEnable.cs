@@ -20,8 +20,7 @@ namespace app.flow.system {
 		/** Open
 		*/
 		public static app.flow.system.CheckPermissionEnable create() {
-			var _this = app.flow.system.CheckPermissionEnable.InstanciateFlow<app.flow.system.CheckPermissionEnable>();
-			return _this;
+			return app.flow.system.CheckPermissionEnable.InstanciateFlow<app.flow.system.CheckPermissionEnable>();
 		}
 
 		/** Method

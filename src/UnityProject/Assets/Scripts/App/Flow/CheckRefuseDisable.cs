@@ -12,8 +12,7 @@ namespace app.flow.system {
 		/** Open
 		*/
 		public static app.flow.system.CheckRefuseDisable create() {
-			var _this = app.flow.system.CheckRefuseDisable.InstanciateFlow<app.flow.system.CheckRefuseDisable>();
-			return _this;
+			return app.flow.system.CheckRefuseDisable.InstanciateFlow<app.flow.system.CheckRefuseDisable>();
 		}
 		/** Method
 		*/

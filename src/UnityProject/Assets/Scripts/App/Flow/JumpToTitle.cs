@@ -17,9 +17,7 @@ namespace app.flow
 
 		public static JumpToTitle create()
 		{
-			JumpToTitle flow = InstanciateFlow<JumpToTitle>();
-
-			return flow;
+			return InstanciateFlow<JumpToTitle>();
 		}
 
 		public JumpToTitle start()

@@ -17,8 +17,7 @@ namespace app.flow
 
 		public static LocationInfoConsensus create(GameObject parent)
 		{
-			LocationInfoConsensus flow = InstanciateFlow<LocationInfoConsensus>(parent);
-			return flow;
+			return InstanciateFlow<LocationInfoConsensus>(parent);
 		}
 
 		// ----------------------------------------------------------------

@@ -14,9 +14,7 @@ namespace app.flow.system
 	{
 		public static LocationSearching create()
 		{
-			LocationSearching flow = InstanciateFlow<LocationSearching>();
-			
-			return flow;
+			return InstanciateFlow<LocationSearching>();
 		}
 
 		public LocationSearching start()

@@ -15,8 +15,7 @@ namespace app.flow
 	{
 		public static MannersEnlightenment create(GameObject parent = null)
 		{
-			MannersEnlightenment flow = InstanciateFlow<MannersEnlightenment>(parent);
-			return flow;
+			return InstanciateFlow<MannersEnlightenment>(parent);
 		}
 
 		public MannersEnlightenment start()

@@ -17,9 +17,7 @@ namespace app.flow
 	{
 		public static Startup create()
 		{
-			Startup flow = InstanciateFlow<Startup>();
-
-			return flow;
+			return InstanciateFlow<Startup>();
 		}
 
 		public Startup start()

@@ -17,8 +17,7 @@ namespace app.flow
 	{
 		public static Tutorial create(GameObject parent)
 		{
-			Tutorial flow = InstanciateFlow<Tutorial>(parent);
-			return flow;
+			return InstanciateFlow<Tutorial>(parent);
 		}
 
 		public Tutorial start()

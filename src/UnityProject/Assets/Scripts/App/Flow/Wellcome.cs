@@ -15,8 +15,7 @@ namespace app.flow
 	{
 		public static Wellcome create(GameObject parent)
 		{
-			Wellcome flow = InstanciateFlow<Wellcome>(parent);
-			return flow;
+			return InstanciateFlow<Wellcome>(parent);
 		}
 
 		public Wellcome start()
