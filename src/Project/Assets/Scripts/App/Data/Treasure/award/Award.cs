@@ -25,7 +25,7 @@ namespace app.data.treasure.award
 
 		public int seq = 0;				// 並び順
 		public int imgid = 0;			// 画像ID
-		public int eventType = 0;		// イベント種別
+		public int eventType = EventType.通常;		// イベント種別
 		public int taid = 0;			// 景品ID(=トレジャーのスタンプタイプ)
 		public int treasures = 0;		// 景品がもらえるスタンプの数
 		public string name;				// 景品名
