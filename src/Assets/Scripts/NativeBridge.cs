@@ -3,8 +3,6 @@ using System.Globalization;
 
 namespace app.native {
 public class NativeBridge {
-	// 呼び出し側は NativeBridge.instance.X() と書く (静的メソッドを派生型の名前から呼ぶ)
-	public class instance : NativeBridge {}
 
 	private static int _result;
 	private static bool _flag;

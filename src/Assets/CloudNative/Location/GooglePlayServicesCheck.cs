@@ -34,8 +34,8 @@ namespace app.native {
 						// GooglePlay を開くまで少し待つ
 						yield return new WaitForSeconds(0.5f);
 						// ネイティブ接続再起動
-						NativeBridge.instance.Restart(1000);
-						NativeBridge.instance.AppFinish();
+						NativeBridge.Restart(1000);
+						NativeBridge.AppFinish();
 						while(true) {yield return null;}
 					case 3:
 						Utility.instance.OpenAppInfo("com.google.android.gms");
@@ -47,7 +47,7 @@ namespace app.native {
 						break;
 					default:
 						// 重大なエラー。アプリを終了
-						NativeBridge.instance.AppFinish();
+						NativeBridge.AppFinish();
 						while(true) {yield return null;}
 					}
 				} else {

@@ -18,7 +18,7 @@ namespace app.system
 		// アプリケーション起動時の処理
 		public IEnumerator setupScreen()
 		{
-			while (!NativeBridge.instance.GetStatusBarStandby())
+			while (!NativeBridge.GetStatusBarStandby())
 			{
 				// 情報が取れるまで待機する
 				yield return null;

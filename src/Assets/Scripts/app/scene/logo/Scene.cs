@@ -64,7 +64,7 @@ namespace app.scene.logo {
 				}
 
 				// 位置情報パーミッションが無効な場合
-				if (app.native.NativeBridge.instance.isSelfPermission("android.permission.ACCESS_FINE_LOCATION") == false) {
+				if (app.native.NativeBridge.isSelfPermission("android.permission.ACCESS_FINE_LOCATION") == false) {
 					yield return this.wait(app.flow.system.CheckPermissionEnable.create().start(
 						"android.permission.ACCESS_FINE_LOCATION",
 						"位置情報の設定/文言",
@@ -75,7 +75,7 @@ namespace app.scene.logo {
 				// 各種確認(サービス状態, パーミッション, ...)完了を確認
 				if(
 					(app.native.LocationManager.instance.ChkLocationSetting() == true) &&
-					(app.native.NativeBridge.instance.isSelfPermission("android.permission.ACCESS_FINE_LOCATION") == true)
+					(app.native.NativeBridge.isSelfPermission("android.permission.ACCESS_FINE_LOCATION") == true)
 				){
 					loop = false;
 				}

@@ -27,8 +27,8 @@ namespace app.flow.system {
 		*/
 		public app.flow.system.CheckPermissionEnable start(string permission, string text, int reqNum) {
 			// パーミッション要求
-			app.native.NativeBridge.instance.SetPermissionReqResultCallback (this.name, "onPermissionReqResultCallback");
-			app.native.NativeBridge.instance.requestPermissions(permission, reqNum);
+			app.native.NativeBridge.SetPermissionReqResultCallback (this.name, "onPermissionReqResultCallback");
+			app.native.NativeBridge.requestPermissions(permission, reqNum);
 
 			this.StartCoroutine(this.パーミッション有効化待ち(permission, text));
 
@@ -43,14 +43,14 @@ namespace app.flow.system {
 			this.m_Retry = false;
 
 			//パーミッションウィンドウが下ろされるまで待機
-			while(app.native.NativeBridge.instance.isPermissionWindowEnable(permission) == true) {
+			while(app.native.NativeBridge.isPermissionWindowEnable(permission) == true) {
 
 				UnityEngine.Debug.Log("CheckPermissionEnable:0");
 
 				//Retryが指定されていたら、パーミッション取得を開始
 				if (this.m_Retry == true) {
 					this.m_Retry = false;
-					app.native.NativeBridge.instance.requestPermissions (permission, 10);
+					app.native.NativeBridge.requestPermissions (permission, 10);
 					//起動後更新のためのウェイト
 					yield return this.wait (2f);
 				}
@@ -59,7 +59,7 @@ namespace app.flow.system {
 
 			//パーミッションが利用可能でないなら, エラーダイアログ表示
 			//「OK => パーミッション設定に遷移」
-			if (app.native.NativeBridge.instance.isSelfPermission(permission) == false) {
+			if (app.native.NativeBridge.isSelfPermission(permission) == false) {
 				yield return this.wait (this.パーミッション無効時ダイアログ作成(text));
 			}
 

@@ -51,7 +51,7 @@ namespace app.scene.maingame.request
                         yield return wait(app.flow.system.CheckLocationEnable.create().start());
                     }
 
-                    if (!app.native.NativeBridge.instance.isSelfPermission("android.permission.ACCESS_FINE_LOCATION"))
+                    if (!app.native.NativeBridge.isSelfPermission("android.permission.ACCESS_FINE_LOCATION"))
                     {
                         yield return wait(app.flow.system.CheckPermissionEnable.create().start(
                             "android.permission.ACCESS_FINE_LOCATION"

@@ -75,13 +75,13 @@ namespace app.scene.maingame.menu.drop.wallpaper.request
             using (Managers.inputManager.inputLock(gameObject, 5.0f))
             {
                 CopyFileToCameraRoll.Copy(texture, "wallpaper_" + daid + ".png");
-                while (NativeBridge.instance.isBusy())
+                while (NativeBridge.isBusy())
                 {
                     yield return null;
                 }
             }
 
-            if (NativeBridge.instance.getResult() < 0)
+            if (NativeBridge.getResult() < 0)
             {
                 Debug.LogError("壁紙保存: 失敗");
                 yield return wait(保存失敗ダイアログ作成());
