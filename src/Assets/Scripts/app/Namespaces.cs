@@ -73,5 +73,4 @@ namespace ui.parts.imageView {}
 namespace ui.parts.listView {}
 namespace ui.parts.progress {}
 namespace ui.parts.textView {}
-namespace uson {}
 namespace Util {}

@@ -39,8 +39,6 @@ namespace app.flow
 			yield return null;
 		}
 		
-		static Action	abf;
-
 		Dialog アプリダウンロードダイアログの作成 ()
 		{
 			var dialog = OKボタン付きダイアログファクトリ.メッセージダイアログ作成(

@@ -12,8 +12,6 @@ namespace app.flow.system {
 		/** Field
 		*/
 
-		private static System.Action adp;
-
 		// Property
 		private bool m_Retry = false;
 
