@@ -6,7 +6,6 @@ using app.reference;
 using app.util;
 using app.Beacon;
 
-using UnityEngine;
 using app.objects;
 
 namespace app.web.api

@@ -202,7 +202,7 @@ namespace app.flow
 						StartCoroutine(アプリ基本データ取得());
 					};
 
-                    yield return StartCoroutine(データ取得(url, onSuccess, onError));;
+                    yield return StartCoroutine(データ取得(url, onSuccess, onError));
                 }
                 
                 Debug.Log("アプリ基本データ取得: 終了");

@@ -47,7 +47,6 @@ namespace app.data.treasure.award
 				.Select(taid => target(taid))
 				.Where(award => award != null)
 				.OrderBy(award => award.seq);
-			;
 		}
 
 		/// <summary>
@@ -63,7 +62,6 @@ namespace app.data.treasure.award
 				.Where(award => award != null)
 				.Where(award => award.isDisplay)
 				.OrderBy(award => award.seq);
-			;
 		}
 
 		/// <summary>
@@ -78,7 +76,6 @@ namespace app.data.treasure.award
 				.Where(award => !award.isExpirated)
 				.OrderBy(award => award.begin)
 				.FirstOrDefault();
-			;
 		}
 	}
 }
