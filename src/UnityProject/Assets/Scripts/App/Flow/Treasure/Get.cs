@@ -96,7 +96,7 @@ namespace app.flow.treasure
 			yield return StartCoroutine(スタンプ取得演出を行う(stype, prevStampCount, awardGet));
 
 			if (awardGet) {
-				SoundManagerExtentions.requestPlay(Managers.soundManager, SoundResourcesList.Type.トレジャー報酬入手時ジングル, null);
+				Managers.soundManager.requestPlay(SoundResourcesList.Type.トレジャー報酬入手時ジングル, null);
 				var dialog = トレジャー報酬獲得ダイアログ作成();
 				while (dialog != null) {
 					yield return null;
@@ -171,7 +171,7 @@ namespace app.flow.treasure
 			yield return StartCoroutine(listViewItem.getEffect(prevStampCount + 1));
 
 			if (awardGet) {
-				SoundManagerExtentions.requestPlay(Managers.soundManager, SoundResourcesList.Type.報酬獲得, null);
+				Managers.soundManager.requestPlay(SoundResourcesList.Type.報酬獲得, null);
 				listViewItem.shade.gameObject.SetActive(true);
 				yield return new WaitForSeconds(0.75f);
 			}
