@@ -44,7 +44,7 @@ public class FreeSprite : MonoBehaviour {
 		}
 	}
 
-	public bool xv {
+	public bool xz {
 		get {
 			return m_XZ;
 		} set {
@@ -264,7 +264,7 @@ public class FreeSprite : MonoBehaviour {
 
   public void CalculateVertexs() {
     // X-Z plane
-    if (xv) {
+    if (xz) {
       m_Vertexs[0] = this.size / 2;
       m_Vertexs[0].y = 0;
       m_Vertexs[1] = -this.size / 2;

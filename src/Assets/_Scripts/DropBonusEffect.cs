@@ -79,9 +79,9 @@ public class DropBonusEffect : CoroutineBehaviour
     {
         TweenController cntl = gameObject.tweenController();
         cntl.TweenScale(Vector3.one * 1.25f, Vector3.one * 0.125f, 1f, EaseType.easeOutQuint, LoopStyle.Once);
-        var app = cntl.TweenAlpha(1f, 0f, 1.25f, EaseType.easeInCubic, LoopStyle.Once);
+        var alphaTween = cntl.TweenAlpha(1f, 0f, 1.25f, EaseType.easeInCubic, LoopStyle.Once);
 
-        yield return WaitComplete(app);
+        yield return WaitComplete(alphaTween);
         Destroy(gameObject);
     }
     #endregion

@@ -281,7 +281,7 @@ public class TreasurePointDrawer : CoroutineBehaviour
     void updateState()
     {
         var active = true;
-        var isFarOff = Rader.instance.トレジャー取得可能範囲内か(data.longitude, data.latitude);
+        var isInGetRange = Rader.instance.トレジャー取得可能範囲内か(data.longitude, data.latitude);
         var isAroundArea = false;
 
         if (this.data is EventTreasurePoint)
@@ -303,7 +303,7 @@ public class TreasurePointDrawer : CoroutineBehaviour
             m_TrsureSpr.animNum = 0;
         }
 
-        if (isAroundArea && isFarOff != false)
+        if (isAroundArea && isInGetRange != false)
         {
             //トレジャーその他画像設定
             m_TrsureSpr.color = new Color(1.0f, 1.0f, 1.0f, 1.0f);

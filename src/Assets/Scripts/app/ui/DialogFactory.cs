@@ -64,27 +64,27 @@ namespace app.ui
 				jsonErrorMessage += "\n" + exception.ToString();
 			}
 
-			Dialog communucation_fine_Dialog = null;
-            communucation_fine_Dialog = OKボタン付きダイアログファクトリ.メッセージダイアログ作成(
+			Dialog communication_error_Dialog = null;
+            communication_error_Dialog = OKボタン付きダイアログファクトリ.メッセージダイアログ作成(
                 name,
                 Messages.GetMessage("通信エラー"),
                 Messages.GetMessage("通信エラー/文言") + jsonErrorMessage,
                 onOk: () =>
                 {
-                    communucation_fine_Dialog.GetComponentInChildren<Buttons>().gameObject.SetActive(false);
-                    communucation_fine_Dialog.setupContent((Action<LoadingAnimation>)((content) =>
+                    communication_error_Dialog.GetComponentInChildren<Buttons>().gameObject.SetActive(false);
+                    communication_error_Dialog.setupContent((Action<LoadingAnimation>)((content) =>
                     {
                     }), content: LoadingAnimation.prefabPath, remainBeforeContent: true);
                     Action retryAction = () =>
                     {
                         onOk();
-                        communucation_fine_Dialog.requestForClose();
+                        communication_error_Dialog.requestForClose();
                     };
-                    communucation_fine_Dialog.StartCoroutine(communucation_fine_Dialog.delay(retryDuration, retryAction));
+                    communication_error_Dialog.StartCoroutine(communication_error_Dialog.delay(retryDuration, retryAction));
                 },
                 close: false
             );
-			return communucation_fine_Dialog;
+			return communication_error_Dialog;
         }
 
         /// <summary>

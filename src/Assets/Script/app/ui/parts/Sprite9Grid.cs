@@ -198,7 +198,7 @@ namespace app.ui.parts
 		
 		protected override void CalculateVertices()
 		{
-			float thickness = size.x * sprite.scale.x;
+			float horizontal = size.x * sprite.scale.x;
 			float vertical = size.y * sprite.scale.y;
 			
 			float right = m_Right * sprite.scale.x;
@@ -223,26 +223,26 @@ namespace app.ui.parts
 			case Pivot.TopLeft:
 				horizontalLeft1 = 0;
 				horizontalLeft2 = left;
-				horizontalRight1 = thickness - right;
-				horizontalRight2 = thickness;
+				horizontalRight1 = horizontal - right;
+				horizontalRight2 = horizontal;
 				virticalTop1 = 0;
 				virticalTop2 = -top;
 				virticalButtom2 = -vertical + buttom;
 				virticalButtom3 = -vertical;
 				break;
 			case Pivot.TopCentor:
-				horizontalLeft1 = -(thickness/2f);
-				horizontalLeft2 = -(thickness/2f) + left;
-				horizontalRight1 = (thickness/2f) - right;
-				horizontalRight2 = (thickness/2f);
+				horizontalLeft1 = -(horizontal/2f);
+				horizontalLeft2 = -(horizontal/2f) + left;
+				horizontalRight1 = (horizontal/2f) - right;
+				horizontalRight2 = (horizontal/2f);
 				virticalTop1 = 0;
 				virticalTop2 = -top;
 				virticalButtom2 = -vertical + buttom;
 				virticalButtom3 = -vertical;
 				break;
 			case Pivot.TopRight:
-				horizontalLeft1 = -thickness;
-				horizontalLeft2 = -thickness + left;
+				horizontalLeft1 = -horizontal;
+				horizontalLeft2 = -horizontal + left;
 				horizontalRight1 = -right;
 				horizontalRight2 = 0;
 				virticalTop1 = 0;
@@ -253,26 +253,26 @@ namespace app.ui.parts
 			case Pivot.Left:
 				horizontalLeft1 = 0;
 				horizontalLeft2 = left;
-				horizontalRight1 = thickness - right;
-				horizontalRight2 = thickness;
+				horizontalRight1 = horizontal - right;
+				horizontalRight2 = horizontal;
 				virticalTop1 = vertical/2f;
 				virticalTop2 = (vertical/2f) - top;
 				virticalButtom2 = -(vertical/2f) + buttom;
 				virticalButtom3 = -(vertical/2f);
 				break;
 			case Pivot.Centor:
-				horizontalLeft1 = -(thickness/2f);
-				horizontalLeft2 = -(thickness/2f) + left;
-				horizontalRight1 = (thickness/2f) - right;
-				horizontalRight2 = (thickness/2f);
+				horizontalLeft1 = -(horizontal/2f);
+				horizontalLeft2 = -(horizontal/2f) + left;
+				horizontalRight1 = (horizontal/2f) - right;
+				horizontalRight2 = (horizontal/2f);
 				virticalTop1 = vertical/2f;
 				virticalTop2 = (vertical/2f) - top;
 				virticalButtom2 = -(vertical/2f) + buttom;
 				virticalButtom3 = -(vertical/2f);
 				break;
 			case Pivot.Right:
-				horizontalLeft1 = -thickness;
-				horizontalLeft2 = -thickness + left;
+				horizontalLeft1 = -horizontal;
+				horizontalLeft2 = -horizontal + left;
 				horizontalRight1 = -right;
 				horizontalRight2 = 0;
 				virticalTop1 = vertical/2f;
@@ -283,26 +283,26 @@ namespace app.ui.parts
 			case Pivot.ButtomLeft:
 				horizontalLeft1 = 0;
 				horizontalLeft2 = left;
-				horizontalRight1 = thickness - right;
-				horizontalRight2 = thickness;
+				horizontalRight1 = horizontal - right;
+				horizontalRight2 = horizontal;
 				virticalTop1 = vertical;
 				virticalTop2 = vertical - top;
 				virticalButtom2 = buttom;
 				virticalButtom3 = 0;
 				break;
 			case Pivot.ButtomCentor:
-				horizontalLeft1 = -(thickness/2f);
-				horizontalLeft2 = -(thickness/2f) + left;
-				horizontalRight1 = (thickness/2f) - right;
-				horizontalRight2 = (thickness/2f);
+				horizontalLeft1 = -(horizontal/2f);
+				horizontalLeft2 = -(horizontal/2f) + left;
+				horizontalRight1 = (horizontal/2f) - right;
+				horizontalRight2 = (horizontal/2f);
 				virticalTop1 = vertical;
 				virticalTop2 = vertical - top;
 				virticalButtom2 = buttom;
 				virticalButtom3 = 0;
 				break;
 			case Pivot.ButtomRight:
-				horizontalLeft1 = -thickness;
-				horizontalLeft2 = -thickness + left;
+				horizontalLeft1 = -horizontal;
+				horizontalLeft2 = -horizontal + left;
 				horizontalRight1 = -right;
 				horizontalRight2 = 0;
 				virticalTop1 = vertical;
