@@ -296,8 +296,7 @@ public class QRCodeDecodeController : MonoBehaviour
 				default:
 				{
 					int bit = index * bitDepth;
-					int v = (line[bit >> 3] >> (8 - bitDepth - (bit & 7))) & ((1 << bitDepth) - 1);
-					return v;
+					return (line[bit >> 3] >> (8 - bitDepth - (bit & 7))) & ((1 << bitDepth) - 1);
 				}
 			}
 		}

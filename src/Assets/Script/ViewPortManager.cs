@@ -78,8 +78,7 @@ public class ViewPortManager : MonoBehaviour {
     }
 
     static public float GetStatusBarHeight() {
-        int height = Utility.instance.GetStatusBarHeight();
-        return height;
+        return Utility.instance.GetStatusBarHeight();
     }
 
     // オリジナルの値をdp指定, 端末の画面比指定は行わないので、端末画面比で少し違った値になる
@@ -127,7 +126,7 @@ public class ViewPortManager : MonoBehaviour {
     void Resize() {
         // 自動でviewportを調整
         if(autoRect == true) {
-            var aspect = ((float)width) / height;
+            var aspect = width / height;
             if(BASE_ASPECT > aspect) {
                 var h = aspect / BASE_ASPECT;
 

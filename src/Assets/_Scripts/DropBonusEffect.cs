@@ -24,8 +24,7 @@ public class DropBonusEffect : CoroutineBehaviour
         g.SetActive(true);
 
         //　セットアップ
-        var sc = g.GetComponent<DropBonusEffect>();
-        return sc;
+        return g.GetComponent<DropBonusEffect>();
     }
     #endregion
 

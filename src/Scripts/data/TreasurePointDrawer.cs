@@ -136,8 +136,7 @@ public class TreasurePointDrawer : CoroutineBehaviour
 
     public app.ui.parts.dialog.Dialog トレジャー画像ダウンロード失敗ダイアログ作成()
     {
-        var dialog = default(app.ui.parts.dialog.Dialog);
-        dialog = app.ui.OKボタン付きダイアログファクトリ.メッセージダイアログ作成(
+        return app.ui.OKボタン付きダイアログファクトリ.メッセージダイアログ作成(
             "トレジャー画像再ダウンロード",
             null,
             Messages.GetMessage("トレジャーの更新に失敗しました。"),
@@ -149,7 +148,6 @@ public class TreasurePointDrawer : CoroutineBehaviour
             null,
             true
         );
-        return dialog;
     }
     #endregion
 
@@ -350,7 +348,7 @@ public class TreasurePointDrawer : CoroutineBehaviour
     /// <returns></returns>
     private float toScaleFromZoomLevel()
     {
-        var scale = (float)1;
+        var scale = 1f;
 
         switch (Rader.instance.raderScale.type)
         {
@@ -547,7 +545,7 @@ public class TreasurePointDrawer : CoroutineBehaviour
         var logTitle = Messages.GetMessage("「？」トレジャー");
         var content = Messages.GetMessage("「？」トレジャー/文言");
 
-        var dialog = app.ui.OKボタン付きダイアログファクトリ.メッセージダイアログ作成(
+        return app.ui.OKボタン付きダイアログファクトリ.メッセージダイアログ作成(
             title,
             logTitle,
             content,
@@ -558,8 +556,6 @@ public class TreasurePointDrawer : CoroutineBehaviour
           , true
         )
         .setupDefaultBackKeyAction();
-
-        return dialog;
     }
 
     app.ui.parts.dialog.Dialog 取得範囲外のトレジャーをタップした際のダイアログ作成()
@@ -568,7 +564,7 @@ public class TreasurePointDrawer : CoroutineBehaviour
         var logTitle = Messages.GetMessage("トレジャーにタッチ");
         var content = Messages.GetMessage("トレジャーにタッチ/文言");
 
-        var dialog = app.ui.OKボタン付きダイアログファクトリ.メッセージダイアログ作成(
+        return app.ui.OKボタン付きダイアログファクトリ.メッセージダイアログ作成(
             title,
             logTitle,
             content,
@@ -579,7 +575,5 @@ public class TreasurePointDrawer : CoroutineBehaviour
             , true
         )
         .setupDefaultBackKeyAction();
-
-        return dialog;
     }
 }

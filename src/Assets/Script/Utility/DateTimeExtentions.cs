@@ -20,7 +20,6 @@ public static class DateTimeExtentions
 	public static DateTime ToDateTime(this string self)
 	{
 		var format = "yyyyMMddHHmmss";
-		var dt = DateTime.ParseExact("20" + self, format, null);
-		return dt;
+		return DateTime.ParseExact("20" + self, format, null);
 	}
 }

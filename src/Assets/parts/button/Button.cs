@@ -23,8 +23,7 @@ namespace app.ui.parts.button
 		public static string prefabPath = "Prefabs/Ui/Parts/Button/Button";
 		public static Button create(GameObject parent)
 		{
-			var button = BehaviourEx.loadPrefabFromResources<Button>(prefabPath, parent);
-			return button;
+			return BehaviourEx.loadPrefabFromResources<Button>(prefabPath, parent);
 		}
 
 		[SerializeField]

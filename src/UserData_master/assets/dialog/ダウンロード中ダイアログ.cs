@@ -7,8 +7,7 @@ namespace app.ui.dialog
 	{
 		public static ダウンロード中ダイアログ create()
 		{
-			var dialog = create<ダウンロード中ダイアログ>();
-			return dialog;
+			return create<ダウンロード中ダイアログ>();
 		}
 
 		public ダウンロード中ダイアログ setup(UniRx.ReactiveProperty<int> currentValue, int maxValue)
@@ -19,12 +18,10 @@ namespace app.ui.dialog
 				.setupNeme("データダウンロード")
 				.setupTitle(Messages.GetMessage("追加データダウンロード/タイトル"))
 				.setupContent(anchor => {
-					var loadingAnimation = LoadingAnimation.create(anchor);
-					return loadingAnimation;
+					return LoadingAnimation.create(anchor);
 				})
 				.setupContent(anchor => {
-					var progressGauge = ProgressGauge.create(anchor).setup(currentValue, maxValue);
-					return progressGauge;
+					return ProgressGauge.create(anchor).setup(currentValue, maxValue);
 				});
 			});
 			return this;

@@ -91,9 +91,7 @@ namespace briteren.framework.network
         public static HttpRequest create()
         {
             var go = HttpManager.instance.gameObject;
-            var req = go.AddComponent< HttpRequest >();
-
-            return req;
+            return go.AddComponent< HttpRequest >();
         }
 
         public HttpRequest setup( HttpSource source, bool destroy = true )

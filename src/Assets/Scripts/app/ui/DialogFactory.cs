@@ -48,7 +48,7 @@ namespace app.ui
                     }), content: TextView.prefabPath, remainBeforeContent: true)
                 ;
             };
-            return Dialog.create((Action<Dialog>) dialogInitializer);
+            return Dialog.create(dialogInitializer);
         }
 
         /// <summary>
@@ -160,7 +160,7 @@ namespace app.ui
                     }), content: LoadingAnimation.prefabPath, remainBeforeContent: true)
                 ;
             };
-            return Dialog.create((Action<Dialog>) dialogInitializer);
+            return Dialog.create(dialogInitializer);
         }
 	}
 

@@ -158,8 +158,7 @@ public static class GameObjectExtentions
     
     public  static GameObject createAnchor(this GameObject self, string name)
     {
-        GameObject gameObject = self.createEmptyGameObject(name);
-        return gameObject;
+        return self.createEmptyGameObject(name);
     }
     
     public  static GameObject createFullRegion(this GameObject self, string name)

@@ -29,7 +29,7 @@ public static class ParamOp
 			percentage = 1f;
 		switch(Mode)
 		{
-		case TYPE.LINEAR: Ret = (float)(percentage); break;
+		case TYPE.LINEAR: Ret = percentage; break;
 		case TYPE.ACCEL:  Ret = (float)System.Math.Cos(AU_RAD_90 * percentage); break;
 		case TYPE.BRAKE:  Ret = (float)System.Math.Sin(AU_RAD_90 * percentage); break;
 		case TYPE.WAVE:   Ret = (float)System.Math.Cos(AU_RAD_180 * percentage); break;
@@ -67,7 +67,7 @@ public static class ParamOp
 			percentage = 1f;
 		switch(Mode)
 		{
-		case TYPE.LINEAR: Ret = (float)(percentage); break;
+		case TYPE.LINEAR: Ret = percentage; break;
 		case TYPE.ACCEL:  Ret = (float)System.Math.Cos(AU_RAD_90 * percentage); break;
 		case TYPE.BRAKE:  Ret = (float)System.Math.Sin(AU_RAD_90 * percentage); break;
 		case TYPE.WAVE:   Ret = (float)System.Math.Cos(AU_RAD_180 * percentage); break;
@@ -105,7 +105,7 @@ public static class ParamOp
 			percentage = 1f;
 		switch(Mode)
 		{
-		case TYPE.LINEAR: Ret = (float)(percentage); break;
+		case TYPE.LINEAR: Ret = percentage; break;
 		case TYPE.ACCEL:  Ret = (float)System.Math.Cos(AU_RAD_90 * percentage); break;
 		case TYPE.BRAKE:  Ret = (float)System.Math.Sin(AU_RAD_90 * percentage); break;
 		case TYPE.WAVE:   Ret = (float)System.Math.Cos(AU_RAD_180 * percentage); break;

@@ -402,9 +402,7 @@ namespace app.ui.dialog
 	{
 		public static 通信中ダイアログ create() {
 
-			var dialog = Dialog.create<通信中ダイアログ>();
-
-			return dialog;
+			return Dialog.create<通信中ダイアログ>();
 		}
 
 		public 通信中ダイアログ setup()
@@ -415,9 +413,7 @@ namespace app.ui.dialog
 					.setupNeme("通信中ダイアログ")
 					.setupTitle(Messages.GetMessage("通信中"))
 					.setupContent((anchor)=>{
-						var loadingAnimation = LoadingAnimation.create (anchor);
-
-						return loadingAnimation;
+						return LoadingAnimation.create (anchor);
 					})
 					.setupContent((anchor)=> {
 						var text = TextView.create (anchor);

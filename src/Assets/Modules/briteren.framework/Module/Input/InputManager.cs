@@ -60,8 +60,7 @@ namespace briteren.framework.input {
 
         private IEnumerator Start() {
             while(true) {
-                var locked = _lockList.isLocked();
-                disable = locked;
+                disable = _lockList.isLocked();
 
                 yield return null;
             }

@@ -35,9 +35,7 @@ public static class SaveAndLoadUtilsExtentions
     public static T deserialize< T >( this MemoryStream self ) where T : briteren.framework.localsave.PlayerPrefsData, new()
     {
         BinaryFormatter formatter = new BinaryFormatter();
-        T result = (T)formatter.Deserialize( self );
-
-        return result;
+        return (T)formatter.Deserialize( self );
     }
 }
 
@@ -121,8 +119,7 @@ namespace briteren.framework.localsave
 				if( value == null ) return false;
 				PlayerPrefs.SetString( this.Key, value );
 
-				var now = Framework.clientTime;
-				Debug.Log( now.ToString() + " 保存成功: " + GetType().Name );
+				Debug.Log( Framework.clientTime.ToString() + " 保存成功: " + GetType().Name );
 				return true;
 			}
 			catch
@@ -148,9 +145,7 @@ namespace briteren.framework.localsave
 		public static T deserialize< T >( MemoryStream stream ) where T : PlayerPrefsData, new()
         {
             var formatter = new BinaryFormatter();
-			T result = (T)formatter.Deserialize( stream );
-
-            return result;
+			return (T)formatter.Deserialize( stream );
 		}
 
 		public static T fromString< T >( string value ) where T : PlayerPrefsData, new()

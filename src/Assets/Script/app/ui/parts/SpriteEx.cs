@@ -121,7 +121,7 @@ namespace app.ui.parts
 				sprite.SetAtlas(value);
 				sprite.SetTextureName(textureName);
 
-				((Renderer)sprite._meshRenderer).material = value.material;
+				sprite._meshRenderer.material = value.material;
 
 				Renderer renderer = GetComponent<Renderer>();
 				renderer.material = value.material;

@@ -64,9 +64,7 @@ public static class TreasurePointConvertExtentions
 	{
 		var points = Geohash.Decode(geoHash);
 
-		var distance = MapCalculator.Distance(latitude, longitude, points[0], points[1]);
-
-		return distance;
+		return MapCalculator.Distance(latitude, longitude, points[0], points[1]);
 	}
 
 	private static void add(Dictionary<string, TreasurePoints> result, TreasurePoints treasurePoints)

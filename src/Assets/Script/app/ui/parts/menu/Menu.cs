@@ -63,8 +63,7 @@ namespace app.ui.parts.menu
 
         public static Menu create(GameObject parent)
         {
-            var menu = ResourceManager.Instanciate<Menu>(prefabPath, parent);
-            return menu;
+            return ResourceManager.Instanciate<Menu>(prefabPath, parent);
         }
 
         public Menu setupInitialPosition()
@@ -302,8 +301,7 @@ namespace app.ui.parts.menu
 
         public static Title create(GameObject parent)
         {
-            var title = ResourceManager.Instanciate<Title>(prefabPath, parent);
-            return title;
+            return ResourceManager.Instanciate<Title>(prefabPath, parent);
         }
     }
 }

@@ -100,10 +100,10 @@ using UniRx;
 			int x = MapCalculator.LongitudeToX( _longitude, _zoomLv );
 			int y = MapCalculator.LatitudeToY( _latitude, _zoomLv );
 	
-			int tileX = Convert.ToInt32( x / 256 );
-			int tileY = Convert.ToInt32( y / 256 );
-			int pixelX = Convert.ToInt32( x % 256 );
-			int pixelY = Convert.ToInt32( y % 256 );
+			int tileX = x / 256;
+			int tileY = y / 256;
+			int pixelX = x % 256;
+			int pixelY = y % 256;
 
 			return UniRx.Tuple.Create(x , y , tileX , tileY , pixelX , pixelY);
 		}
@@ -197,8 +197,6 @@ using UniRx;
 
 			//ベース解像度に変更
 			double dotA = (float)(distX - nowX) / Math.Pow(2,(20 - _zoomLv));
-			double dotC = (float)dotA;
-
-			return (float)dotC;
+			return (float)dotA;
 		}
 	}
