@@ -235,7 +235,7 @@ public class Rader : CoroutineBehaviour {
 
 	public void update(int  centerX, int centerY, int worldX, int worldY, int zoomLv) {
 		
-		float  scale = 508f / (raderScale.curenntRadiusDotLength*2);		
+		float  scale = RaderScale.RADER_SCALE_WIDTH / (raderScale.curenntRadiusDotLength*2);		
 	
 		_root.transform.localScale = new Vector3(scale, scale, scale);
 		_root.transform.localPosition = new Vector3(centerX, 0, centerY);

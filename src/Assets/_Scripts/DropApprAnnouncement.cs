@@ -28,7 +28,7 @@ public class DropApprAnnouncement : briteren.framework.util.MonoBehaviourEx
         while (true)
         {
             while (!app.LocationManager.isSearchingGps
-            && Rader.instance.raderScale.type != 0
+            && Rader.instance.raderScale.type != RaderScale.TYPE_LARGE
             && app.data.DataInterface.search.dropPoints.Count > 0)
             {
                 m_Param += Time.deltaTime;

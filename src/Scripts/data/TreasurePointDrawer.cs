@@ -318,7 +318,7 @@ public class TreasurePointDrawer : CoroutineBehaviour
         m_TimeObj.SetActive(false);
 
         //リーダ縮率が近距離・中距離以外表示停止
-        if ( (Rader.instance.raderScale.type == 0) || (Rader.instance.raderScale.type == 1))
+        if ( (Rader.instance.raderScale.type == RaderScale.TYPE_LARGE) || (Rader.instance.raderScale.type == RaderScale.TYPE_MIDDLE))
         {
              m_TimeObj.SetActive(TimeDraw(data.finish));
         }
@@ -353,20 +353,20 @@ public class TreasurePointDrawer : CoroutineBehaviour
         switch (Rader.instance.raderScale.type)
         {
             //近距離
-            case 0:
+            case RaderScale.TYPE_LARGE:
                 //何もしない
                 break;
             //中距離
-            case 1:
+            case RaderScale.TYPE_MIDDLE:
                 m_EffectRoot.SetActive (false);
                 scale = 0.5f;
                 break;
             //遠距離
-            case 2:
+            case RaderScale.TYPE_SMALL:
                 m_EffectRoot.SetActive(false);
                 scale = 0.25f;
                 break;
-            case 3:
+            case RaderScale.TYPE_DEBUG:
                 m_EffectRoot.SetActive(false);
                 scale = 0.25f;
                 break;

@@ -32,7 +32,7 @@ public class PinchSequense : InputSequense
 
             if (app.scene.maingame.Scene.instance.menu != null)
             {
-                var nextZoomType = Mathf.Clamp(initialScale + pinchScale, 0, 2);
+                var nextZoomType = Mathf.Clamp(initialScale + pinchScale, app.scene.maingame.radar.RadarScale.Type.大, app.scene.maingame.radar.RadarScale.Type.小);
 
                 if (app.scene.maingame.radar.Radar.instance.radarScale.type != nextZoomType)
                 {

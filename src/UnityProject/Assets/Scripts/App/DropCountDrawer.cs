@@ -39,9 +39,9 @@ public class DropCountDrawer : MonoBehaviour
 	public void SetCount(Image[] image, int value)
 	{
 		string suffix = string.Empty;
-		if (value >= 99)
+		if (value >= app.data.Drops.DROP_MAX)
 		{
-			value = 99;
+			value = app.data.Drops.DROP_MAX;
 			suffix = "_red";
 		}
 
@@ -56,7 +56,7 @@ public class DropCountDrawer : MonoBehaviour
 		Color col1 = new Color(1f, 1f, 1f, 0f);
 
 		m_Max.gameObject.SetActive(true);
-		while (dropCount >= 99)
+		while (dropCount >= app.data.Drops.DROP_MAX)
 		{
 			m_Max.color = Color.Lerp(col1, col0, m_DropsView.wipeParam);
 			for (int cnt = 0; cnt < m_DropCountImage.Length; cnt++)

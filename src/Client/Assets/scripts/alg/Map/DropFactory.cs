@@ -102,12 +102,12 @@ public class DropFactory {
 		List<Drop.Type> retDropList = new List<Drop.Type>();
 
 		// 座標
-		var mapPos = MapCalculator.GetWordmapInfo(longitude, latitude, RadarScale.ZOOM_LEVEL[0]);
+		var mapPos = MapCalculator.GetWordmapInfo(longitude, latitude, RadarScale.ZOOM_LEVEL[RadarScale.Type.大]);
 		int x = mapPos.Item1;
 		int y = mapPos.Item2;
 
 		// 距離
-		float SEARCH_DIST_X = MapCalculator.GetDotLengethByMapDistance(longitude, latitude, RadarScale.ZOOM_LEVEL[0], Define.dropSearchRadius);
+		float SEARCH_DIST_X = MapCalculator.GetDotLengethByMapDistance(longitude, latitude, RadarScale.ZOOM_LEVEL[RadarScale.Type.大], Define.dropSearchRadius);
 
 		for (int type = 1; type < Enum.GetNames(typeof(Drop.Type)).Length; type++) {
 			for (int i = 0; i < drops[(Drop.Type) type]; i++) {
@@ -151,11 +151,11 @@ public class DropFactory {
 			DropPoint dropPoint = new DropPoint();
 			dropPoint.endTime = finish;
 			dropPoint.type = retDropList[cnt];
-			dropPoint.longitude = MapCalculator.XToLongitude(mapX, RadarScale.ZOOM_LEVEL[0]);
-			dropPoint.latitude = MapCalculator.YToLatitude(mapY, RadarScale.ZOOM_LEVEL[0]);
+			dropPoint.longitude = MapCalculator.XToLongitude(mapX, RadarScale.ZOOM_LEVEL[RadarScale.Type.大]);
+			dropPoint.latitude = MapCalculator.YToLatitude(mapY, RadarScale.ZOOM_LEVEL[RadarScale.Type.大]);
 			dropPoint.worldX = mapX;
 			dropPoint.worldY = mapY;
-			dropPoint.zoomLv = RadarScale.ZOOM_LEVEL[0];
+			dropPoint.zoomLv = RadarScale.ZOOM_LEVEL[RadarScale.Type.大];
 			retList.Add(dropPoint);
 
 			errorCnt = 0;
@@ -223,13 +223,13 @@ public class DropFactory {
 		Drops drops = new Drops();
 
 		// 座標
-		var mapPos = MapCalculator.GetWordmapInfo(longitude, latitude, RadarScale.ZOOM_LEVEL[0]);
+		var mapPos = MapCalculator.GetWordmapInfo(longitude, latitude, RadarScale.ZOOM_LEVEL[RadarScale.Type.大]);
 		int x = mapPos.Item1;
 		int y = mapPos.Item2;
 		Vector2 pos1 = new Vector2(x, y);
 		
 		// 距離
-		float SEARCH_DIST_X = MapCalculator.GetDotLengethByMapDistance(longitude, latitude, RadarScale.ZOOM_LEVEL[0], Define.dropSearchRadius);
+		float SEARCH_DIST_X = MapCalculator.GetDotLengethByMapDistance(longitude, latitude, RadarScale.ZOOM_LEVEL[RadarScale.Type.大], Define.dropSearchRadius);
 		
 		DropPoints dropPoints = DataInterface.search.dropPoints;
 		foreach (DropPoint i in dropPoints) {
@@ -253,13 +253,13 @@ public class DropFactory {
 	/// <returns>範囲内かどうか</returns>
 	public static bool サーチ範囲内判定(double longitude, double latitude, DropPoint 対象ドロップ) {
 		// 座標
-		var mapPos = MapCalculator.GetWordmapInfo(longitude, latitude, RadarScale.ZOOM_LEVEL[0]);
+		var mapPos = MapCalculator.GetWordmapInfo(longitude, latitude, RadarScale.ZOOM_LEVEL[RadarScale.Type.大]);
 		int x = mapPos.Item1;
 		int y = mapPos.Item2;
 		Vector2 pos1 = new Vector2(x, y);
 
 		// 距離
-		float SEARCH_DIST_X = MapCalculator.GetDotLengethByMapDistance(longitude, latitude, RadarScale.ZOOM_LEVEL[0], Define.dropSearchRadius);
+		float SEARCH_DIST_X = MapCalculator.GetDotLengethByMapDistance(longitude, latitude, RadarScale.ZOOM_LEVEL[RadarScale.Type.大], Define.dropSearchRadius);
 
 		Vector2 pos2 = new Vector2(対象ドロップ.worldX, 対象ドロップ.worldY);
 		float 距離 = Vector3.Distance(pos1, pos2);
