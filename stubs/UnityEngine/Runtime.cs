@@ -365,13 +365,7 @@ namespace UnityEngine
 			Time.Reset();
 			Input.Reset();
 		}
-	}
-}
 
-namespace UnityEngine
-{
-	internal static partial class Runtime
-	{
 		internal static int RootIndex(GameObject g)
 		{
 			int i = 0;

@@ -385,7 +385,7 @@ public class TreasurePointDrawer : CoroutineBehaviour
         }
 
         //残り時間設定
-        remainTimeSpan = (TimeSpan)(endTime.HasValue ? endTime.Value - Framework.clientTime : default(TimeSpan?));
+        remainTimeSpan = (TimeSpan)(endTime - Framework.clientTime);
 
         if (remainTimeSpan.TotalMinutes >= (60 * 1))
         {
@@ -483,7 +483,7 @@ public class TreasurePointDrawer : CoroutineBehaviour
     /// </summary>
     public IEnumerator トレジャー取得演出()
     {
-        SoundManagerExtentions.requestPlay(Managers.soundManager, SoundResourcesList.Type.トレジャー取得);
+        Managers.soundManager.requestPlay(SoundResourcesList.Type.トレジャー取得);
 
         this.m_EffectRoot.SetActive(false);
 

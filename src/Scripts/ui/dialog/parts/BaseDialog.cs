@@ -422,7 +422,6 @@ namespace app.ui.dialog
 						return text;
 
 					});
-				;
 			});
 			return this;
 		}

@@ -210,7 +210,7 @@ namespace app.ui.parts.menu
 
                 var to = _content.gameObject.transform.localPosition;
                 to.x = 0;
-                var tweener = _content.gameObject.gameObject.tweenController()
+                var tweener = _content.gameObject.tweenController()
                     .TweenPosition(to,duration, false, EaseType.easeInQuad, LoopStyle.Once);
                 var waiter = WaitFor(tweener);
                 waiters.Add(waiter);
