@@ -1,4 +1,4 @@
-// Stands in for the editor's prefabs and Unity's serialisation (design point 4). Resources.Load gives blank placeholder
+// Stands in for the editor's prefabs and Unity's serialisation. Resources.Load gives blank placeholder
 // prefabs. On a placeholder object, GetComponent/GetComponentInChildren of a missing concrete component adds it (unless it
 // is a game type an ancestor holds), and Transform.Find of a missing child makes a blank placeholder child. An added
 // component's null serialized Unity-object fields (also inside its plain [Serializable] class fields, and the null slots of

@@ -1,5 +1,5 @@
 // The host API of the engine stand-in (what the Unity player does around the game): run frames, reset, pause/quit,
-// data folder, host-name mapping for WWW, the log, and the phone's input (back key, GPS, taps). See plan/CONTRACTS.md.
+// data folder, host-name mapping for WWW, the log, and the phone's input (back key, GPS, taps).
 using System;
 using System.Collections.Generic;
 using System.IO;
