@@ -1,6 +1,5 @@
 // Stand-in for the sharonjl Geohash plug-in (sharonjl.utils.Geohash, a C# port of the base32 geohash
 // of David Troy's geohash.js). The real algorithm: the game keys its map tiles and treasure points by it.
-// Also the namespace sharonjl.extentions, which one game file imports without using anything from it.
 using System.Text;
 
 namespace sharonjl.utils
@@ -81,13 +80,5 @@ namespace sharonjl.utils
 			}
 			return new[] { (latMin + latMax) / 2, (lonMin + lonMax) / 2 };
 		}
-	}
-}
-
-namespace sharonjl.extentions
-{
-	// Nothing of this namespace is used by the game; this type only makes `using sharonjl.extentions;` compile.
-	internal static class NamespaceAnchor
-	{
 	}
 }

@@ -1,6 +1,5 @@
 // Stand-in for the SmoothMoves 2D sprite plug-in: namespace SmoothMoves (the Sprite component and its
-// TextureAtlas, which the game's SpriteEx / SpriteGrid / Sprite9Grid build meshes from) and the newer
-// namespace Com.HBKG.SmoothMoves, which game files import without using anything from it.
+// TextureAtlas, which the game's SpriteEx / SpriteGrid / Sprite9Grid build meshes from).
 // Nothing is drawn: the members keep the state the game sets and reads.
 using System.Collections.Generic;
 using UnityEngine;
@@ -82,13 +81,5 @@ namespace SmoothMoves
 				_uvs[3] = new Vector2(rect.x + rect.width, rect.y + rect.height);
 			}
 		}
-	}
-}
-
-namespace Com.HBKG.SmoothMoves
-{
-	// Nothing of this namespace is used by the game; this type only makes `using Com.HBKG.SmoothMoves;` compile.
-	internal static class NamespaceAnchor
-	{
 	}
 }

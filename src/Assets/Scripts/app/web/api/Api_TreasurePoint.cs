@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using app.web.api;
 using app.data;
 using sharonjl.utils;
-using sharonjl.extentions;
 using app.system.location;
 
 public static class TreasurePointConvertExtentions

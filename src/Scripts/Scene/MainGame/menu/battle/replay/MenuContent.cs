@@ -10,7 +10,7 @@ namespace app.scene.maingame.menu.battle.replay
 
     using app.ui.parts.listView;
 
-    using Com.HBKG.SmoothMoves;
+    using SmoothMoves;
 
     using app.ui.parts.progress;
     using app.ui.parts.textView;

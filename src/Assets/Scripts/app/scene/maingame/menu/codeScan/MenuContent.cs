@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 using briteren.framework.util;
 
-using Com.HBKG.SmoothMoves;
+using SmoothMoves;
 using System.Collections;
 using briteren.framework;
 using app.ui.dialog;

@@ -9,7 +9,7 @@ namespace app.scene.maingame.menu.battle.partyEdit
     using briteren.framework.util;
     using briteren.framework;
 
-    using Com.HBKG.SmoothMoves;
+    using SmoothMoves;
 
     using ui;
 

@@ -9,7 +9,7 @@ namespace app.scene.maingame.menu.battle.partyEdit
     using briteren.framework;
     using briteren.framework.util;
 
-    using Com.HBKG.SmoothMoves;
+    using SmoothMoves;
 
     using ui;
     using ui.parts;

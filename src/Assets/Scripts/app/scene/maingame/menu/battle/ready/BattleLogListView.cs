@@ -11,7 +11,7 @@ namespace app.scene.maingame.menu.battle.ready
     using UniRx;
     using UniRx.Triggers;
 
-    using Com.HBKG.SmoothMoves;
+    using SmoothMoves;
     using System;
 
     using app.scene.maingame.menu.battle.partyEdit;

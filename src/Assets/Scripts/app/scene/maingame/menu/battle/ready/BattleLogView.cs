@@ -10,7 +10,7 @@ namespace app.scene.maingame.menu.battle.ready
     using UniRx;
     using UniRx.Triggers;
 
-    using Com.HBKG.SmoothMoves;
+    using SmoothMoves;
 
     class BattleLogView: Scene.Object
     {

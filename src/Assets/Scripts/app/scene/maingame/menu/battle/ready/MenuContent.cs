@@ -9,7 +9,7 @@ using UniRx.Triggers;
 
 using app.ui.parts.listView;
 
-using Com.HBKG.SmoothMoves;
+using SmoothMoves;
 
 using app.ui.parts.progress;
 using app.ui.parts.textView;
