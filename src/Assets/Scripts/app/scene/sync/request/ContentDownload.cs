@@ -41,7 +41,7 @@ namespace app.scene.sync.request
             string name = "BatchDownloadList.json";
             var downloader = new Downloader()
             {
-                url = App.imageServer + name + "?ttt=" + DateTimeExtentions.ToUnixTime(Framework.clientTime),
+                url = App.imageServer + name + "?ttt=" + Framework.clientTime.ToUnixTime(),
                 header = ApiCrypto.defaltHeaders
             };
 
