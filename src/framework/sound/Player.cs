@@ -19,7 +19,7 @@ namespace briteren.framework.sound{
 		}
 
 		public static Player create( Settings settings ){
-			return GameObjectExtentions.createEmptyGameObject( SoundManager.instance.gameObject , settings._name ).AddComponent<Player> ().setup(settings);
+			return SoundManager.instance.gameObject.createEmptyGameObject( settings._name ).AddComponent<Player> ().setup(settings);
 		}
 
 		public Player setup( Settings settings ){
@@ -28,7 +28,7 @@ namespace briteren.framework.sound{
 			setup (null , _settings._volume);
 
 			for (int i = 0; i < settings._channelCount; i++) {
-				GameObjectExtentions.createEmptyGameObject(gameObject,"チャンネル" + i).AddComponent<Channel>().setup(this,1.0f);
+				gameObject.createEmptyGameObject("チャンネル" + i).AddComponent<Channel>().setup(this,1.0f);
 			}
 
 
