@@ -192,7 +192,7 @@ namespace app.ui
 
         public static System.Collections.Generic.List<app.ui.parts.button.Button.SetupData> ボタンセット(Action onYes, Action onNo)
         {
-            var buttons = new System.Collections.Generic.List<app.ui.parts.button.Button.SetupData>()
+            return new System.Collections.Generic.List<app.ui.parts.button.Button.SetupData>()
             {
                 new app.ui.parts.button.Button.SetupData()
                 {
@@ -209,7 +209,6 @@ namespace app.ui
                     _onTap = onNo,
                 },
             };
-            return buttons;
         }
 
     }
@@ -233,7 +232,7 @@ namespace app.ui
 
         public static System.Collections.Generic.List<app.ui.parts.button.Button.SetupData> ボタンセット(Action onBack)
         {
-            var buttons = new System.Collections.Generic.List<app.ui.parts.button.Button.SetupData>()
+            return new System.Collections.Generic.List<app.ui.parts.button.Button.SetupData>()
             {
                 new app.ui.parts.button.Button.SetupData()
                 {
@@ -243,7 +242,6 @@ namespace app.ui
                     _onTap = onBack,
                 },
             };
-            return buttons;
         }
     }
 
@@ -292,7 +290,7 @@ namespace app.ui
 
         public static System.Collections.Generic.List<app.ui.parts.button.Button.SetupData> ボタンセット(Action onOk)
         {
-            var buttons = new System.Collections.Generic.List<app.ui.parts.button.Button.SetupData>()
+            return new System.Collections.Generic.List<app.ui.parts.button.Button.SetupData>()
             {
                 new app.ui.parts.button.Button.SetupData()
                 {
@@ -302,7 +300,6 @@ namespace app.ui
                     _onTap = onOk,
                 },
             };
-            return buttons;
         }
     }
 
@@ -356,7 +353,7 @@ namespace app.ui
 
         public static System.Collections.Generic.List<app.ui.parts.button.Button.SetupData> ボタンセット(Action onYes, Action onNo)
         {
-            var buttons = new System.Collections.Generic.List<app.ui.parts.button.Button.SetupData>()
+            return new System.Collections.Generic.List<app.ui.parts.button.Button.SetupData>()
             {
                 new app.ui.parts.button.Button.SetupData()
                 {
@@ -373,7 +370,6 @@ namespace app.ui
                     _onTap = onNo,
                 },
             };
-            return buttons;
         }
 
     }
